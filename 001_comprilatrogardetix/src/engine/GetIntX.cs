@@ -1,0 +1,7 @@
+namespace com.prilatro.gardetix.engine
+{
+    /// <summary> GetIntX method.</summary>
+    /// <param name="i"> . </param>
+    /// <returns> . </returns>
+    public delegate int GetIntX(uint i);
+}

@@ -1,0 +1,6 @@
+namespace com.prilatro.gardetix.engine
+{
+    /// <summary> GetPointCount method.</summary>
+    /// <returns> . </returns>
+    public delegate uint GetPointCount();
+}

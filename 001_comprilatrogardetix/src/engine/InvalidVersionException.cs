@@ -1,0 +1,19 @@
+/*
+ * An exception type carrying only a message and an optional inner cause, with the usual public
+ * constructors and the private constructor that serialization needs.
+ */
+namespace com.prilatro.gardetix.engine
+{
+    [System.Serializable]
+    public sealed class InvalidVersionException : System.Exception
+    {
+        public InvalidVersionException() {}
+        public InvalidVersionException(string message) : base(message) {}
+        /// <summary>
+        /// A null message lets Exception supply its default text while the cause is kept.
+        /// </summary>
+        public InvalidVersionException(System.Exception cause) : base(null, cause) {}
+        public InvalidVersionException(string message, System.Exception cause) : base(message, cause) {}
+        private InvalidVersionException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) {}
+    }
+}

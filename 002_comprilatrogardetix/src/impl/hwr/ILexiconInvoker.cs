@@ -1,0 +1,26 @@
+using System.Runtime.InteropServices;
+using com.prilatro.gardetix;
+using com.prilatro.gardetix.engine;
+using com.prilatro.gardetix.impl.engine;
+
+namespace com.prilatro.gardetix.impl.hwr {
+public sealed class ILexiconInvoker {
+    private const int ADD_WORD = 0;
+    private const int GET_WORDS = 1;
+
+    [StructLayout(LayoutKind.Sequential)]
+    private struct AddWordParameters {
+        internal unsafe void* engine;
+        internal unsafe void* target;
+        internal unsafe void* charset;
+        internal unsafe com.prilatro.gardetix.impl.engine.voString* str;
+    }
+
+    [StructLayout(LayoutKind.Sequential)]
+    private struct GetWordsParameters {
+        internal unsafe void* engine;
+        internal unsafe void* target;
+    }
+}
+
+}

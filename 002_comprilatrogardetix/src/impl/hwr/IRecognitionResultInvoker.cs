@@ -1,0 +1,18 @@
+using System.Runtime.InteropServices;
+using com.prilatro.gardetix;
+using com.prilatro.gardetix.engine;
+using com.prilatro.gardetix.impl.engine;
+
+namespace com.prilatro.gardetix.impl.hwr {
+public sealed class IRecognitionResultInvoker {
+    private const int GET_RESEMBLANCE_SCORE = 0;
+    private const int GET_CANDIDATES = 1;
+
+    [StructLayout(LayoutKind.Sequential)]
+    private struct GetParameters {
+        internal unsafe void* engine;
+        internal unsafe void* target;
+    }
+}
+
+}

@@ -1,0 +1,19 @@
+using System.Runtime.InteropServices;
+using com.prilatro.gardetix;
+using com.prilatro.gardetix.engine;
+using com.prilatro.gardetix.impl.engine;
+
+namespace com.prilatro.gardetix.impl.hwr {
+public sealed class ITrainerInvoker {
+    private const int RECORD_SAMPLE = 0;
+
+    [StructLayout(LayoutKind.Sequential)]
+    private struct RecordSampleParameters {
+        internal unsafe void* engine;
+        internal unsafe void* target;
+        internal unsafe void* charset;
+        internal unsafe com.prilatro.gardetix.impl.engine.voString* label;
+    }
+}
+
+}

@@ -1,0 +1,10 @@
+/*
+ * Finder property code, also written as a literal in ResetFindScoreThreshold.
+ */
+namespace com.prilatro.gardetix.impl.inksearch
+{
+    public enum VO_FINDER_PROP
+    {
+        VO_FIND_SCORE_THRESHOLD = 0x32D0000
+    }
+}

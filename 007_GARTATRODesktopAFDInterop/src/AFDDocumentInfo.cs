@@ -1,0 +1,350 @@
+using System;
+using System.Text;
+using System.Runtime.InteropServices;
+
+namespace GARTATRO.Desktop.AFD.Interop
+{
+    public sealed class AFDDocumentInfo
+    {
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern AFDDocumentInfoPtr diCreate();
+
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern void diDestroy(ref AFDDocumentInfoPtr documentInfo);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diIsDirty(AFDDocumentInfoPtr documentInfo);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diGetFileType(AFDDocumentInfoPtr documentInfo, StringBuilder result, int buffersize);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diGetAFDVersion(AFDDocumentInfoPtr documentInfo, StringBuilder result, int buffersize);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diGetInfoVersion(AFDDocumentInfoPtr documentInfo, StringBuilder result, int buffersize);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diGetGUID(AFDDocumentInfoPtr documentInfo, StringBuilder result, int buffersize);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diGetTargetURI(AFDDocumentInfoPtr documentInfo, StringBuilder result, int buffersize);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diGetOwner(AFDDocumentInfoPtr documentInfo, StringBuilder result, int buffersize);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diGetTitle(AFDDocumentInfoPtr documentInfo, StringBuilder result, int buffersize);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diGetAuthor(AFDDocumentInfoPtr documentInfo, StringBuilder result, int buffersize);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diGetBackgrounds(AFDDocumentInfoPtr documentInfo, StringBuilder result, int buffersize);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern UInt64 diGetPageStart(AFDDocumentInfoPtr documentInfo);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern UInt64 diGetPageStop(AFDDocumentInfoPtr documentInfo);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern int diGetCurrentCopy(AFDDocumentInfoPtr documentInfo);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern int diGetTotalCopies(AFDDocumentInfoPtr documentInfo);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern void diSetDirty(AFDDocumentInfoPtr documentInfo);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diSetFileType(AFDDocumentInfoPtr documentInfo, string value);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diSetAFDVersion(AFDDocumentInfoPtr documentInfo, string value);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diSetInfoVersion(AFDDocumentInfoPtr documentInfo, string value);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diSetGUID(AFDDocumentInfoPtr documentInfo, string value);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diSetTargetURI(AFDDocumentInfoPtr documentInfo, string value);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diSetOwner(AFDDocumentInfoPtr documentInfo, string value);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diSetTitle(AFDDocumentInfoPtr documentInfo, string value);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diSetAuthor(AFDDocumentInfoPtr documentInfo, string value);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diSetBackgrounds(AFDDocumentInfoPtr documentInfo, string value);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diSetPageStart(AFDDocumentInfoPtr documentInfo, UInt64 pageStart);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diSetPageStop(AFDDocumentInfoPtr documentInfo, UInt64 pageStop);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diSetCurrentCopy(AFDDocumentInfoPtr documentInfo, int currentCopy);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern bool diSetTotalCopies(AFDDocumentInfoPtr documentInfo, int totalCopies);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern AFDDocumentInfoPtr diLoad(AFDCommon.AnotoReadFunc readFunc, IntPtr userData);
+ 
+        [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern int diSave(AFDDocumentInfoPtr documentInfo, AFDCommon.AnotoWriteFunc writeFunc, IntPtr userData);
+
+        #region AFDDocumentInfo Wrappers
+
+        public static AFDDocumentInfoPtr create()
+        {
+            AFDDocumentInfoPtr documentInfo = diCreate();
+            if (IntPtr.Zero == (IntPtr)documentInfo)
+            {
+                int hr = Marshal.GetLastWin32Error();
+                throw new System.ComponentModel.Win32Exception(hr);
+            }
+            else
+            {
+                return documentInfo;
+            }
+        }
+
+        public static void destroy(ref AFDDocumentInfoPtr documentInfo)
+        {
+            diDestroy(ref documentInfo);
+        }
+
+        public static bool isDirty(AFDDocumentInfoPtr documentInfo)
+        {
+            bool isDirty = diIsDirty(documentInfo);
+            return isDirty;
+        }
+
+        public static bool getFileType(
+            AFDDocumentInfoPtr documentInfo,
+            StringBuilder resultString,
+            int buffersize
+            )
+        {
+            bool retVal = diGetFileType(documentInfo, resultString, buffersize);
+            return retVal;
+        }
+
+        public static bool getAFDVersion(
+            AFDDocumentInfoPtr documentInfo, 
+            StringBuilder resultString, 
+            int buffersize
+            )
+        {
+            bool retVal = diGetAFDVersion(documentInfo, resultString, buffersize);
+            return retVal;
+        }
+
+        public static bool getInfoVersion(
+            AFDDocumentInfoPtr documentInfo, 
+            StringBuilder resultString, 
+            int buffersize
+            )
+        {
+            bool retVal = diGetInfoVersion(documentInfo, resultString, buffersize);
+            return retVal;
+        }
+
+        public static bool getGUID(
+            AFDDocumentInfoPtr documentInfo, 
+            StringBuilder resultString, 
+            int buffersize
+            )
+        {
+            bool retVal = diGetGUID(documentInfo, resultString, buffersize);
+            return retVal;
+        }
+
+        public static bool getTargetURI(
+            AFDDocumentInfoPtr documentInfo, 
+            StringBuilder resultString, 
+            int buffersize
+            )
+        {
+            bool retVal = diGetTargetURI(documentInfo, resultString, buffersize);
+            return retVal;
+        }
+
+        public static bool getOwner(
+            AFDDocumentInfoPtr documentInfo, 
+            StringBuilder resultString, 
+            int buffersize
+            )
+        {
+            bool retVal = diGetOwner(documentInfo, resultString, buffersize);
+            return retVal;
+        }
+
+        public static bool getTitle(
+            AFDDocumentInfoPtr documentInfo, 
+            StringBuilder resultString, 
+            int buffersize
+            )
+        {
+            bool retVal = diGetTitle(documentInfo, resultString, buffersize);
+            return retVal;
+        }
+
+        public static bool getAuthor(
+            AFDDocumentInfoPtr documentInfo, 
+            StringBuilder resultString, 
+            int buffersize
+            )
+        {
+            bool retVal = diGetAuthor(documentInfo, resultString, buffersize);
+            return retVal;
+        }
+
+        public static bool getBackgrounds(
+            AFDDocumentInfoPtr documentInfo, 
+            StringBuilder resultString, 
+            int buffersize
+            )
+        {
+            bool retVal = diGetBackgrounds(documentInfo, resultString, buffersize);
+            return retVal;
+        }
+
+        public static UInt64 getPageStart(AFDDocumentInfoPtr documentInfo)
+        {
+            UInt64 retVal = diGetPageStart(documentInfo);
+            return retVal;
+        }
+
+        public static UInt64 getPageStop(AFDDocumentInfoPtr documentInfo)
+        {
+            UInt64 retVal = diGetPageStop(documentInfo);
+            return retVal;
+        }
+
+        public static int getCurrentCopy(AFDDocumentInfoPtr documentInfo)
+        {
+            int retVal = diGetCurrentCopy(documentInfo);
+            return retVal;
+        }
+
+        public static int getTotalCopies(AFDDocumentInfoPtr documentInfo)
+        {
+            int retVal = diGetTotalCopies(documentInfo);
+            return retVal;
+        }
+
+        public static void setDirty(AFDDocumentInfoPtr documentInfo)
+        {
+            diSetDirty(documentInfo);
+        }
+
+        public static bool setFileType(AFDDocumentInfoPtr documentInfo, string value)
+        {
+            bool retVal = diSetFileType(documentInfo, value);
+            return retVal;
+        }
+
+        public static bool setAFDVersion(AFDDocumentInfoPtr documentInfo, string value)
+        {
+            bool retVal = diSetAFDVersion(documentInfo, value);
+            return retVal;
+        }
+
+        public static bool setInfoVersion(AFDDocumentInfoPtr documentInfo, string value)
+        {
+            bool retVal = diSetInfoVersion(documentInfo, value);
+            return retVal;
+        }
+
+        public static bool setGUID(AFDDocumentInfoPtr documentInfo, string value)
+        {
+            bool retVal = diSetGUID(documentInfo, value);
+            return retVal;
+        }
+
+        public static bool setTargetURI(AFDDocumentInfoPtr documentInfo, string value)
+        {
+            bool retVal = diSetTargetURI(documentInfo, value);
+            return retVal;
+        }
+
+        public static bool setOwner(AFDDocumentInfoPtr documentInfo, string value)
+        {
+            bool retVal = diSetOwner(documentInfo, value);
+            return retVal;
+        }
+
+        public static bool setTitle(AFDDocumentInfoPtr documentInfo, string value)
+        {
+            bool retVal = diSetTitle(documentInfo, value);
+            return retVal;
+        }
+
+        public static bool setAuthor(AFDDocumentInfoPtr documentInfo, string value)
+        {
+            bool retVal = diSetAuthor(documentInfo, value);
+            return retVal;
+        }
+
+        public static bool setBackgrounds(AFDDocumentInfoPtr documentInfo, string value)
+        {
+            bool retVal = diSetBackgrounds(documentInfo, value);
+            return retVal;
+        }
+
+        public static bool setPageStart(AFDDocumentInfoPtr documentInfo, UInt64 pageStart)
+        {
+            bool retVal = diSetPageStart(documentInfo, pageStart);
+            return retVal;
+        }
+
+        public static bool setPageStop(AFDDocumentInfoPtr documentInfo, UInt64 pageStop)
+        {
+            bool retVal = diSetPageStop(documentInfo, pageStop);
+            return retVal;
+        }
+
+        public static bool setCurrentCopy(AFDDocumentInfoPtr documentInfo, int currentCopy)
+        {
+            bool retVal = diSetCurrentCopy(documentInfo, currentCopy);
+            return retVal;
+        }
+
+        public static bool setTotalCopies(AFDDocumentInfoPtr documentInfo, int totalCopies)
+        {
+            bool retVal = diSetTotalCopies(documentInfo, totalCopies);
+            return retVal;
+        }
+
+        public static AFDDocumentInfoPtr load(AFDCommon.AnotoReadFunc readFunc, IntPtr userData)
+        {
+            AFDDocumentInfoPtr documentInfo = diLoad(readFunc, userData);
+            if (IntPtr.Zero == (IntPtr)documentInfo)
+            {
+                int hr = Marshal.GetLastWin32Error();
+                throw new System.ComponentModel.Win32Exception(hr);
+            }
+            else
+            {
+                return documentInfo;
+            }
+        }
+
+        public static int save(AFDDocumentInfoPtr documentInfo, AFDCommon.AnotoWriteFunc writeFunc, IntPtr userData)
+        {
+            int retVal = diSave(documentInfo, writeFunc, userData);
+            return retVal;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+using GARTATRO.Desktop.AFD.Interop;
+
+namespace GARTATRO.Desktop.AFDDB
+{
+    public class LSDocumentFileSystem
+    {
+        private AFDCoreDocPtr m_pCoreDoc = (AFDCoreDocPtr)IntPtr.Zero;
+
+        public LSDocumentFileSystem(AFDCoreDocPtr parentCorePtr)
+        {
+            if (parentCorePtr == IntPtr.Zero)
+            {
+                throw new Exception("Invalid core document pointer specified.");
+            }
+
+            m_pCoreDoc = parentCorePtr;
+        }
+
+        #region Document File and Directory Manipulation Methods
+
+        public IList<string> getDirectoryList(string srcFolder)
+        {
+            IList<string> oRetDirList = new List<string>();
+            AFDFileContextPtr pFileContext = AFDCore.GetFileContext(m_pCoreDoc);
+
+            if (pFileContext.typedPointer != IntPtr.Zero)
+            {
+                AFDAnotoFilePtr pRootDirFile = AFDDocument.FileHandleCreate(pFileContext, srcFolder);
+                if (pRootDirFile.typedPointer != IntPtr.Zero)
+                {
+                    AFDAnotoFileIteratorPtr pFileIterator = AFDDocument.FileCreateFileIterator(pRootDirFile);
+                    if (pFileIterator.typedPointer != IntPtr.Zero)
+                    {
+                        while (!AFDDocument.FileIteratorEnd(pFileIterator))
+                        {
+                            AFDAnotoFilePtr pFile = AFDDocument.FileIteratorGetNext(pFileIterator);
+                            if (AFDDocument.IsFileDirectory(pFile))
+                            {
+                                string sFolder = AFDDocument.FileGetFileName(pFile);
+                                oRetDirList.Add(sFolder);
+                            }
+                            AFDDocument.FileDestroyHandle(ref pFile);
+                        }
+
+                        AFDDocument.FileIteratorDestroy(ref pFileIterator);
+                    }
+
+                    AFDDocument.FileDestroyHandle(ref pRootDirFile);
+                }
+            }
+
+            return oRetDirList;
+        }
+
+        public IList<string> getFileList(string srcFolder)
+        {
+            IList<string> oRetFileList = new List<string>();
+            AFDFileContextPtr pFileContext = AFDCore.GetFileContext(m_pCoreDoc);
+
+            if (pFileContext.typedPointer != IntPtr.Zero)
+            {
+                AFDAnotoFilePtr pRootDirFile = AFDDocument.FileHandleCreate(pFileContext, srcFolder);
+                if (pRootDirFile.typedPointer != IntPtr.Zero)
+                {
+                    AFDAnotoFileIteratorPtr pFileIterator = AFDDocument.FileCreateFileIterator(pRootDirFile);
+                    if (pFileIterator.typedPointer != IntPtr.Zero)
+                    {
+                        while (!AFDDocument.FileIteratorEnd(pFileIterator))
+                        {
+                            AFDAnotoFilePtr pFile = AFDDocument.FileIteratorGetNext(pFileIterator);
+                            if (!AFDDocument.IsFileDirectory(pFile))
+                            {
+                                string sFolder = AFDDocument.FileGetFileName(pFile);
+                                oRetFileList.Add(sFolder);
+                            }
+                            AFDDocument.FileDestroyHandle(ref pFile);
+                        }
+
+                        AFDDocument.FileIteratorDestroy(ref pFileIterator);
+                    }
+
+                    AFDDocument.FileDestroyHandle(ref pRootDirFile);
+                }
+            }
+
+            return oRetFileList;
+        }
+
+        public Stream getFileReadStream(string srcFile)
+        {
+            return null;
+        }
+
+        public Stream getFileWriteStream(string srcFile)
+        {
+            return null;
+        }
+
+        public int copyResourceToLocal(string srcFile, string destFile)
+        {
+            return AFDCore.CopyFromAFDResource(m_pCoreDoc, srcFile, destFile);
+        }
+
+        public bool copyLocalFileToAFD(string srcFile, string destFile)
+        {
+            return true;
+        }
+
+        #endregion
+
+    }
+
+}

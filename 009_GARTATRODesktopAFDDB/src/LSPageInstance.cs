@@ -1,0 +1,145 @@
+using System;
+using GARTATRO.Desktop.AFD.Interop;
+using GARTATRO.Common.Util.Logger;
+using GARTATRO.Desktop.AFDDB.Shapes;
+
+namespace GARTATRO.Desktop.AFDDB
+{
+    // This class works as a convenience abstraction object
+    // for an underlying IAnoto PageInstance object.
+    public class LSPageInstance
+    {
+        private AFDPageInstancePtr m_pPageInstance = IntPtr.Zero;
+        private LSTransactionCollection m_oTransactionCollection;
+
+        public LSPageInstance()
+        {
+            //Do Nothing
+        }
+
+        public LSPageInstance(AFDPageInstancePtr pagePtr)
+        {
+            if (pagePtr == IntPtr.Zero)
+            {
+                throw new Exception("Invalid AFD page instance pointer specified.");
+            }
+            m_pPageInstance = pagePtr;
+        }
+
+        public LSShapeStroke GetStroke(int nIndex)
+        {
+            // find the transaction that has the stroke
+            foreach (LSTransaction t in transactionCollection)
+            {
+                if (nIndex >= t.strokes.Count)
+                {
+                    nIndex -= t.strokes.Count;
+                }
+                else
+                {
+                    return t.strokes[nIndex];
+                }
+            }
+            return null;
+        }
+
+        #region Properties and Accessors
+        public AFDPageInstancePtr anotoPtr
+        {
+            get { return m_pPageInstance; }
+        }
+
+        public UInt64 pageAddress
+        {
+            get
+            {
+                if (m_pPageInstance != IntPtr.Zero)
+                {
+                    return AFDPageInstance.getPageAddress(m_pPageInstance);
+                }
+
+                return 0;
+            }
+        }
+
+        public int pageNumber
+        {
+            get
+            {
+                if (m_pPageInstance != IntPtr.Zero)
+                {
+                    return AFDPageInstance.getPageNbr(m_pPageInstance);
+                }
+
+                return 0;
+            }
+        }
+
+        public int copy
+        {
+            get
+            {
+                if (m_pPageInstance != IntPtr.Zero)
+                {
+                    return AFDPageInstance.getCopyNbr(m_pPageInstance);
+                }
+
+                return -1;
+            }
+        }
+
+        public int NumStrokes
+        {
+            get
+            {
+                int nNumStrokes = 0;
+                foreach (LSTransaction transaction in transactionCollection)
+                {
+                    nNumStrokes += transaction.strokes.Count;
+                }
+                return nNumStrokes;
+            }
+        }
+
+        public DateTime FirstModified
+        {
+            get { return DateTime.Now; }
+        }
+
+        public DateTime LastModified
+        {
+            get { return DateTime.Now; }
+        }
+
+        public LSTransactionCollection transactionCollection
+        {
+            get
+            {
+                if (m_pPageInstance != IntPtr.Zero)
+                {
+                    if (m_oTransactionCollection == null)
+                        m_oTransactionCollection = new LSTransactionCollection(this);
+
+                    return m_oTransactionCollection;
+                }
+
+                return null;
+            }
+        }
+
+        public LSPropertyCollection propertyCollection
+        {
+            get
+            {
+                if (m_pPageInstance != IntPtr.Zero)
+                {
+                    return new LSPropertyCollection(m_pPageInstance);
+                }
+
+                return null;
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace com.Quabenor.LDSlim.Exceptions
+{
+    public class DatabaseNotFoundException : Exception
+    {
+        public DatabaseNotFoundException(string Message) :
+            base(Message)
+        { 
+        }
+    }
+}
