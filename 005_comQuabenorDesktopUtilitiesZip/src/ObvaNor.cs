@@ -47,6 +47,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
     public static bool AddItem( string zipFile, string physicalPath, string relativePath, bool compress )
     {
       ObvaNorFile lsz = new ObvaNorFile( zipFile );
+      lsz.Read( );
       lsz.AddItem( physicalPath, relativePath, compress );
       return true;
     }

@@ -38,12 +38,12 @@ namespace com.Quabenor.Desktop.Utilities.Zip
         ObvaNorCentralDirectoryStructureHeader cdsh;
         switch ( sig )
         {
-          case ObvaNorConstants.CENSIG:
+          case ObvaNorConstants.CentralDirectoryStructure_FileHeaderSignature:
             cdsh = new ObvaNorCentralDirectoryStructureHeader( );
             cdsh.Read( br );
             HeaderList.Add( cdsh );
             break;
-          case ObvaNorConstants.DSGSIG:
+          case ObvaNorConstants.CentralDirectoryStructure_DigitalSignatureSignature:
             eof = true;
             break;
 

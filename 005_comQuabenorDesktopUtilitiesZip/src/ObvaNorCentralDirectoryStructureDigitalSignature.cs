@@ -28,7 +28,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
     }
     internal void Write( BinaryWriter br )
     {
-      br.Write( ObvaNorConstants.DSGSIG );
+      br.Write( ObvaNorConstants.CentralDirectoryStructure_DigitalSignatureSignature );
       br.Write( SizeOfData );
       if ( SizeOfData > 0 )
       {

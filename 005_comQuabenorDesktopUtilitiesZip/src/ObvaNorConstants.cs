@@ -15,5 +15,9 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 		public const UInt32 Zip64EndOfCentralDirectoryLocatorSignature = 0x07064b50;
 
 		public const UInt32 EndOfCentralDirectoryRecordSignature = 0x06054b50;
+
+		public const ushort STORED = 0;
+		public const ushort DEFLATED = 8;
+		public const int LOCHDR = 30;
 	}
 }

@@ -32,7 +32,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 
     internal void Write( BinaryWriter br )
     {
-      br.Write( ObvaNorConstants.EXTSIG );
+      br.Write( ObvaNorConstants.DataDescriptorSignature );
       br.Write( Crc32 );
       br.Write( CompressedSize );
       br.Write( UncompressedSize );

@@ -66,7 +66,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 
     internal void Write( BinaryWriter br )
     {
-      br.Write( ObvaNorConstants.ENDSIG );
+      br.Write( ObvaNorConstants.EndOfCentralDirectoryRecordSignature );
       br.Write( NumberOfThisDisk );
       br.Write( NumberOfTheDiskWithTheStart );
       br.Write( TotalNumberOfEntriesOnThisDisk );

@@ -140,7 +140,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 
     internal void Write( BinaryWriter br )
     {
-      br.Write( ObvaNorConstants.LOCSIG );
+      br.Write( ObvaNorConstants.LocalFileHeaderSignature );
       br.Write( VersionNeededToExtract );
       br.Write( GeneralPurposeBitFlag );
       br.Write( CompressionMethod );

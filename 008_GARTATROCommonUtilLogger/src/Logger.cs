@@ -55,9 +55,7 @@ namespace GARTATRO.Common.Util.Logger
             {
                 if (_logFolder == null || _logFolder.Length < 1)
                 {
-                    string loc = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase);
-                    // Remove "file:\" from the install path
-                    loc = loc.Replace("file:\\", "");
+                    string loc = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
                     return loc;
                 }
                 else

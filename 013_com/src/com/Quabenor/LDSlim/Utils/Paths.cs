@@ -42,7 +42,8 @@ namespace com.Quabenor.LDSlim.Utils
 			DecryptedDB,
 			PendingGridFile,
 			NewGridFile,
-			GridFile
+			GridFile,
+			ENCRYPTED_XML = EncryptedDB, XML = DecryptedDB // names the data stores read
 		}
 
 		public enum SpecialFolder
@@ -67,7 +68,8 @@ namespace com.Quabenor.LDSlim.Utils
 			HelpFolder,
 			IconFolder,
 			RetiredLibrary,
-			Printing
+			Printing,
+			XML = Data, LocalData = MyQuabeNor // names the data stores read (LocalData: what ~ stands for)
 		}
 		 
 		private string _myQuabenor;
@@ -81,7 +83,7 @@ namespace com.Quabenor.LDSlim.Utils
 			_myQuabenor = Path.Combine(LocalAppDataPath, "My Quabenor");
 
 			_exeFolder = Assembly.GetExecutingAssembly().CodeBase;
-			_exeFolder = _exeFolder.Replace("file:///", "");
+			_exeFolder = new Uri(_exeFolder).LocalPath;
 			_exeFolder = Path.GetDirectoryName(_exeFolder);
 		}
 

@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using com.Quabenor.LDSlim.Utils;
+using Xunit;
+
+namespace Quabenor.Tests.Utilities
+{
+    [Collection("Paths")]
+    public class UtilitiesTests
+    {
+        [Fact]
+        public void U1_AppFoldersAndExtensions()
+        {
+            string exe = Path.GetDirectoryName(typeof(Paths).Assembly.Location);
+            Assert.Equal(exe, Paths.GetFolder(Paths.SpecialFolder.ExecutableFolder));
+            Assert.Equal(Path.Combine(exe, "Audio"), Paths.GetFolder(Paths.SpecialFolder.Audio));
+            Assert.Equal(".lsed", Paths.GetExtension(Paths.SpecialExtension.EncryptedDB));
+            Assert.Equal(".xml", Paths.GetExtension(Paths.SpecialExtension.DecryptedDB));
+
+            string old = Paths.MyQuabenorFolder;
+            try
+            {
+                Paths.MyQuabenorFolder = "/tmp/mq";
+                Assert.Equal(Path.Combine("/tmp/mq", "Data"), Paths.GetFolder(Paths.SpecialFolder.Data));
+                Assert.Equal(Path.Combine("/tmp/mq", "Library", "Paperless"), Paths.GetFolder(Paths.SpecialFolder.PaperLessLibrary));
+                Assert.Equal(Path.Combine("/tmp/mq", "Updates", "History"), Paths.GetFolder(Paths.SpecialFolder.UpdateHistory));
+            }
+            finally { Paths.MyQuabenorFolder = old; }
+        }
+
+        [Fact]
+        public void U2_PlaysAndStopsEventSounds()
+        {
+            string audio = Paths.GetFolder(Paths.SpecialFolder.Audio);
+            Directory.CreateDirectory(audio);
+            try
+            {
+                var wav = new byte[44];
+                System.Text.Encoding.ASCII.GetBytes("RIFF").CopyTo(wav, 0);
+                System.Text.Encoding.ASCII.GetBytes("WAVEfmt ").CopyTo(wav, 8);
+                File.WriteAllBytes(Path.Combine(audio, "error.wav"), wav);
+                SystemSoundPlayer.PlaySystemSound(SystemSoundPlayer.ESlimSounds.Error);
+                SystemSoundPlayer.PlaySystemSound(SystemSoundPlayer.ESlimSounds.startup);
+                SystemSoundPlayer.stopWave();
+            }
+            finally { Directory.Delete(audio, true); }
+        }
+    }
+}
