@@ -161,7 +161,7 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
 		private void HandlePenEventFunc(PulsePenConnection.MarshalledPenEventCallbackInfo marshalledEventInfo)
 		{
 			ulong num = 0uL;
-			if (!_penSerialNumberDictionary.TryGetValue(marshalledEventInfo.penHandle, out num) && marshalledEventInfo.eventType == PulsePenConnection.PenEventTypes.Attached && marshalledEventInfo.penState != PulsePenConnection.PenStateTypes.DFU)
+			if (!_penSerialNumberDictionary.TryGetValue(marshalledEventInfo.penHandle, out num) && marshalledEventInfo.eventType == PulsePenConnection.PenEventTypes.Attached)
 			{
 				num = PulseNativeAPI.pcGetPenId(marshalledEventInfo.penHandle);
 				_penSerialNumberDictionary.Add(marshalledEventInfo.penHandle, num);

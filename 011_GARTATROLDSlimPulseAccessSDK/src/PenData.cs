@@ -207,7 +207,7 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
                     returnString = returnString.Trim();
                     returnString = returnString.Replace("</sessions>", "");
                     returnString = returnString.Replace("<sessions>", "");
-                    String[] sesArray = returnString.Split(',');
+                    String[] sesArray = returnString.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                     List<String> sessions = new List<string>(sesArray);
                     Logger.LogCategory("ListSessions Call SUCCEEDED Returned " + sessions.Count.ToString() + " sessions", "PenData");
                     return sessions;

@@ -197,6 +197,10 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
             HardwarePenlet hwPenlet = null;
 
             // verify the penlet is currently installed
+            if (hwPen.Penlets == null && !PenData.UpdatePenData(hwPen, true))
+            {
+                return false;
+            }
             hwPenlet = GetPenletByUniqueName(hwPen, penletUniqueName);
             if (null == hwPenlet)
             {
