@@ -216,7 +216,7 @@ public sealed class AFDPageInstance
   public static AFDStrokeCollectionPtr loadStrokes(AFDPageInstancePtr pI, UInt64 penid) { 
     AFDStrokeCollectionPtr retPtr;
     retPtr = piLoadStrokes (pI, penid);
-    if(retPtr==(AFDStrokeCollectionPtr)IntPtr.Zero) return (AFDStrokeCollectionPtr)IntPtr.Zero;
+    if(retPtr==IntPtr.Zero) return (AFDStrokeCollectionPtr)IntPtr.Zero;
     else return retPtr; 
   }
   public static int getPageNbr(AFDPageInstancePtr pI) { 

@@ -62,6 +62,10 @@ namespace GARTATRO.Desktop.AFD.Interop
         /// <summary>
         /// Indicates that this node and its children should be excluded from processing
         /// </summary>
-        GFX_NONE = 13
+        GFX_NONE = 13,
+        /// <summary>
+        /// No element (null pointer)
+        /// </summary>
+        eGraphicsElementType_Unknown = -1
     }
 }

@@ -56,7 +56,7 @@ namespace GARTATRO.Desktop.AFDDB
                             LSGraphicsCollection oCollection = oPageTemplate.graphicsCollection;
                             foreach (LSGraphicsElement oGraphicElement in oCollection)
                             {
-                                if (oGraphicElement.type == GraphicsElementType.gfxImage)
+                                if (oGraphicElement.type == GraphicsElementType.GFX_IMAGE)
                                 {
                                     LSGraphicsElementImage oImageElement = (LSGraphicsElementImage)oGraphicElement;
                                     string planLegend = oImageElement.imageFilename;

@@ -71,7 +71,7 @@ namespace GARTATRO.Desktop.AFDDB
         private void HydrateCollection()
         {
             //Check that we have a valid pointer.
-            if (m_pCollection != (AFDAreaCollectionPtr) IntPtr.Zero)
+            if (m_pCollection != IntPtr.Zero)
             {
                 //Get an iterator for the collection.
                 AFDShapeIteratorPtr iteratorPtr =

@@ -263,8 +263,8 @@ namespace GARTATRO.Desktop.AFDDB
 
         public bool eAddUserData(string srcPath, string destPath)
         {
-            AFDReturn af_err = AFDDocument.AddUserData(m_pDoc, destPath, srcPath);
-            if (af_err != AFDReturn.AFD_OK)
+            int af_err = AFDDocument.AddUserData(m_pDoc, destPath, srcPath);
+            if (af_err != AFDCommon.ANOTO_OK)
             {
                 return false;
             }
@@ -387,7 +387,7 @@ namespace GARTATRO.Desktop.AFDDB
                     int numPages = 0;
                     for (int i = 0; i < numberOfPhysicalPages; i++)
                     {
-                        if (HasPattern(i))
+                        if (HasPattern(i % numberOfPageTemplates))
                         {
                             numPages += 1;
                         }

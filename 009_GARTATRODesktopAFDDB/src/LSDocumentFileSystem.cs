@@ -92,12 +92,37 @@ namespace GARTATRO.Desktop.AFDDB
 
         public Stream getFileReadStream(string srcFile)
         {
-            return null;
+            string sTemp = Path.GetTempFileName();
+            copyResourceToLocal(srcFile, sTemp);
+            return new FileStream(sTemp, FileMode.Open, FileAccess.Read, FileShare.Read, 4096, FileOptions.DeleteOnClose);
         }
 
         public Stream getFileWriteStream(string srcFile)
         {
-            return null;
+            return new AFDWriteStream(this, srcFile, Path.GetTempFileName());
+        }
+
+        // A local temporary file that is copied into the document when closed.
+        private class AFDWriteStream : FileStream
+        {
+            private readonly LSDocumentFileSystem m_oFileSystem;
+            private readonly string m_sDestFile, m_sTempFile;
+
+            public AFDWriteStream(LSDocumentFileSystem fileSystem, string destFile, string tempFile)
+                : base(tempFile, FileMode.Create, FileAccess.Write)
+            {
+                m_oFileSystem = fileSystem; m_sDestFile = destFile; m_sTempFile = tempFile;
+            }
+
+            protected override void Dispose(bool disposing)
+            {
+                base.Dispose(disposing);
+                if (disposing && File.Exists(m_sTempFile))
+                {
+                    m_oFileSystem.copyLocalFileToAFD(m_sTempFile, m_sDestFile);
+                    File.Delete(m_sTempFile);
+                }
+            }
         }
 
         public int copyResourceToLocal(string srcFile, string destFile)
@@ -107,7 +132,7 @@ namespace GARTATRO.Desktop.AFDDB
 
         public bool copyLocalFileToAFD(string srcFile, string destFile)
         {
-            return true;
+            return AFDCore.AddResource(m_pCoreDoc, destFile, srcFile) == AFDCommon.ANOTO_OK;
         }
 
         #endregion

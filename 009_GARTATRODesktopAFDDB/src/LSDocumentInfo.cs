@@ -27,7 +27,7 @@ namespace GARTATRO.Desktop.AFDDB
 
       int page_index = 0;
       int book_index = 0;
-      AFD.Interop.AFDDocument.GetPageNumberFromPA(m_pParent, address, ref book_index, ref page_index);
+      AFD.Interop.AFDDocument.GetPageNumberFromPA(m_pParent, address, ref page_index, ref book_index);
       return page_index;
     }
 

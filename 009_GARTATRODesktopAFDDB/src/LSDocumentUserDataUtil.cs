@@ -48,7 +48,7 @@ namespace GARTATRO.Desktop.AFDDB
                     AFDPageInstancePtr destInstance = AFDDocument.CreatePageInstance(dest_docPtr, pageNum[i], 0);
                     AFDStrokeCollectionPtr strokeCollectionPtr = AFDPageInstance.loadStrokes(srceInstance, ulong.MaxValue);
                     AFDPageInstance.storeStrokes(destInstance, strokeCollectionPtr, 0);
-                    AFDAreaCollectionPtr acPtr = (AFDAreaCollectionPtr)strokeCollectionPtr;
+                    AFDAreaCollectionPtr acPtr = (AFDAreaCollectionPtr)(IntPtr)strokeCollectionPtr;
                     AFDAreaCollection.destroy(ref acPtr);
                     AFDPageInstance.destroy(ref srceInstance);
                     AFDPageInstance.destroy(ref destInstance);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using GARTATRO.Desktop.AFD.Interop;
 using GARTATRO.Common.Util.Logger;
+using GARTATRO.Desktop.AFDDB.GraphicsElements;
 
 namespace GARTATRO.Desktop.AFDDB
 {
@@ -39,9 +40,11 @@ namespace GARTATRO.Desktop.AFDDB
                     long lOrdinal = -1;
                     AFDGfxElementPtr pGraphicsElement = AFDGraphicsCollection.IteratorGetNextElement(pEnumerator,
                                                                                                      ref lOrdinal);
-                    GraphicsElementType type = AFDGraphicsElement.getType(pGraphicsElement);
+                    GraphicsElementType type = (GraphicsElementType)AFDGraphicsElement.getType(pGraphicsElement);
                     LSGraphicsElement gfxElement;
-                    gfxElement = new LSGraphicsElement(pGraphicsElement);
+                    if (type == GraphicsElementType.GFX_IMAGE) gfxElement = new LSGraphicsElementImage(pGraphicsElement);
+                    else if (type == GraphicsElementType.GFX_DRAWINGAREA) gfxElement = new LSGraphicsElementDrawingArea(pGraphicsElement);
+                    else gfxElement = new LSGraphicsElement(pGraphicsElement);
                     Add(gfxElement);
                 }//while
                 AFDGraphicsCollection.ElementIteratorDestroy(ref pEnumerator);

@@ -48,14 +48,14 @@ namespace GARTATRO.Desktop.AFDDB
             AFDLicensePtr afdLicense =
                 AFDDocument.LoadFirstLicense(docPtr, ref iteratorPtr);
 
-            while (afdLicense != (AFDLicensePtr) IntPtr.Zero)
+            while (afdLicense != IntPtr.Zero)
             {
                 AddLicense(afdLicense);
                 afdLicense = AFDDocument.LoadNextLicense(docPtr,
                     ref iteratorPtr);
             }
 
-            if (afdLicense != (AFDLicensePtr) IntPtr.Zero)
+            if (afdLicense != IntPtr.Zero)
             {
                 AddLicense(afdLicense);
             }

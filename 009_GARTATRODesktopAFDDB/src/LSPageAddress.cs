@@ -47,13 +47,13 @@ namespace GARTATRO.Desktop.AFDDB
             tmp.Insert(0, section.ToString(), 1);
             address >>= 12;
 
-            section = (UInt16)(address & 0xfff);
-            tmp.Insert(0, section.ToString() + ".", 1);
-            address >>= 12;
-
             section = (UInt16)(address & 0xffff);
             tmp.Insert(0, section.ToString() + ".", 1);
             address >>= 16;
+
+            section = (UInt16)(address & 0xfff);
+            tmp.Insert(0, section.ToString() + ".", 1);
+            address >>= 12;
 
             section = (UInt16)(address & 0xfff);
             tmp.Insert(0, section.ToString() + ".", 1);

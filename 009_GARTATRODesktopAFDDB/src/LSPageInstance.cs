@@ -103,12 +103,26 @@ namespace GARTATRO.Desktop.AFDDB
 
         public DateTime FirstModified
         {
-            get { return DateTime.Now; }
+            get { return ModifiedTime(true); }
         }
 
         public DateTime LastModified
         {
-            get { return DateTime.Now; }
+            get { return ModifiedTime(false); }
+        }
+
+        // Earliest or latest pen timestamp (milliseconds since 1970) of the page's transactions.
+        private DateTime ModifiedTime(bool bFirst)
+        {
+            ulong nTime = bFirst ? ulong.MaxValue : 0;
+            if (transactionCollection != null)
+                foreach (LSTransaction t in transactionCollection)
+                {
+                    ulong nStamp = ((ulong)t.timeStampHigh << 32) | t.timeStampLow;
+                    nTime = bFirst ? Math.Min(nTime, nStamp) : Math.Max(nTime, nStamp);
+                }
+            if (nTime == (bFirst ? ulong.MaxValue : 0)) return DateTime.MinValue;
+            return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(nTime).ToLocalTime();
         }
 
         public LSTransactionCollection transactionCollection

@@ -48,9 +48,9 @@ namespace GARTATRO.Desktop.AFDDB
                             AFDPageInstance.loadStrokes(instancePtr,
                             ulong.MaxValue);
                         AFDAreaCollectionPtr acPtr =
-                            (AFDAreaCollectionPtr)collectionPtr;
+                            (AFDAreaCollectionPtr)(IntPtr)collectionPtr;
                         int numStrokes = 0;
-                        if (acPtr != (AFDAreaCollectionPtr)IntPtr.Zero)
+                        if (acPtr != IntPtr.Zero)
                         {
                             numStrokes =
                                 AFDAreaCollection.getNumberOfShapes(acPtr);
@@ -60,7 +60,7 @@ namespace GARTATRO.Desktop.AFDDB
                             //Only add instances that have ink.
                             this.Add(new LSPageInstance(instancePtr));
                         }
-                        if (acPtr != (AFDAreaCollectionPtr) IntPtr.Zero)
+                        if (acPtr != IntPtr.Zero)
                         {
                             AFDAreaCollection.destroy(ref acPtr);
                         }

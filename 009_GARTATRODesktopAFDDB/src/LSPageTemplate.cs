@@ -57,7 +57,7 @@ namespace GARTATRO.Desktop.AFDDB
             {
                 if (m_pPageTemplate != IntPtr.Zero)
                 {
-                    StringBuilder getString = new StringBuilder(50);
+                    StringBuilder getString = new StringBuilder(255);
                     if (AFDPageTemplate.getAbsoluteGfxFileName(m_pPageTemplate, getString, getString.Capacity))
                     {
                         return getString.ToString();
@@ -74,7 +74,7 @@ namespace GARTATRO.Desktop.AFDDB
             {
                 if (m_pPageTemplate != IntPtr.Zero)
                 {
-                    StringBuilder getString = new StringBuilder(50);
+                    StringBuilder getString = new StringBuilder(255);
                     if (AFDPageTemplate.getGfxFileName(m_pPageTemplate, getString, getString.Capacity))
                     {
                         return getString.ToString();
@@ -91,7 +91,7 @@ namespace GARTATRO.Desktop.AFDDB
             {
                 if (m_pPageTemplate != IntPtr.Zero)
                 {
-                    StringBuilder getString = new StringBuilder(50);
+                    StringBuilder getString = new StringBuilder(255);
                     if (AFDPageTemplate.getAbsoluteAreaFileName(m_pPageTemplate, getString, getString.Capacity))
                     {
                         return getString.ToString();
@@ -108,7 +108,7 @@ namespace GARTATRO.Desktop.AFDDB
             {
                 if (m_pPageTemplate != IntPtr.Zero)
                 {
-                    StringBuilder getString = new StringBuilder(50);
+                    StringBuilder getString = new StringBuilder(255);
                     if (AFDPageTemplate.getBasePath(m_pPageTemplate, getString, getString.Capacity))
                     {
                         return getString.ToString();
@@ -226,13 +226,13 @@ namespace GARTATRO.Desktop.AFDDB
                 }
                 foreach (LSGraphicsElement elem in colGraphics)
                 {
-                    if (elem.type == GraphicsElementType.GFX_DrawingArea)
+                    if (elem.type == GraphicsElementType.GFX_DRAWINGAREA)
                     {
                         int x = Convert.ToInt32(elem.X);
                         int y = Convert.ToInt32(elem.Y);
                         int w = Convert.ToInt32(elem.width);
                         int h = Convert.ToInt32(elem.height);
-                        AFDRectanglePtr frmRect = AFDShape.createRectangle(x, y, w, h);
+                        AFDRectanglePtr frmRect = AFDShape.createRectangle(x, y, x + w, y + h);
                         IntPtr nPtr = (IntPtr)frmRect;
                         LSShapeRectangle oRect = new LSShapeRectangle((AFDShapePtr)nPtr);
                         return oRect;

@@ -76,7 +76,7 @@ namespace GARTATRO.Desktop.AFDDB
 
         #region DB Management
 
-        public void save() { if (!_isNew) { } }
+        public void save() { if (!_isNew) { _parent.Save(this); } }
 
         #endregion DB Management
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Text;
 using GARTATRO.Desktop.AFD.Interop;
 
 namespace GARTATRO.Desktop.AFDDB
@@ -8,10 +9,13 @@ namespace GARTATRO.Desktop.AFDDB
   public class LSPropertyCollection : List<LSProperty>
   {
     private const string INFO_SUFFIX = ".info";
+    private AFDPageTemplatePtr m_pPageTemplate = IntPtr.Zero;
+    private AFDPageInstancePtr m_pPageInstance = IntPtr.Zero;
 
     public LSPropertyCollection(AFDPageTemplatePtr pPageTemplate)
     {
       if (pPageTemplate == IntPtr.Zero) { throw new ArgumentNullException("Invalid AFDPageTemplatePtr reference."); }
+      m_pPageTemplate = pPageTemplate;
       try
       {
         AFDPropertyCollectionPtr collection = AFDPageTemplate.loadPropertyCollection(pPageTemplate, INFO_SUFFIX);
@@ -26,6 +30,7 @@ namespace GARTATRO.Desktop.AFDDB
     public LSPropertyCollection(AFDPageInstancePtr pPageInstance)
     {
       if (pPageInstance == IntPtr.Zero) { throw new ArgumentNullException("Invalid AFDPageInstancePtr reference."); }
+      m_pPageInstance = pPageInstance;
       try
       {
         AFDPropertyCollectionPtr collection = AFDPageInstance.loadPropertyCollection(pPageInstance, INFO_SUFFIX);
@@ -48,6 +53,17 @@ namespace GARTATRO.Desktop.AFDDB
         this.Add(new LSProperty(this, type, key));
       }
       AFDPropertiesCollection.PropertyIteratorDestroy(ref iter);
+    }
+    // Writes a property's value back to the template's or instance's property file.
+    internal void Save(LSProperty prop)
+    {
+      AFDPropertyCollectionPtr collection = (m_pPageTemplate != IntPtr.Zero) ? AFDPageTemplate.loadPropertyCollection(m_pPageTemplate, INFO_SUFFIX) : AFDPageInstance.loadPropertyCollection(m_pPageInstance, INFO_SUFFIX);
+      if (collection == IntPtr.Zero) { return; }
+      AFDPropertiesCollection.RemoveProperty(collection, prop.ID);
+      AFDPropertiesCollection.AddProperty(collection, prop.Value, prop.ID);
+      if (m_pPageTemplate != IntPtr.Zero) AFDPageTemplate.savePropertyCollection(m_pPageTemplate, collection, new StringBuilder(INFO_SUFFIX));
+      else AFDPageInstance.savePropertyCollection(m_pPageInstance, collection, new StringBuilder(INFO_SUFFIX));
+      AFDPropertiesCollection.Destroy(ref collection);
     }
   }
 }

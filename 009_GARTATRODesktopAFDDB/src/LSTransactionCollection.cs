@@ -79,7 +79,14 @@ namespace GARTATRO.Desktop.AFDDB
         {
             get
             {
-                return null;
+                if (m_pTransactionList == IntPtr.Zero) return null;
+                AFDTransactionIteratorPtr pIterator = AFDPenData.iteratorCreate(m_pTransactionList);
+                AFDTransactionHandle pFirst = AFDPenData.iteratorEnd(pIterator) ? IntPtr.Zero : (IntPtr)AFDPenData.iteratorGetNextTransaction(pIterator);
+                AFDPenData.iteratorDestroy(ref pIterator);
+                if (pFirst == IntPtr.Zero) return null;
+                uint nLow = 0, nHigh = 0;
+                AFDPenData.getTimestamps(pFirst, ref nLow, ref nHigh);
+                return new LSStrokeCollection(m_pTransactionList, pFirst, nLow, IntPtr.Zero);
             }
         }
 

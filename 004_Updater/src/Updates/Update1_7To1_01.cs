@@ -26,9 +26,9 @@ namespace Updater.Updates
                 if (typ.IsClass && typ.IsPublic && typ.BaseType.FullName != null
                     && typ.BaseType.FullName.ToUpper().StartsWith("COM.QUABENOR.LDSLIM.DAL.GENERICALDAL"))
                 {
-                    MethodInfo meth = typ.GetMethod("CreateInstance");
+                    MethodInfo meth = typ.GetMethod("CreateInstance", Type.EmptyTypes);
 
-                    if (meth.GetParameters().Length == 0)
+                    if (meth != null && meth.GetParameters().Length == 0)
                     {
                         BaseXMLDAL basis = (BaseXMLDAL)meth.Invoke(null, null);
 

@@ -46,7 +46,7 @@ namespace GARTATRO.Desktop.AFDDB.GraphicsElements
     }
     public float width                            { get { return (m_pGraphicsElement != IntPtr.Zero)?AFDGraphicsElement.getWidth(m_pGraphicsElement):0f;                   } }
     public float height                           { get { return (m_pGraphicsElement != IntPtr.Zero)?AFDGraphicsElement.getHeight(m_pGraphicsElement):0f;                  } }
-    public float Y                                { get { return (m_pGraphicsElement != IntPtr.Zero)?AFDGraphicsElement.getX(m_pGraphicsElement):0f;                       } }
-    public float X                                { get { return (m_pGraphicsElement != IntPtr.Zero)?AFDGraphicsElement.getY(m_pGraphicsElement):0f;                       } }
+    public float Y                                { get { return (m_pGraphicsElement != IntPtr.Zero)?AFDGraphicsElement.getY(m_pGraphicsElement):0f;                       } }
+    public float X                                { get { return (m_pGraphicsElement != IntPtr.Zero)?AFDGraphicsElement.getX(m_pGraphicsElement):0f;                       } }
   }
 }

@@ -10,6 +10,7 @@ namespace GARTATRO.Desktop.AFDDB.Shapes
         private int                 _x;
         private int                 _y;
         private int                 _index;
+        public Int64 writingStrokeTime;
 
         /// <summary>
         /// Gets or sets the index.

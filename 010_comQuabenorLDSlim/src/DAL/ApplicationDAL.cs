@@ -36,7 +36,7 @@ namespace com.Quabenor.LDSlim.DAL
             if (_instance == null)
             {
                 _instance = new ApplicationDAL(dbName, "Application", null, null);
-                _instance.SetEncryptKey(new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 });
+                _instance.SetEncryptKey(new byte[] { 0x01, 0x23, 0x45, 0x67, 0x89, 0xAB, 0xCD, 0xEF });
                 _instance.SetEncryptIV(new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 });
             }
             return _instance;

@@ -86,7 +86,7 @@ namespace com.Quabenor.LDSlim.DAL
         {
             get
             {
-                return _forceDBReload = false;
+                return _forceDBReload;
             }
 
             set
@@ -389,9 +389,9 @@ namespace com.Quabenor.LDSlim.DAL
             int i = 0;
 
             // Read all Source elements.
-            XmlNodeList xmlSrcNL = xmlSrcDoc.ChildNodes[0].SelectNodes(sSrcChildNode);
+            XmlNodeList xmlSrcNL = xmlSrcDoc.DocumentElement.SelectNodes(sSrcChildNode);
 
-            XmlNode currentDestNode = xmlDestDoc.ChildNodes[0];
+            XmlNode currentDestNode = xmlDestDoc.DocumentElement;
 
             int currentDestNodeCount = currentDestNode.ChildNodes.Count;
             int totalSrcNodes = xmlSrcNL.Count;

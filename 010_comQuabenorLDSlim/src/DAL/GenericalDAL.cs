@@ -73,7 +73,7 @@ namespace com.Quabenor.LDSlim.DAL
         /// </summary>
         protected GenericalDAL(string dbName, string rootNode, string itemNode, string primaryKeyAttribute)
         {
-            DBName = Path.Combine(BaseXMLDAL._xmlFolder, dbName);
+            DBName = Path.Combine(_xmlFolder, dbName);
 
             _rootNode = rootNode;
             _itemNode = itemNode;
@@ -274,7 +274,7 @@ namespace com.Quabenor.LDSlim.DAL
                 {
                     Logger.LogError("Invalid Entry found in Database, Removing. Error :'" + ex.Message + "', Entry:" + noteXml.OuterXml);
                     noteXml.ParentNode.RemoveChild(noteXml);
-                    _CoreXmlDoc.Save(DBName);
+                    SaveDB();
                 }
             }
             return returnItems;

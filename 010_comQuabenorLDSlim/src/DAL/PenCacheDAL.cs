@@ -25,7 +25,7 @@ namespace com.Quabenor.LDSlim.DAL
             {
                 _instance = new PenCacheDAL(DBNAME, "CacheItems", "Item", CACHE_ID);
                 _instance.DBNotFound += new DBNotFoundEventHandler(CacheDBNotFound);
-                _instance.SetEncryptKey(new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 });
+                _instance.SetEncryptKey(new byte[] { 0x01, 0x23, 0x45, 0x67, 0x89, 0xAB, 0xCD, 0xEF });
                 _instance.SetEncryptIV(new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 });                
             }
             return _instance;

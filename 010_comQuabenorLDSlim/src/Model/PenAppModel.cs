@@ -196,6 +196,11 @@ namespace com.Quabenor.LDSlim.Model
                 return _id.ToString();
             }
 
+            public override void SetPrimaryKeyString(string pkValue)
+            {
+                _id = Convert.ToInt32(pkValue);
+            }
+
             #endregion
 
             public PenAppModel Clone()

@@ -64,6 +64,11 @@ namespace com.Quabenor.LDSlim.Model
             return _id.ToString();
         }
 
+        public override void SetPrimaryKeyString(string pkValue)
+        {
+            _id = Convert.ToInt32(pkValue);
+        }
+
         public enum EExtractType
         {
             Unknown, PaperProduct, Application
