@@ -34,6 +34,19 @@ namespace com.prilatro.gardetix.engine
             return com.prilatro.gardetix.engine.Charset.Create(engine, codedCharacterSet, characterEncodingScheme, defaultCharacter & 0xFFFF);
         }
 
+        public static unsafe Charset Create(Engine engine, CodedCharacterSet codedCharacterSet, CharacterEncodingScheme characterEncodingScheme, int defaultCharacter)
+        {
+            if (engine == null)
+            {
+                throw new System.NullReferenceException("invalid parent engine: null is not allowed");
+            }
+            voCharsetInitializer initializer;
+            initializer.ccs = codedCharacterSet.NativeReference;
+            initializer.ces = (int)characterEncodingScheme;
+            initializer.defaultChar = defaultCharacter;
+            return new Charset(engine, Library.CreateObject(engine.NativeReference, 101, &initializer, (uint)sizeof(voCharsetInitializer)));
+        }
+
         public CodedCharacterSet CodedCharacterSet
         {
             get

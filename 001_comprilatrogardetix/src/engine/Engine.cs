@@ -134,6 +134,17 @@ namespace com.prilatro.gardetix.engine
             }
         }
 
+        private unsafe Engine(Version version, sbyte[] certificate)
+        {
+            if (System.Array.IndexOf(VALID_VERSIONS, version.Value) < 0)
+            {
+                throw new InvalidVersionException("invalid version: " + version);
+            }
+            this.reference = Library.CreateEngine(version.Value, certificate);
+            this.version = version;
+            this.NATIVE_VERSION = version.Value;
+        }
+
         private readonly uint NATIVE_VERSION;
         /// <summary>
         /// The value that SpecificationVersion returns.

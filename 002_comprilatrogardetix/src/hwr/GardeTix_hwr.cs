@@ -4,6 +4,7 @@ using com.prilatro.gardetix.impl.hwr;
 using System;
 using System.Runtime.Serialization;
 using System.Text.RegularExpressions;
+using ServiceInitializer = com.prilatro.gardetix.impl.hwr.ServiceInitializer;
 
 namespace com.prilatro.gardetix.hwr {
     public abstract class Resource : EngineObject {

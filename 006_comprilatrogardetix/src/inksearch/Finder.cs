@@ -110,7 +110,7 @@ namespace com.prilatro.gardetix.inksearch
             iAttachTargetInvoker = new IAttachTargetInvoker();
             iRunnableInvoker = new IRunnableInvoker();
             iFindResultProviderInvoker = new IFindResultProviderInvoker();
-            ServiceInitializer.Initialize();
+            com.prilatro.gardetix.impl.inksearch.ServiceInitializer.Initialize();
         }
 
             /// <summary>

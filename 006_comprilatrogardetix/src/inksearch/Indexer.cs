@@ -49,7 +49,7 @@ namespace com.prilatro.gardetix.inksearch
 	    static Indexer(){
             iRunnableInvoker = new IRunnableInvoker();
             iIndexingResultProviderInvoker = new IIndexingResultProviderInvoker();
-            ServiceInitializer.Initialize();
+            com.prilatro.gardetix.impl.inksearch.ServiceInitializer.Initialize();
         }
 	    
 	        /// <summary>

@@ -28,10 +28,17 @@ namespace com.prilatro.gardetix.impl.engine
 			{
 				/* load a service initializer */
 				string voTypeAsUTF8 = Library.voTypeToServiceName(engine.NativeReference, type);
-				string serviceName = voTypeAsUTF8.ToLower(CultureInfo.InvariantCulture);
+				string serviceName = voTypeAsUTF8 == null ? null : voTypeAsUTF8.ToLower(CultureInfo.InvariantCulture);
 				if (serviceName != null)
 				{
-					Assembly engineAssembly = Assembly.Load("com.prilatro.gardetix." + serviceName);
+					Assembly engineAssembly = null;
+					try
+					{
+						engineAssembly = Assembly.Load("com.prilatro.gardetix." + serviceName);
+					}
+					catch (Exception)
+					{
+					}
 					if (engineAssembly != null)
 					{
 						/* data -> com.prilatro.gardetix.impl.data.ServiceInitailizer */

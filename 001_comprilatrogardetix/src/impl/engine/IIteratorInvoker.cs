@@ -1,4 +1,6 @@
 namespace com.prilatro.gardetix.impl.engine {
+	using com.prilatro.gardetix.engine;
+
 
 
 
@@ -24,6 +26,30 @@ namespace com.prilatro.gardetix.impl.engine {
 
 		}
 
+
+		public unsafe bool IsAtEnd(EngineObject target)
+		{
+			IsAtEndNextParameters p;
+			p.engine = target.Engine.NativeReference;
+			p.target = target.NativeReference;
+			bool atEnd = Library.InvokeBooleanInterfaceFunction(p.engine, Library.GetInterface(p.engine, (int)VO_ENGINE_I.VO_IIterator), IS_AT_END, &p, (uint)sizeof(IsAtEndNextParameters));
+			if (!atEnd)
+			{
+				Library.GetError(p.engine);
+			}
+			return atEnd;
+		}
+
+		public unsafe void Next(EngineObject target)
+		{
+			IsAtEndNextParameters p;
+			p.engine = target.Engine.NativeReference;
+			p.target = target.NativeReference;
+			if (!Library.InvokeBooleanInterfaceFunction(p.engine, Library.GetInterface(p.engine, (int)VO_ENGINE_I.VO_IIterator), NEXT, &p, (uint)sizeof(IsAtEndNextParameters)))
+			{
+				Library.GetError(p.engine);
+			}
+		}
 	}
 
 

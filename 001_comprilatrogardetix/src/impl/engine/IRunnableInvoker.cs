@@ -1,4 +1,6 @@
 namespace com.prilatro.gardetix.impl.engine {
+	using com.prilatro.gardetix.engine;
+
 
 
 
@@ -24,6 +26,20 @@ namespace com.prilatro.gardetix.impl.engine {
 
 		}
 
+
+		public unsafe void Run(EngineObject target, Progress progress)
+		{
+			RunParameters p;
+			p.engine = target.Engine.NativeReference;
+			p.target = target.NativeReference;
+			p.progress = progress == null ? null : Library.GetFunctionPointerForDelegate(progress);
+			p.param = null;
+			if (!Library.InvokeBooleanInterfaceFunction(p.engine, Library.GetInterface(p.engine, (int)VO_ENGINE_I.VO_IRunnable), RUN, &p, (uint)sizeof(RunParameters)))
+			{
+				Library.GetError(p.engine);
+			}
+			System.GC.KeepAlive(progress);
+		}
 	}
 
 

@@ -195,6 +195,24 @@ namespace com.prilatro.gardetix.impl.engine {
 
 
 
+		public static unsafe void* CreateEngine(uint version, sbyte[] certificate) {
+
+			fixed (sbyte* bytes = certificate) {
+
+				voCertificate voCertificate;
+				voCertificate.bytes = bytes;
+				voCertificate.length = (uint)certificate.Length;
+				void* engine = voCreateEngine(version, &voCertificate, null);
+				if (engine == null) {
+					GetError(null);
+				}
+				return engine;
+			}
+
+		}
+
+
+
 		[DllImport("GardeTixEngine.dll", EntryPoint = "voDestroyEngine", CallingConvention = CallingConvention.Cdecl)]
 
 		[return: MarshalAs(UnmanagedType.U1)]

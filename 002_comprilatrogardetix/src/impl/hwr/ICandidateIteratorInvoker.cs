@@ -1,5 +1,6 @@
 using System.Runtime.InteropServices;
 using com.prilatro.gardetix;
+using com.prilatro.gardetix.hwr;
 using com.prilatro.gardetix.engine;
 using com.prilatro.gardetix.impl.engine;
 
@@ -21,6 +22,49 @@ public sealed class ICandidateIteratorInvoker : com.prilatro.gardetix.impl.engin
     private struct GetNormalizedRecognitionScoreSegmentsParameters {
         internal unsafe void* engine;
         internal unsafe void* target;
+    }
+
+    public string GetLabel(EngineObject target) {
+        return System.Text.Encoding.UTF8.GetString(GetLabel(target, null));
+    }
+
+    public unsafe byte[] GetLabel(EngineObject target, Charset charset) {
+        void* engine = target.Engine.NativeReference;
+        void* iface = Library.GetInterface(engine, (int)VO_HWR_I.VO_ICandidateIterator);
+        voString label = new voString();
+        GetLabelParameters p;
+        p.engine = engine;
+        p.target = target.NativeReference;
+        p.charset = charset == null ? null : charset.NativeReference;
+        p.label = &label;
+        if (!Library.InvokeBooleanInterfaceFunction(engine, iface, GET_LABEL, &p, (uint)sizeof(GetLabelParameters))) Library.GetError(engine);
+        byte[] bytes = new byte[label.byteCount];
+        fixed (byte* b = bytes) {
+            label.bytes = b;
+            if (!Library.InvokeBooleanInterfaceFunction(engine, iface, GET_LABEL, &p, (uint)sizeof(GetLabelParameters))) Library.GetError(engine);
+        }
+        return bytes;
+    }
+
+    public unsafe float GetNormalizedRecognitionScore(EngineObject target) {
+        void* engine = target.Engine.NativeReference;
+        GetNormalizedRecognitionScoreSegmentsParameters p;
+        p.engine = engine;
+        p.target = target.NativeReference;
+        float score = Library.InvokeFloatInterfaceFunction(engine, Library.GetInterface(engine, (int)VO_HWR_I.VO_ICandidateIterator), GET_NORMALIZED_RECOGNITION_SCORE, &p, (uint)sizeof(GetNormalizedRecognitionScoreSegmentsParameters));
+        if (score < 0) Library.GetError(engine);
+        return score;
+    }
+
+    public unsafe SegmentIterator GetSegments(EngineObject target) {
+        Engine owner = target.Engine;
+        void* engine = owner.NativeReference;
+        GetNormalizedRecognitionScoreSegmentsParameters p;
+        p.engine = engine;
+        p.target = target.NativeReference;
+        void* segments = (void*)Library.InvokeLongInterfaceFunction(engine, Library.GetInterface(engine, (int)VO_HWR_I.VO_ICandidateIterator), GET_SEGMENTS, &p, (uint)sizeof(GetNormalizedRecognitionScoreSegmentsParameters));
+        if (segments == null) Library.GetError(engine);
+        return (SegmentIterator)EngineObjectFactory.Create(owner, Library.GetType(engine, segments), segments);
     }
 }
 

@@ -14,6 +14,28 @@ public sealed class IWordIteratorInvoker : com.prilatro.gardetix.impl.engine.IIt
         internal unsafe void* charset;
         internal unsafe com.prilatro.gardetix.impl.engine.voString* str;
     }
+
+    public string Get(EngineObject target) {
+        return System.Text.Encoding.UTF8.GetString(Get(target, null));
+    }
+
+    public unsafe byte[] Get(EngineObject target, Charset charset) {
+        void* engine = target.Engine.NativeReference;
+        void* iface = Library.GetInterface(engine, (int)VO_HWR_I.VO_IWordIterator);
+        voString str = new voString();
+        GetParameters p;
+        p.engine = engine;
+        p.target = target.NativeReference;
+        p.charset = charset == null ? null : charset.NativeReference;
+        p.str = &str;
+        if (!Library.InvokeBooleanInterfaceFunction(engine, iface, GET, &p, (uint)sizeof(GetParameters))) Library.GetError(engine);
+        byte[] bytes = new byte[str.byteCount];
+        fixed (byte* b = bytes) {
+            str.bytes = b;
+            if (!Library.InvokeBooleanInterfaceFunction(engine, iface, GET, &p, (uint)sizeof(GetParameters))) Library.GetError(engine);
+        }
+        return bytes;
+    }
 }
 
 }

@@ -19,6 +19,29 @@ namespace com.prilatro.gardetix.impl.inksearch
 		}
 
 
+		public unsafe float GetGlobalScore(EngineObject target)
+		{
+			void* engine = target.Engine.NativeReference;
+			GetParameters p;
+			p.engine = engine;
+			p.target = target.NativeReference;
+			float score = Library.InvokeFloatInterfaceFunction(engine, Library.GetInterface(engine, (int) VO_INKSEARCH_I.VO_IFindResult), GET_GLOBAL_SCORE, &p, (uint) sizeof(GetParameters));
+			if (score < 0) Library.GetError(engine);
+			return score;
+		}
+
+		public unsafe com.prilatro.gardetix.inksearch.OccurrenceIterator GetOccurrences(EngineObject target)
+		{
+			Engine owner = target.Engine;
+			void* engine = owner.NativeReference;
+			GetParameters p;
+			p.engine = engine;
+			p.target = target.NativeReference;
+			void* obj = (void*) Library.InvokeLongInterfaceFunction(engine, Library.GetInterface(engine, (int) VO_INKSEARCH_I.VO_IFindResult), GET_OCCURRENCES, &p, (uint) sizeof(GetParameters));
+			if (obj == null) Library.GetError(engine);
+			return (com.prilatro.gardetix.inksearch.OccurrenceIterator) EngineObjectFactory.Create(owner, Library.GetType(engine, obj), obj);
+		}
+
 		public IFindResultInvoker(){}
 	}
 }

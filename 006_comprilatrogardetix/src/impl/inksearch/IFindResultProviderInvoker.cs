@@ -18,6 +18,18 @@ namespace com.prilatro.gardetix.impl.inksearch
 		}
 
 
+		public unsafe com.prilatro.gardetix.inksearch.FindResult GetResult(EngineObject target)
+		{
+			Engine owner = target.Engine;
+			void* engine = owner.NativeReference;
+			GetResultParameters p;
+			p.engine = engine;
+			p.target = target.NativeReference;
+			void* obj = (void*) Library.InvokeLongInterfaceFunction(engine, Library.GetInterface(engine, (int) VO_INKSEARCH_I.VO_IFindResultProvider), GET_RESULT, &p, (uint) sizeof(GetResultParameters));
+			if (obj == null) Library.GetError(engine);
+			return (com.prilatro.gardetix.inksearch.FindResult) EngineObjectFactory.Create(owner, Library.GetType(engine, obj), obj);
+		}
+
 		public IFindResultProviderInvoker(){}
 	}
 }
