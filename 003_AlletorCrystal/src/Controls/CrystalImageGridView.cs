@@ -671,8 +671,6 @@ namespace Alletor.Crystal.Controls
                 collector.CollectImages();
                 return;
             }
-
-            this.GridController = null;
         }
 
         #region Event Handlers
@@ -2234,7 +2232,7 @@ namespace Alletor.Crystal.Controls
                     default:
                         {
                             // check for CTRL + A or Select All
-                            if ((keyData & Keys.A) == Keys.A)
+                            if ((keyData & Keys.KeyCode) == Keys.A)
                             {
                                 if (this.CtrlKeyPressed == true)
                                 {
@@ -2244,22 +2242,22 @@ namespace Alletor.Crystal.Controls
                                 }
                             }
                             // check and direction arrow keys
-                            else if ((keyData & Keys.Right) == Keys.Right)
+                            else if ((keyData & Keys.KeyCode) == Keys.Right)
                             {
                                 MoveToRightImage();
                                 retValue = true;
                             }
-                            else if ((keyData & Keys.Left) == Keys.Left)
+                            else if ((keyData & Keys.KeyCode) == Keys.Left)
                             {
                                 MoveToLeftImage();
                                 retValue = true;
                             }
-                            else if ((keyData & Keys.Up) == Keys.Up)
+                            else if ((keyData & Keys.KeyCode) == Keys.Up)
                             {
                                 MoveUpImage();
                                 retValue = true;
                             }
-                            else if ((keyData & Keys.Down) == Keys.Down)
+                            else if ((keyData & Keys.KeyCode) == Keys.Down)
                             {
                                 MoveDownImage();
                                 retValue = true;

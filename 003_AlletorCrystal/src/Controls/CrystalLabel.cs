@@ -10,7 +10,7 @@ using System.ComponentModel;
 namespace Alletor.Crystal.Controls
 {
 	[DesignerCategory("code")]
-	[System.Windows.Forms.ToolboxItem( false )]
+	[System.ComponentModel.ToolboxItem( false )]
 	[System.Drawing.ToolboxBitmap(typeof(Label))]
 	public class CrystalLabel : CrystalGradientControl
 	{

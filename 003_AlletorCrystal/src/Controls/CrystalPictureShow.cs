@@ -284,7 +284,7 @@ namespace Alletor.Crystal.Controls
 
 			ImageAttributes imgAttrib = new ImageAttributes();
 			ColorMatrix clrMatrix = new ColorMatrix();
-			clrMatrix.Matrix33 = (float) 255 * (255 - _imageInterval);
+			clrMatrix.Matrix33 = (float) (255 - _imageInterval) * 0.003921569f;
 			imgAttrib.SetColorMatrix(clrMatrix);
 		
 			Rectangle rect = new Rectangle(
@@ -709,7 +709,6 @@ namespace Alletor.Crystal.Controls
 			_timerSlide.Enabled = false;
 			_timerNextImage.Enabled = false;
 			SwapImage();
-			_nextImageIndex++;
 			if (_nextImageIndex >= _crystalImageCollector.GridModel.Count)
 			{
 				_nextImageIndex = _crystalImageCollector.GridModel.Count - 1;

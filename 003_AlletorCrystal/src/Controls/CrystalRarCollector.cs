@@ -80,13 +80,13 @@ namespace Alletor.Crystal.Controls
 			
 			// Make the folder path for this image file's unpacked location
 			string unpackLocation = UnpackLocationRoot;
-			unpackLocation += @"\";
+			unpackLocation += Path.DirectorySeparatorChar;
 			unpackLocation += imageHash.ToString();
 			this.ImageLocation = unpackLocation;
 
-			// The trailing backslash marks the value as a folder, and the folder is created here
+			// The trailing separator marks the value as a folder, and the folder is created here
 			// so extraction has a destination.
-			this.ImageLocation += '\\';
+			this.ImageLocation += Path.DirectorySeparatorChar;
 
 			if( !Directory.Exists( ImageLocation ) )
 			{
@@ -168,7 +168,7 @@ namespace Alletor.Crystal.Controls
 			// Unpack Location is for storing extracted images
 			StringBuilder unpackLocation = new StringBuilder();
 			unpackLocation.Append( Application.UserAppDataPath );
-			unpackLocation.Append( @"\" );
+			unpackLocation.Append( Path.DirectorySeparatorChar );
 			unpackLocation.Append( "unpack" );
 			this.UnpackLocationRoot = unpackLocation.ToString();
 		}

@@ -204,7 +204,7 @@ namespace Alletor.Crystal.Controls
         }
 
 		/// <summary>
-		/// Only exact equality counts, so a thumbnail whose time differs in either direction from
+		/// Only equality (to the microsecond) counts, so a thumbnail whose time differs in either direction from
 		/// lastWriteTime is stale; a missing file or any exception gives false.
 		/// </summary>
 		public virtual bool Exists( string thumbFullPath, DateTime lastWriteTime )
@@ -215,7 +215,8 @@ namespace Alletor.Crystal.Controls
                 if( File.Exists( thumbFullPath ) )
                 {
                     // If the thumbnail is newer than the cache entry they are the same!
-                    return lastWriteTime == System.IO.File.GetLastWriteTime( thumbFullPath );
+                    // Equal to the microsecond: Mono stamps files no finer than that.
+                    return Math.Abs( ( lastWriteTime - System.IO.File.GetLastWriteTime( thumbFullPath ) ).Ticks ) < 10;
                 }
             }
             catch ( System.IO.FileNotFoundException fileNotFoundEx )
@@ -240,7 +241,7 @@ namespace Alletor.Crystal.Controls
 
 		/// <summary>
 		/// Images in one folder share one thumbnail folder: ThumbLocationRoot plus the hash of the
-		/// lowercased ImageLocation, e.g. root\-4711 for a hash of -4711. The folder is created
+		/// lowercased ImageLocation, e.g. root/-4711 for a hash of -4711. The folder is created
 		/// when absent.
 		/// </summary>
 		public virtual void AdjustThumbLocation(CrystalImageItem imageItem)
@@ -251,7 +252,7 @@ namespace Alletor.Crystal.Controls
 			int imageHash = lowercaseData.GetHashCode();
         
 			System.Text.StringBuilder location = new System.Text.StringBuilder(ThumbLocationRoot);
-			location.Append(@"\");
+			location.Append(Path.DirectorySeparatorChar);
 			location.Append( imageHash.ToString() );
 			imageItem.ThumbLocation = location.ToString();
 

@@ -1,0 +1,10 @@
+namespace Alletor.Crystal.Controls
+{
+	public enum CrystalBorderState
+	{
+		CrystalFrameRectBorder,
+		CrystalRoundedRectBorder,
+		CrystalSplitRectBorder,
+		CrystalRoundedRectFilledBorder
+	}
+}

@@ -1,0 +1,7 @@
+namespace Alletor.Crystal.Controls
+{
+	public enum CrystalSortType
+	{
+		ImageName
+	}
+}

@@ -1,0 +1,9 @@
+namespace Alletor.Crystal.Controls
+{
+	public enum SizeMode
+	{
+		RatioStretch,
+		Scrollable,
+		CDisplay
+	}
+}

@@ -1,0 +1,10 @@
+namespace Alletor.Crystal.Controls
+{
+	public enum SlideType
+	{
+		LeftSlide,
+		RightSlide,
+		TopSlide,
+		BottomSlide
+	}
+}
