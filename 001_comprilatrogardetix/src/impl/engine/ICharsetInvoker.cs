@@ -128,14 +128,7 @@ namespace com.prilatro.gardetix.impl.engine
 				p.inString = &inString;
 				p.outCharset = charset == null ? null : charset.NativeReference;
 				p.outString = &outString;
-				Invoke(p.engine, CONVERT, &p, (uint)sizeof(ConvertParameters));
-				byte[] result = new byte[outString.byteCount];
-				fixed (byte* output = result)
-				{
-					outString.bytes = output;
-					Invoke(p.engine, CONVERT, &p, (uint)sizeof(ConvertParameters));
-				}
-				return result;
+				return Library.InvokeStringInterfaceFunction(p.engine, Library.GetInterface(p.engine, (int)VO_ENGINE_I.VO_ICharset), CONVERT, &p, (uint)sizeof(ConvertParameters), &outString);
 			}
 		}
 

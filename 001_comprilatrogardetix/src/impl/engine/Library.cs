@@ -282,6 +282,17 @@ namespace com.prilatro.gardetix.impl.engine {
 
 		
 
+		// A string comes back in two calls: the first sets its byte count, the second fills its bytes.
+		public static unsafe byte[] InvokeStringInterfaceFunction(void* engine, void* address, int index, void* parameters, uint sizeOfParameters, voString* str) {
+			if (!InvokeBooleanInterfaceFunction(engine, address, index, parameters, sizeOfParameters)) GetError(engine);
+			byte[] bytes = new byte[str->byteCount];
+			fixed (byte* b = bytes) {
+				str->bytes = b;
+				if (!InvokeBooleanInterfaceFunction(engine, address, index, parameters, sizeOfParameters)) GetError(engine);
+			}
+			return bytes;
+		}
+
 		public static unsafe void* GetInterface(void* engine, int iface) {
 
 			void* @interface = voGetInterface(engine, iface);

@@ -47,13 +47,7 @@ public sealed class IAlphabetInvoker {
         p.index = index;
         p.charset = charset == null ? null : charset.NativeReference;
         p.str = &str;
-        if (!Library.InvokeBooleanInterfaceFunction(engine, iface, GET_SYMBOL_AT, &p, (uint)sizeof(GetSymbolAtParameters))) Library.GetError(engine);
-        byte[] bytes = new byte[str.byteCount];
-        fixed (byte* b = bytes) {
-            str.bytes = b;
-            if (!Library.InvokeBooleanInterfaceFunction(engine, iface, GET_SYMBOL_AT, &p, (uint)sizeof(GetSymbolAtParameters))) Library.GetError(engine);
-        }
-        return bytes;
+        return Library.InvokeStringInterfaceFunction(engine, iface, GET_SYMBOL_AT, &p, (uint)sizeof(GetSymbolAtParameters), &str);
     }
 }
 

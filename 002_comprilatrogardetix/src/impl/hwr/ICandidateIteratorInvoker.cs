@@ -37,13 +37,7 @@ public sealed class ICandidateIteratorInvoker : com.prilatro.gardetix.impl.engin
         p.target = target.NativeReference;
         p.charset = charset == null ? null : charset.NativeReference;
         p.label = &label;
-        if (!Library.InvokeBooleanInterfaceFunction(engine, iface, GET_LABEL, &p, (uint)sizeof(GetLabelParameters))) Library.GetError(engine);
-        byte[] bytes = new byte[label.byteCount];
-        fixed (byte* b = bytes) {
-            label.bytes = b;
-            if (!Library.InvokeBooleanInterfaceFunction(engine, iface, GET_LABEL, &p, (uint)sizeof(GetLabelParameters))) Library.GetError(engine);
-        }
-        return bytes;
+        return Library.InvokeStringInterfaceFunction(engine, iface, GET_LABEL, &p, (uint)sizeof(GetLabelParameters), &label);
     }
 
     public unsafe float GetNormalizedRecognitionScore(EngineObject target) {

@@ -28,13 +28,7 @@ public sealed class IWordIteratorInvoker : com.prilatro.gardetix.impl.engine.IIt
         p.target = target.NativeReference;
         p.charset = charset == null ? null : charset.NativeReference;
         p.str = &str;
-        if (!Library.InvokeBooleanInterfaceFunction(engine, iface, GET, &p, (uint)sizeof(GetParameters))) Library.GetError(engine);
-        byte[] bytes = new byte[str.byteCount];
-        fixed (byte* b = bytes) {
-            str.bytes = b;
-            if (!Library.InvokeBooleanInterfaceFunction(engine, iface, GET, &p, (uint)sizeof(GetParameters))) Library.GetError(engine);
-        }
-        return bytes;
+        return Library.InvokeStringInterfaceFunction(engine, iface, GET, &p, (uint)sizeof(GetParameters), &str);
     }
 }
 

@@ -57,14 +57,7 @@ namespace com.prilatro.gardetix.impl.inksearch
 			p.target = target.NativeReference;
 			p.charset = charset == null ? null : charset.NativeReference;
 			p.label = &label;
-			if (!Library.InvokeBooleanInterfaceFunction(engine, iface, GET_LABEL, &p, (uint) sizeof(GetLabelParameters))) Library.GetError(engine);
-			byte[] bytes = new byte[label.byteCount];
-			fixed (byte* b = bytes)
-			{
-				label.bytes = b;
-				if (!Library.InvokeBooleanInterfaceFunction(engine, iface, GET_LABEL, &p, (uint) sizeof(GetLabelParameters))) Library.GetError(engine);
-			}
-			return bytes;
+			return Library.InvokeStringInterfaceFunction(engine, iface, GET_LABEL, &p, (uint)sizeof(GetLabelParameters), &label);
 		}
 
 		public unsafe voInputRangeElement[] GetInputRange(EngineObject target)
