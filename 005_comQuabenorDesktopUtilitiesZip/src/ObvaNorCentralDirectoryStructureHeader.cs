@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text;
 
 namespace com.Quabenor.Desktop.Utilities.Zip
 {
@@ -77,7 +78,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 
       if ( FileNameLength > 0 )
       {
-        FileName = new string( br.ReadChars( FileNameLength ) );
+        FileName = Encoding.UTF8.GetString( br.ReadBytes( FileNameLength ) );
       }
 
       if ( ExtraFieldLength > 0 )
@@ -87,7 +88,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 
       if ( FileCommentLength > 0 )
       {
-        FileComment = new string( br.ReadChars( FileCommentLength ) );
+        FileComment = Encoding.UTF8.GetString( br.ReadBytes( FileCommentLength ) );
       }
 
       return br.BaseStream.Position - startIndex;
@@ -115,7 +116,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 
       if ( FileNameLength > 0 )
       {
-        br.Write( FileName.ToCharArray( 0, FileNameLength ) );
+        br.Write( Encoding.UTF8.GetBytes( FileName ) );
       }
 
       if ( ExtraFieldLength > 0 )
@@ -125,7 +126,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 
       if ( FileCommentLength > 0 )
       {
-        br.Write( FileComment.ToCharArray( 0, FileCommentLength ) );
+        br.Write( Encoding.UTF8.GetBytes( FileComment ) );
       }
     }
   }

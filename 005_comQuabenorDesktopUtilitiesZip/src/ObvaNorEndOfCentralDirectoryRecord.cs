@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text;
 
 namespace com.Quabenor.Desktop.Utilities.Zip
 {
@@ -58,7 +59,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 
       if ( ZIPFileCommentLength > 0 )
       {
-        ZIPFileComment = new string( br.ReadChars( ZIPFileCommentLength ) );
+        ZIPFileComment = Encoding.UTF8.GetString( br.ReadBytes( ZIPFileCommentLength ) );
       }
 
       return br.BaseStream.Position - startIndex;
@@ -77,7 +78,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 
       if ( ZIPFileCommentLength > 0 )
       {
-        char[] chars = ZIPFileComment.ToCharArray( 0, ZIPFileCommentLength );
+        byte[] chars = Encoding.UTF8.GetBytes( ZIPFileComment );
         br.Write( chars );
       }
     }

@@ -119,7 +119,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 		{
 			foreach (ObvaNorCentralDirectoryStructureHeader header in CentralDirectoryStructure.HeaderList)
 			{
-				if (header.FileName.ToUpper().StartsWith(srcFolder.ToUpper()))
+				if (header.FileName.ToUpper().StartsWith(srcFolder.ToUpper()) && header.FileName.Length > srcFolder.Length && "/\\".IndexOf(header.FileName[srcFolder.Length]) >= 0)
 				{
 					if (header.FileName.EndsWith("/") || header.FileName.EndsWith(@"\"))
 					{
@@ -383,7 +383,12 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 
 			//use forward slashes only to be compliant with note locker server expectation
 			localHeader.FileName = Path.Combine(relativePath, System.IO.Path.GetFileName(physicalPath)).Replace("\\", "/");
-			localHeader.FileNameLength = (ushort)localHeader.FileName.Length;
+			localHeader.FileNameLength = (ushort)System.Text.Encoding.UTF8.GetByteCount(localHeader.FileName);
+			if (localHeader.FileNameLength != localHeader.FileName.Length)
+			{
+				//  the name is UTF-8 outside ASCII: general-purpose bit 11 tells other readers so
+				localHeader.GeneralPurposeBitFlag |= 0x0800;
+			}
 			localHeader.ExtraFieldLength = 0;
 			localHeader.ExtraField = null;
 
@@ -595,8 +600,8 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 							CentralDirectoryStructure.Write(bw);
 
 							//  write out new EOCDR
-							EndOfCentralDirectoryRecord.NumberOfThisDisk = 1;
-							EndOfCentralDirectoryRecord.NumberOfTheDiskWithTheStart = 1;
+							EndOfCentralDirectoryRecord.NumberOfThisDisk = 0;
+							EndOfCentralDirectoryRecord.NumberOfTheDiskWithTheStart = 0;
 							EndOfCentralDirectoryRecord.TotalNumberOfEntriesOnThisDisk = (UInt16)CentralDirectoryStructure.HeaderList.Count;
 							EndOfCentralDirectoryRecord.TotalNumberOfEntries = (UInt16)CentralDirectoryStructure.HeaderList.Count;
 							EndOfCentralDirectoryRecord.SizeOfTheCentralDirectory = (UInt32)(bw.BaseStream.Position - newCentralDirRva);

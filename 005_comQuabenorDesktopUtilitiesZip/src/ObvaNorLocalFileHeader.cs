@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text;
 
 namespace com.Quabenor.Desktop.Utilities.Zip
 {
@@ -127,7 +128,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 
       if ( FileNameLength > 0 )
       {
-        FileName = new string( br.ReadChars( FileNameLength ) );
+        FileName = Encoding.UTF8.GetString( br.ReadBytes( FileNameLength ) );
       }
 
       if ( ExtraFieldLength > 0 )
@@ -154,7 +155,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 
       if ( FileNameLength > 0 )
       {
-        char[] filenamechars = FileName.ToCharArray( 0, FileNameLength );
+        byte[] filenamechars = Encoding.UTF8.GetBytes( FileName );
         br.Write( filenamechars );
       }
 

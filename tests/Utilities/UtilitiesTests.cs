@@ -38,10 +38,18 @@ namespace Quabenor.Tests.Utilities
                 var wav = new byte[44];
                 System.Text.Encoding.ASCII.GetBytes("RIFF").CopyTo(wav, 0);
                 System.Text.Encoding.ASCII.GetBytes("WAVEfmt ").CopyTo(wav, 8);
-                File.WriteAllBytes(Path.Combine(audio, "error.wav"), wav);
+                var old = new DateTime(2000, 1, 1);
+                foreach (string name in new[] { "error.wav", "DataStop.wav" })
+                {
+                    File.WriteAllBytes(Path.Combine(audio, name), wav);
+                    File.SetLastAccessTime(Path.Combine(audio, name), old);
+                }
                 SystemSoundPlayer.PlaySystemSound(SystemSoundPlayer.ESlimSounds.Error);
                 SystemSoundPlayer.PlaySystemSound(SystemSoundPlayer.ESlimSounds.startup);
                 SystemSoundPlayer.stopWave();
+                //  only the sound's own .wav is read (its access time moves); a missing one is skipped
+                Assert.True(File.GetLastAccessTime(Path.Combine(audio, "error.wav")) > old);
+                Assert.Equal(old, File.GetLastAccessTime(Path.Combine(audio, "DataStop.wav")));
             }
             finally { Directory.Delete(audio, true); }
         }

@@ -16,7 +16,7 @@ namespace Quabenor.Tests.Zip
         {
             _src = Path.Combine(_dir, "src");
             Directory.CreateDirectory(Path.Combine(_src, "sub"));
-            File.WriteAllText(Path.Combine(_src, "a.txt"), string.Concat(Enumerable.Repeat("pen and paper ", 400)));
+            File.WriteAllText(Path.Combine(_src, "caf\u00e9.txt"), string.Concat(Enumerable.Repeat("pen and paper ", 400)));
             var rnd = new byte[300];
             new Random(7).NextBytes(rnd);
             File.WriteAllBytes(Path.Combine(_src, "sub", "b.bin"), rnd);
@@ -41,7 +41,7 @@ namespace Quabenor.Tests.Zip
         {
             string zip = OtherWriterZip();
             var items = ObvaNor.GetFileItems(zip).OrderBy(i => i.FileName).ToList();
-            Assert.Equal(new[] { "a.txt", "sub/b.bin" }, items.Select(i => i.FileName.Replace('\\', '/')));
+            Assert.Equal(new[] { "caf\u00e9.txt", "sub/b.bin" }, items.Select(i => i.FileName.Replace('\\', '/')));
             Assert.Equal(5600u, items[0].UncompressedSize);
             Assert.True(items[0].Compressed);
             Assert.True(items[0].CompressedSize < items[0].UncompressedSize);
@@ -58,36 +58,39 @@ namespace Quabenor.Tests.Zip
             string zip = Path.Combine(_dir, "mine.zip");
             ObvaNor.AddItem(zip, _src, "");
             ObvaNor.ExtractAll(zip, Path.Combine(_dir, "all"));
-            AssertSame(Path.Combine(_src, "a.txt"), Path.Combine(_dir, "all", "src", "a.txt"));
+            AssertSame(Path.Combine(_src, "caf\u00e9.txt"), Path.Combine(_dir, "all", "src", "caf\u00e9.txt"));
             AssertSame(Path.Combine(_src, "sub", "b.bin"), Path.Combine(_dir, "all", "src", "sub", "b.bin"));
 
             ObvaNor.ExtractItem(zip, Path.Combine(_dir, "one"), "src/sub/b.bin");
             AssertSame(Path.Combine(_src, "sub", "b.bin"), Path.Combine(_dir, "one", "src", "sub", "b.bin"));
 
+            ObvaNor.AddItem(zip, Path.Combine(_src, "sub", "b.bin"), "src2");
             var file = new ObvaNorFile();
             file.Read(zip);
             file.ExtractItemsFromFolder("src", Path.Combine(_dir, "folder"));
-            AssertSame(Path.Combine(_src, "a.txt"), Path.Combine(_dir, "folder", "a.txt"));
+            AssertSame(Path.Combine(_src, "caf\u00e9.txt"), Path.Combine(_dir, "folder", "caf\u00e9.txt"));
+            Assert.False(File.Exists(Path.Combine(_dir, "folder", "b.bin")));
             var ms = new MemoryStream();
-            file.ExtractItem("src/a.txt", ms);
-            Assert.Equal(File.ReadAllBytes(Path.Combine(_src, "a.txt")), ms.ToArray());
+            file.ExtractItem("src/caf\u00e9.txt", ms);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(_src, "caf\u00e9.txt")), ms.ToArray());
         }
 
         [Fact]
         public void Z3_AddsItemsThatAnotherReaderAccepts()
         {
             string zip = Path.Combine(_dir, "add.zip");
-            ObvaNor.AddItem(zip, Path.Combine(_src, "a.txt"), "docs");
+            ObvaNor.AddItem(zip, Path.Combine(_src, "caf\u00e9.txt"), "docs");
             ObvaNor.AddItem(zip, Path.Combine(_src, "sub", "b.bin"), "", false);
             var file = new ObvaNorFile(zip);
             file.Read();
             file.AddItem(Path.Combine(_src, "sub"), "tree");
 
-            using (var archive = ZipFile.OpenRead(zip))
+            //  names without general-purpose bit 11 would be read as code page 437
+            using (var archive = ZipFile.Open(zip, ZipArchiveMode.Read, System.Text.Encoding.GetEncoding(437)))
             {
-                Assert.Equal(new[] { "docs/a.txt", "b.bin", "tree/sub/b.bin" }, archive.Entries.Select(e => e.FullName));
-                var text = new StreamReader(archive.GetEntry("docs/a.txt").Open()).ReadToEnd();
-                Assert.Equal(File.ReadAllText(Path.Combine(_src, "a.txt")), text);
+                Assert.Equal(new[] { "docs/caf\u00e9.txt", "b.bin", "tree/sub/b.bin" }, archive.Entries.Select(e => e.FullName));
+                var text = new StreamReader(archive.GetEntry("docs/caf\u00e9.txt").Open()).ReadToEnd();
+                Assert.Equal(File.ReadAllText(Path.Combine(_src, "caf\u00e9.txt")), text);
             }
             var items = ObvaNor.GetFileItems(zip);
             Assert.True(items[0].Compressed);
@@ -100,11 +103,14 @@ namespace Quabenor.Tests.Zip
             string zip = Path.Combine(_dir, "rm.zip");
             ObvaNor.AddItem(zip, _src, "");
             ObvaNor.RemoveItem(zip, "src/sub");
-            Assert.Equal(new[] { "src/a.txt" }, ObvaNor.GetFileItems(zip).Select(i => i.FileName));
+            Assert.Equal(new[] { "src/caf\u00e9.txt" }, ObvaNor.GetFileItems(zip).Select(i => i.FileName));
             ObvaNor.ExtractAll(zip, Path.Combine(_dir, "left"));
-            AssertSame(Path.Combine(_src, "a.txt"), Path.Combine(_dir, "left", "src", "a.txt"));
+            AssertSame(Path.Combine(_src, "caf\u00e9.txt"), Path.Combine(_dir, "left", "src", "caf\u00e9.txt"));
             using (var archive = ZipFile.OpenRead(zip))
                 Assert.Single(archive.Entries);
+            var file = new ObvaNorFile();
+            file.Read(zip);
+            Assert.Equal(0, file.EndOfCentralDirectoryRecord.NumberOfThisDisk + file.EndOfCentralDirectoryRecord.NumberOfTheDiskWithTheStart);
         }
 
         [Fact]
