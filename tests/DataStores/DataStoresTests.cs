@@ -6,6 +6,7 @@ using System.Security.Cryptography;
 using System.Text;
 using com.Quabenor.LDSlim.DAL;
 using com.Quabenor.LDSlim.Model;
+using com.Quabenor.LDSlim.Utils;
 using Xunit;
 
 namespace Quabenor.Tests.DataStores
@@ -64,11 +65,14 @@ namespace Quabenor.Tests.DataStores
         {
             var dal = At(NotebookDAL.CreateInstance(), NotebookDAL.NOTEBOOKDBNAME);
             NotebookModel a = Nb("A", "P1", 100), b = Nb("B", "P1", 200, true), c = Nb("C", "P2", 300);
+            string inLibrary = Path.Combine(Paths.MyQuabenorFolder, "Notebook Library", "A.nb");   // stored as ~ and the rest
+            a.FileName = inLibrary;
             dal.UpdateModels(new List<NotebookModel> { a, b, c });
             Assert.Equal(new[] { 1, 2, 3 }, new[] { a.NotebookID, b.NotebookID, c.NotebookID });
             Assert.Equal(2, dal.SelectNotebookForGUID("P1", "B", true).NotebookID);
             Assert.Null(dal.SelectNotebookForGUID("P1", "B", false));
-            Assert.Equal(1, dal.SelectNotebookByFileName("/lib/A.nb").NotebookID);
+            Assert.Equal(inLibrary, dal.SelectNotebookByFileName(inLibrary).FileName);
+            Assert.Equal(2, dal.SelectNotebookByFileName("/lib/B.nb").NotebookID);
             Assert.Equal(3, dal.SelectNotebookByPageAddressAndPenID(350, "P2").NotebookID);
             Assert.Null(dal.SelectNotebookByPageAddressAndPenID(350, "P1"));
             Assert.Equal(new List<int> { 1, 2 }, dal.SelectNotebookIDsForPen("P1"));
@@ -183,14 +187,14 @@ namespace Quabenor.Tests.DataStores
         {
             string path = Path.Combine(Dir, "fw.bnd");
             var dal = BundleDAL.CreateInstance(path);
-            dal.FirmwareVersion = "3.2"; dal.Description = "Pen update"; dal.CreationDate = new DateTime(2023, 2, 3, 4, 5, 6);
+            dal.FirmwareVersion = "3.2"; dal.Description = "Pen update"; dal.CreationDate = new DateTime(2023, 2, 3, 4, 5, 6); dal.FileFormatVersion = "3";
             dal.UpdateModels(new List<BundleModel> {
                 New(new BundleModel { FileName = "/pkg/fw.bin", Name = "fw", Type = "firmware", SizeInBytes = 100, Action = BundleModel.ActionType.Update }),
                 New(new BundleModel { FileName = "/pkg/a.app", Name = "a", IsHidden = true }) });
             Assert.Equal(Path.Combine(Dir, "fw.xml"), dal.DBName);   // a bundle store is plain xml
 
             var again = BundleDAL.CreateInstance(path);
-            Assert.Equal(("3.2", "Pen update", (DateTime?)new DateTime(2023, 2, 3, 4, 5, 6)), (again.FirmwareVersion, again.Description, again.CreationDate));
+            Assert.Equal(("3.2", "Pen update", (DateTime?)new DateTime(2023, 2, 3, 4, 5, 6), "3"), (again.FirmwareVersion, again.Description, again.CreationDate, again.FileFormatVersion));
             var fw = again.SelectByFileNameWithoutPath("fw.bin");
             Assert.Equal(("fw", 100, BundleModel.ActionType.Update), (fw.Name, fw.SizeInBytes, fw.Action));
             Assert.True(again.SelectByFileNameWithoutPath("a.app").IsHidden);
@@ -226,8 +230,12 @@ namespace Quabenor.Tests.DataStores
             Assert.Equal("renamed", bound.Single(s => s.SessionGUID == "b").SessionName);
 
             Assert.Equal(new[] { "b", "c", "d" }, dal.SelectMultipleByQuery("//Session", "@" + SessionDAL.SESSION_GUID).Select(s => s.SessionGUID));
+            dal.ForceDBReload = false;   // the loaded document goes with the file
             dal.DeleteAllItems();
             Assert.Empty(dal.SelectAllItems());
+            dal.UpdateModel(Ses("e", "P1", true));
+            dal.ForceDBReload = true;
+            Assert.Equal("e", dal.SelectAllItems().Single().SessionGUID);
 
             // ImportDB merges another store's rows (this one starts with an xml declaration); matching rows are kept
             string src = Path.Combine(Dir, "src.xml");

@@ -34,7 +34,7 @@ namespace com.Quabenor.LDSlim.DAL
         private DateTime? m_oCreationDate = null;
         private String m_sFirmwareVersion = "";
         private String _description = "";
-        private String _fileFormatVersion = "0";
+        private String _fileFormatVersion = null;
         private Object _bundleLock = new Object();
         #endregion Fields
 
@@ -282,7 +282,7 @@ namespace com.Quabenor.LDSlim.DAL
                             }
                         }
                     }
-                    return this._fileFormatVersion;
+                    return this._fileFormatVersion ?? "0";
                 }
             }
 

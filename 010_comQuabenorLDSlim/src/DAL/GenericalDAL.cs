@@ -444,6 +444,7 @@ namespace com.Quabenor.LDSlim.DAL
         {
             //just just remove the file
             if (File.Exists(DBName)) File.Delete(DBName);
+            _CoreXmlDoc = null;
         }
 
         #endregion methods

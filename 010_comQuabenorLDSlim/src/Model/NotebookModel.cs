@@ -95,7 +95,7 @@ namespace com.Quabenor.LDSlim.Model
             {
                 get
                 {
-                    if (_fileName.StartsWith("~\\"))
+                    if (_fileName.StartsWith("~" + System.IO.Path.DirectorySeparatorChar))
                         return _fileName.Replace("~", Paths.GetFolder(Paths.SpecialFolder.LocalData));
 
                     return _fileName; 
