@@ -3,13 +3,15 @@
  * dock (handle 1) with a serial, firmware version, penlets, Paper Replay sessions on notebooks, crash
  * text and a wedding ring, answers each call from that state and changes it as the pen would.
  * Searches, DFU detach/download, penlet install/uninstall, data transfers and LSP replies run on a
- * thread of its own and report through the registered Cdecl callbacks, in order.
+ * thread of its own, which ends when it has nothing left to deliver, and report through the
+ * registered Cdecl callbacks, in order.
  * Files: a penlet file's first line is its class name; a firmware file's first line is its version;
  * change lists, penlet data and the debug RAM list are written as text from the pen's state. */
 #include <pthread.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <time.h>
 #include <unistd.h>
 
 enum { EV_ATTACHED, EV_DETACHED, EV_STATE, EV_FIND_COMPLETED, EV_THREAD_ENTER, EV_THREAD_STATUS, EV_THREAD_EXIT };
@@ -67,8 +69,17 @@ static void *work(void *unused)
 {
     for (;;) {
         pthread_mutex_lock(&mu);
-        while (head == NULL)
-            pthread_cond_wait(&cv, &mu);
+        while (head == NULL) {
+            struct timespec until;
+            clock_gettime(CLOCK_REALTIME, &until);
+            until.tv_sec += 1;
+            if (pthread_cond_timedwait(&cv, &mu, &until) != 0 && head == NULL) {
+                /* nothing left to deliver: end, so that the host can exit; post() starts a new thread */
+                worker = 0;
+                pthread_mutex_unlock(&mu);
+                return unused;
+            }
+        }
         Job *j = head;
         head = j->next;
         if (head == NULL)
