@@ -17,8 +17,8 @@ namespace GARTATRO.Desktop.AFDDB
 
                 for (int i = 0; i < addresses.Length; ++i)
                 {
-                    Int16 section = 0;
-                    section = Int16.Parse(addresses[i]);
+                    UInt16 section = 0;
+                    section = UInt16.Parse(addresses[i]);
                     address |= (UInt64)section;
 
                     if (i < (addresses.Length - 1))

@@ -274,7 +274,9 @@ namespace Quabenor.Tests.Documents
             ulong a = LSPageAddress.ConvertPAtoAddress("1.2.3.4");
             Assert.Equal((1UL << 40) | (2UL << 28) | (3UL << 12) | 4, a);
             Assert.Equal("1.2.3.4", LSPageAddress.ConvertAddressToPA(a));
-            Assert.Equal("70.4095.30000.4095", LSPageAddress.ConvertAddressToPA(LSPageAddress.ConvertPAtoAddress("70.4095.30000.4095")));
+            Assert.Equal("70.4095.40000.4095", LSPageAddress.ConvertAddressToPA(LSPageAddress.ConvertPAtoAddress("70.4095.40000.4095")));
+            Assert.Equal(3299772465157UL, LSPageAddress.ConvertPAtoAddress(LSPageAddress.ConvertAddressToPA(3299772465157)));
+            Assert.Throws<OverflowException>(() => LSPageAddress.ConvertPAtoAddress("1.-2.3.4"));
             Assert.Throws<ArgumentException>(() => LSPageAddress.ConvertPAtoAddress("1.2.3"));
         }
     }
