@@ -59,7 +59,8 @@ namespace Schematrix
 				FileName = e.Key,
 				IsDirectory = e.IsDirectory,
 				UnpackedSize = e.Size,
-				FileTime = e.LastModifiedTime ?? DateTime.MinValue
+				// RAR 5 entry times come as UTC; the caller compares and shows local times
+				FileTime = e.LastModifiedTime is DateTime t && t.Kind == DateTimeKind.Utc ? t.ToLocalTime() : e.LastModifiedTime ?? DateTime.MinValue
 			};
 			return true;
 		}

@@ -17,6 +17,7 @@ namespace Quabenor.Tests.Crystal
             public int? Score { get; set; }
             public Kind Kind { get; set; }
             public DateTime Born { get; set; }
+            public string Mail => Name + "@" + City;
             public int CompareTo(Person o) => Year != o.Year ? Year.CompareTo(o.Year) : string.CompareOrdinal(Name, o.Name);
             public override string ToString() => Name;
         }
@@ -34,6 +35,8 @@ namespace Quabenor.Tests.Crystal
         public void C17_SortsByPropertyList()
         {
             Assert.Equal("bcad", Sort("-year, name"));
+            Assert.Equal("dacb", Sort("year,city,mail,-name"));   // four properties, three of them text, after the first
+            Assert.Equal("acbd", Sort("score,city,mail,-name"));  // a nullable first
             Assert.Equal("dabc", Sort(""));              // no property: T's own CompareTo
         }
 

@@ -155,6 +155,9 @@ namespace Quabenor.Tests.Crystal
                 using (Hold(Keys.Control)) { x.G.Wheel(120); x.G.Wheel(-120); }
                 Assert.Equal(new[] { true, false }, zooms.Select(z => z.ZoomUp));
                 Assert.Equal(0.5f, zooms[0].ZoomFactor);
+
+                x.G.ZoomFactor = 1f / 256;                                            // a cell rounds to 0 pixels
+                Assert.Equal(new Point(5 + 3 * 65, 5), x.M[3].CellRect.Location);
             }
         }
 

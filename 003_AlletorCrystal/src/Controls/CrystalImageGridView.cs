@@ -1590,12 +1590,12 @@ namespace Alletor.Crystal.Controls
             {
                 int displayImagesAcross;
 
-                displayImagesAcross = ((this.Parent.Width - Convert.ToInt32(GridMargin * 2 * _zoom)) / Convert.ToInt32(this.CellWidth * _zoom));
+                displayImagesAcross = ((this.Parent.Width - Convert.ToInt32(GridMargin * 2 * _zoom)) / Math.Max(1, Convert.ToInt32(this.CellWidth * _zoom)));
                 if (displayImagesAcross < 1)
                     displayImagesAcross = 1;
 
                 // here we figure out how many images we can display based on the zoom factor
-                int displayImagesHigh = ((this.Parent.Height - Convert.ToInt32(GridMargin * 2 * _zoom)) / Convert.ToInt32(this.CellHeight * _zoom));
+                int displayImagesHigh = ((this.Parent.Height - Convert.ToInt32(GridMargin * 2 * _zoom)) / Math.Max(1, Convert.ToInt32(this.CellHeight * _zoom)));
                 if (displayImagesHigh < 1)
                     displayImagesHigh = 1;
 

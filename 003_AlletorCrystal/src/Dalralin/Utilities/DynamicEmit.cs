@@ -4,8 +4,9 @@ using System.Reflection.Emit;
 
 namespace Dalralin.Utilities {
 	/// <summary>
-	/// The IL steps DynamicComparer emits, over the generator of one DynamicMethod. shortForm picks
-	/// the one-byte branch forms.
+	/// The IL steps DynamicComparer emits, over the generator of one DynamicMethod. Branches take the
+	/// long form whatever shortForm asks: a one-byte branch reaches only 127 bytes, which the code of
+	/// three properties can pass.
 	/// </summary>
 	public class DynamicEmit {
 		private readonly ILGenerator il;
@@ -50,8 +51,8 @@ namespace Dalralin.Utilities {
 		public void Pop() { il.Emit(OpCodes.Pop); }
 		public void Negate() { il.Emit(OpCodes.Neg); }
 		public void Return() { il.Emit(OpCodes.Ret); }
-		public void Branch(Label label, bool shortForm) { il.Emit(shortForm ? OpCodes.Br_S : OpCodes.Br, label); }
-		public void BranchIfNotNull(Label label, bool shortForm) { il.Emit(shortForm ? OpCodes.Brtrue_S : OpCodes.Brtrue, label); }
-		public void BranchIfNonZero(Label label, bool shortForm) { il.Emit(shortForm ? OpCodes.Brtrue_S : OpCodes.Brtrue, label); }
+		public void Branch(Label label, bool shortForm) { il.Emit(OpCodes.Br, label); }
+		public void BranchIfNotNull(Label label, bool shortForm) { il.Emit(OpCodes.Brtrue, label); }
+		public void BranchIfNonZero(Label label, bool shortForm) { il.Emit(OpCodes.Brtrue, label); }
 	}
 }
