@@ -158,7 +158,7 @@ char *voTypeToServiceName(void *engine, int type) {
   GUARD;
   vo_error(engine, VO_NO_ERROR);
   if (type < 0 || type >= VO_MAX_ID || !has_type[type] || !types[type].service) return vo_error(engine, VO_NO_SUCH_TYPE), NULL;
-  return strdup(types[type].service);
+  return (char *)types[type].service; /* library-owned, as the real engine returns it */
 }
 
 void *voGetInterface(void *engine, int iface) {

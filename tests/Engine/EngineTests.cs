@@ -209,6 +209,8 @@ namespace Tests.EngineCore
             var unknown = EngineObjectFactory.Create(engine, 999, charset.Clone().NativeReference);
             Assert.Equal("Unknown", unknown.GetType().Name);
             Assert.True(unknown.IsSame(charset));
+            // a type that the engine names a service for, but that no class registers
+            Assert.Equal("Unknown", EngineObjectFactory.Create(engine, 0, charset.Clone().NativeReference).GetType().Name);
         }
 
         class IntStroke : IIntStroke

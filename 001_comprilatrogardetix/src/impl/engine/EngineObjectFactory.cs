@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Globalization;
 using System.Reflection;
+using System.Runtime.InteropServices;
 
 namespace com.prilatro.gardetix.impl.engine
 {
@@ -27,7 +28,7 @@ namespace com.prilatro.gardetix.impl.engine
 			if (conc == null)
 			{
 				/* load a service initializer */
-				string voTypeAsUTF8 = Library.voTypeToServiceName(engine.NativeReference, type);
+				string voTypeAsUTF8 = Marshal.PtrToStringAnsi(Library.voTypeToServiceName(engine.NativeReference, type));
 				string serviceName = voTypeAsUTF8 == null ? null : voTypeAsUTF8.ToLower(CultureInfo.InvariantCulture);
 				if (serviceName != null)
 				{

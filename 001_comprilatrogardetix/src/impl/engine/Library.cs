@@ -37,6 +37,8 @@ namespace com.prilatro.gardetix.impl.engine {
 
 				void* handle = LoadLibrary((string)library.GetValue("Path", "GardeTixEngine.dll"));
 
+				library.Close();
+
 				if (handle == null) {
 
 					throw new System.DllNotFoundException("unable to find the native GardeTixEngine library");
@@ -44,8 +46,6 @@ namespace com.prilatro.gardetix.impl.engine {
 				}
 
 				unloader = new LibraryUnloader(handle);
-
-				library.Close();
 
 			}
 
@@ -113,7 +113,7 @@ namespace com.prilatro.gardetix.impl.engine {
 
 		[DllImport("GardeTixEngine.dll", EntryPoint = "voTypeToServiceName", CallingConvention = CallingConvention.Cdecl)]
 
-		internal static extern unsafe string voTypeToServiceName(void* engine, int type);		
+		internal static extern unsafe System.IntPtr voTypeToServiceName(void* engine, int type);		
 
 #endregion
 
