@@ -49,6 +49,7 @@ namespace Tests.Recognition
             recognizer.Attach(Ink.Alphabet(engine));
             recognizer.Source = Input("cab bad");
             recognizer.ResetTextCandidateListSize();
+            recognizer.ResetDisableMultipleLines();
             recognizer.Run();
             RecognitionResult result = recognizer.Result;
             CandidateIterator text = result.Candidates;
