@@ -88,6 +88,7 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
 				this.penUndockedEvent.Reset();
 				this.penThreadEnterEvent.Reset();
 				this.penThreadExitEvent.Reset();
+				this._exitType = PulsePenConnection.PenActionExitTypes.PA_EXIT_FAILED;
 				PenConnection.CreateInstance().PenThreadEnter += new PenConnection.PenThreadEnterHandler(this.DfuManager_PenThreadEnter);
 				PenConnection.CreateInstance().PenThreadStatus += new PenConnection.PenThreadStatusHandler(this.DfuManager_PenThreadStatus);
 				PenConnection.CreateInstance().PenThreadExit += new PenConnection.PenThreadExitHandler(this.DfuManager_PenThreadExit);

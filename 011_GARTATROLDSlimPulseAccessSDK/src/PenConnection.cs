@@ -54,14 +54,16 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
 
 		public static bool TryLockPen(string penSerNo)
 		{
+			AutoResetEvent penLock;
 			lock (_penLockList)
 			{
 				if (!_penLockList.ContainsKey(penSerNo))
 				{
 					_penLockList.Add(penSerNo, new AutoResetEvent(true));
 				}
+				penLock = _penLockList[penSerNo];
 			}
-			if (_penLockList[penSerNo].WaitOne(0, true))
+			if (penLock.WaitOne(0, true))
 			{
 				Logger.LogCategory("Try Pen Lock=True SN:" + penSerNo, "PEN LOCK");
 				return true;
@@ -72,14 +74,16 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
 
 		public static void LockPen(string penSerNo)
 		{
+			AutoResetEvent penLock;
 			lock (_penLockList)
 			{
 				if (!_penLockList.ContainsKey(penSerNo))
 				{
 					_penLockList.Add(penSerNo, new AutoResetEvent(true));
 				}
+				penLock = _penLockList[penSerNo];
 			}
-			_penLockList[penSerNo].WaitOne();
+			penLock.WaitOne();
 			Logger.LogCategory("Pen Locked SN:" + penSerNo, "PEN LOCK");
 		}
 

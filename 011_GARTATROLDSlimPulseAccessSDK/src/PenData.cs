@@ -69,6 +69,7 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
 
                     if (_penletTransferCompleteEventList.ContainsKey((int)penHandle))
                     {
+                        _penletTransferCompleteEventList[(int)penHandle].Close();
                         _penletTransferCompleteEventList.Remove((int)penHandle);
                     }
                 }
@@ -120,6 +121,7 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
 
                     if (_penletTransferCompleteEventList.ContainsKey((int)penHandle))
                     {
+                        _penletTransferCompleteEventList[(int)penHandle].Close();
                         _penletTransferCompleteEventList.Remove((int)penHandle);
                     }
                 }

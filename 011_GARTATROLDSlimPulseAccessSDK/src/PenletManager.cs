@@ -171,6 +171,7 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
                 PenConnection.CreateInstance().PenThreadStatus -= new PenConnection.PenThreadStatusHandler(PenletManager_PenThreadStatus);
                 PenConnection.CreateInstance().PenThreadExit -= new PenConnection.PenThreadExitHandler(PenletManager_PenThreadExit);
 
+                lock (_penletInstallCompleteThreadExitInfo)
                 lock (_penletInstallCompleteEventList)
                 {
                     _penletInstallCompleteEventList.Remove(hwPen.PenHandle);
@@ -274,6 +275,7 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
                 PenConnection.CreateInstance().PenThreadEnter -= new PenConnection.PenThreadEnterHandler(PenletManager_PenThreadEnter);
                 PenConnection.CreateInstance().PenThreadExit -= new PenConnection.PenThreadExitHandler(PenletManager_UninstallPenlet_PenThreadExit);
 
+                lock (_penletUninstallCompleteThreadExitInfo)
                 lock (_penletUninstallCompleteEventList)
                 {
                     _penletUninstallCompleteEventList.Remove(hwPen.PenHandle);
