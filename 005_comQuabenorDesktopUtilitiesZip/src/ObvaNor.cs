@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 
 // Does platform -independent zip manipulation
 
@@ -15,7 +16,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
         lszf.ExtractItem( itemToExtract, destFolder, true );
       }
 
-      return true;
+      return File.Exists( zipFile );
     }
 
     public static bool ExtractAll( string zipFile, string destFolder )
@@ -25,7 +26,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
       {
         lszf.ExtractAll( destFolder );
       }
-      return true;
+      return File.Exists( zipFile );
     }
 
     public static bool RemoveItem( string zipFile, string itemToRemove )
@@ -36,7 +37,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
         lsz.RemoveItem( itemToRemove );
       }
 
-      return true;
+      return File.Exists( zipFile );
     }
 
     public static bool AddItem( string zipFile, string physicalPath, string relativePath )

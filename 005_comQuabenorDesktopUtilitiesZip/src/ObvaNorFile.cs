@@ -52,7 +52,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 			{
 				return true;
 			}
-			using (var br = new BinaryReader(File.Open(path, FileMode.Open)))
+			using (var br = new BinaryReader(File.OpenRead(path)))
 			{
 				long pos = br.BaseStream.Length;
 				int range = 22; /* Minimum location */
@@ -270,14 +270,14 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 				throw new InvalidOperationException("Unsupported compression  method: " + cdsh.CompressionMethod.ToString("X"));
 			}
 
-			using (BinaryReader br = new BinaryReader(File.Open(FilePath, FileMode.Open)))
+			using (BinaryReader br = new BinaryReader(File.OpenRead(FilePath)))
 			{
 				//  seek to the begginning of the local file header
 				br.BaseStream.Position = cdsh.RelativeOffsetOfLocalHeader;
 				var sig = br.ReadUInt32();
 				if (sig != ObvaNorConstants.LocalFileHeaderSignature)
 				{
-					return;
+					throw new InvalidZipFileFormatException("LocalFileHeader signature missing: " + fileName);
 				}
 
 				ObvaNorLocalFileHeader lfh = new ObvaNorLocalFileHeader();
@@ -303,10 +303,14 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 								uint bytesLeft = dataLength - bytesRead;
 								uint bytesToReadNow = bytesLeft > bufferLength ? bufferLength : bytesLeft;
 
-								checkedStream.Read(buffer, 0, (int)bytesToReadNow);
-								outStream.Write(buffer, 0, (int)bytesToReadNow);
+								int readNow = checkedStream.Read(buffer, 0, (int)bytesToReadNow);
+								if (readNow <= 0)
+								{
+									throw new InvalidZipFileFormatException("File data ends early: " + fileName);
+								}
+								outStream.Write(buffer, 0, readNow);
 								outStream.Flush();
-								bytesRead += bytesToReadNow;
+								bytesRead += (uint)readNow;
 							}
 						}
 					}
@@ -497,7 +501,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 			{
 				using (var crc32Stream = compress ? new ObvaNorCrc32Stream(deflateMaybeStream) : new ObvaNorCrc32Stream(bw.BaseStream))
 				{
-					using (var srcFile = new FileStream(srcFilePath, FileMode.Open))
+					using (var srcFile = File.OpenRead(srcFilePath))
 					{
 						var dataLength = (uint)srcFile.Length;
 

@@ -61,8 +61,11 @@ namespace Quabenor.Tests.Zip
             AssertSame(Path.Combine(_src, "caf\u00e9.txt"), Path.Combine(_dir, "all", "src", "caf\u00e9.txt"));
             AssertSame(Path.Combine(_src, "sub", "b.bin"), Path.Combine(_dir, "all", "src", "sub", "b.bin"));
 
-            ObvaNor.ExtractItem(zip, Path.Combine(_dir, "one"), "src/sub/b.bin");
+            using (File.OpenRead(zip))  //  another reader holds the archive open
+                Assert.True(ObvaNor.ExtractItem(zip, Path.Combine(_dir, "one"), "src/sub/b.bin"));
             AssertSame(Path.Combine(_src, "sub", "b.bin"), Path.Combine(_dir, "one", "src", "sub", "b.bin"));
+            Assert.False(ObvaNor.ExtractItem(Path.Combine(_dir, "missing.zip"), Path.Combine(_dir, "one"), "src"));
+            Assert.False(ObvaNor.ExtractAll(Path.Combine(_dir, "missing.zip"), Path.Combine(_dir, "one")));
 
             ObvaNor.AddItem(zip, Path.Combine(_src, "sub", "b.bin"), "src2");
             var file = new ObvaNorFile();
@@ -79,7 +82,8 @@ namespace Quabenor.Tests.Zip
         public void Z3_AddsItemsThatAnotherReaderAccepts()
         {
             string zip = Path.Combine(_dir, "add.zip");
-            ObvaNor.AddItem(zip, Path.Combine(_src, "caf\u00e9.txt"), "docs");
+            using (File.OpenRead(Path.Combine(_src, "caf\u00e9.txt")))  //  another reader holds the file open
+                ObvaNor.AddItem(zip, Path.Combine(_src, "caf\u00e9.txt"), "docs");
             ObvaNor.AddItem(zip, Path.Combine(_src, "sub", "b.bin"), "", false);
             var file = new ObvaNorFile(zip);
             file.Read();
@@ -102,7 +106,8 @@ namespace Quabenor.Tests.Zip
         {
             string zip = Path.Combine(_dir, "rm.zip");
             ObvaNor.AddItem(zip, _src, "");
-            ObvaNor.RemoveItem(zip, "src/sub");
+            Assert.True(ObvaNor.RemoveItem(zip, "src/sub"));
+            Assert.False(ObvaNor.RemoveItem(Path.Combine(_dir, "missing.zip"), "src"));
             Assert.Equal(new[] { "src/caf\u00e9.txt" }, ObvaNor.GetFileItems(zip).Select(i => i.FileName));
             ObvaNor.ExtractAll(zip, Path.Combine(_dir, "left"));
             AssertSame(Path.Combine(_src, "caf\u00e9.txt"), Path.Combine(_dir, "left", "src", "caf\u00e9.txt"));
