@@ -16,6 +16,7 @@ namespace GARTATRO.Common.Util.Logger
         #region Properties
 
         private static StreamWriter logStream;
+        private static string logStreamFile;
 
         #region public static ELogLevel LogLevel
         public static ELogLevel LogLevel
@@ -85,6 +86,8 @@ namespace GARTATRO.Common.Util.Logger
                 FileInfo fi = new FileInfo(logFile);
                 if (fi.Length > _maxSize)
                 {//need to truncate file
+                    //CLOSE the open log, the next message opens it again
+                    CloseLog();
 
                     //GET log file contents
                     FileStream fsSource = File.OpenRead(logFile);
@@ -236,6 +239,10 @@ namespace GARTATRO.Common.Util.Logger
             try
             {
 
+                // if the stream is open on another file.. close it
+                if (logStream != null && logStreamFile != logFile)
+                    CloseLog();
+
                 // if the stream is not open.. open it
                 if (logStream == null)
                 {
@@ -244,6 +251,7 @@ namespace GARTATRO.Common.Util.Logger
                     // allow Read or Write Sharing
                     fstream = new FileStream(logFile, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
                     logStream = new StreamWriter(fstream);
+                    logStreamFile = logFile;
                 }
 
                 // if still null - could not get a handle

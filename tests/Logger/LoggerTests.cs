@@ -43,9 +43,13 @@ namespace Quabenor.Tests.Logger
             Log.LogLevel = Log.ELogLevel.Error;
             Log.LogCategory("hidden", "Connection");
             Log.LogTiming("hidden too", "Transfer", TimeSpan.FromMilliseconds(1));
+            string other = Path.Combine(_dir, "other.log");
+            Log.LogError("elsewhere", other);
             Log.LogError(new InvalidOperationException("bad state"));
 
             string text = Written();
+            Assert.Contains("*** elsewhere", File.ReadAllText(other));
+            Assert.DoesNotContain("elsewhere", text);
             Assert.Contains("*** disk full", text);
             Assert.Contains("[Connection          ] pen docked", text);
             Assert.Contains("[Transfer            ] 12 Milliseconds. sync", text);
@@ -63,6 +67,12 @@ namespace Quabenor.Tests.Logger
             var kept = File.ReadAllBytes(file);
             Assert.Equal((2 << 20) - 262144, kept.Length);
             Assert.Equal(data.Skip(data.Length - kept.Length).ToArray(), kept);
+
+            File.WriteAllBytes(Path.Combine(_dir, "test.log"), data);
+            Log.LogError("before trim");
+            Log.ManageLogFile();
+            Log.LogError("after trim");
+            Assert.Contains("after trim", Written());
 
             Log.LogError("before close");
             Log.CloseLog();
