@@ -29,6 +29,22 @@ namespace Quabenor.Tests.DataStores
             { byte[] b = Encoding.UTF8.GetBytes(xml); cs.Write(b, 0, b.Length); }
         }
 
+        // A step run under another regional culture: a store written under one and read under another.
+        static void In(string culture, Action step)
+        {
+            var old = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(culture);
+            try { step(); } finally { System.Threading.Thread.CurrentThread.CurrentCulture = old; }
+        }
+
+        // A caller's own store: no HydrateItem of its own, and the create text it is given.
+        class OwnDAL : GenericalDAL<BundleModel>
+        {
+            readonly string create;
+            public OwnDAL(string file, string createText) : base(Path.GetDirectoryName(file), Path.GetFileName(file), "Bundle", "entry", "filename") { create = createText; }
+            protected override string GetCreateText() => create;
+        }
+
         static NotebookModel Nb(string guid, string pen, ulong start, bool retired = false) => New(new NotebookModel
         {
             NotebookSerialNo = guid, NotebookName = "N" + guid, FileName = "/lib/" + guid + ".nb", SourceID = pen,
@@ -58,6 +74,9 @@ namespace Quabenor.Tests.DataStores
             Assert.True(File.Exists(Path.Combine(Dir, "Application.lsed")));
             ApplicationModel back = dal.SelectSingleItem();
             Assert.Equal(("g-1", true, "1.14", when), (back.InstallGUID, back.IsRegistered, back.LastRunVersion, back.InstallDate));
+            back.InstallDate = when.AddMilliseconds(500); back.IsModified = true;   // seconds with a fraction: decimal comma, then decimal point
+            In("de-DE", () => dal.UpdateModel(back));
+            In("en-US", () => Assert.Equal(when.AddMilliseconds(500), dal.SelectSingleItem().InstallDate));
         }
 
         [Fact]
@@ -99,6 +118,8 @@ namespace Quabenor.Tests.DataStores
             PenAppDAL.RemoveAllEntriesForPen("P1");
             Assert.Equal("c", apps.SelectAllItems().Single().Name);
             Assert.Single(lib.SelectAllItems());
+            In("de-DE", () => { apps.UpdateModel(App("de", "P2")); lib.UpdateModel(App("de", "P2")); });   // day.month, read as month/day
+            In("en-US", () => Assert.Equal((new DateTime(2020, 1, 2), new DateTime(2020, 1, 2)), (apps.SelectByField(PenAppDAL.APP_NAME, "de").CreationDate, lib.SelectByField(PenLibraryAppDAL.APP_NAME, "de").CreationDate)));
         }
 
         [Fact]
@@ -130,6 +151,8 @@ namespace Quabenor.Tests.DataStores
             Assert.Equal((QueueModel.TransferStatusType.Completed, 7, "2.1", fw.CreationDate), (back.TransferStatus, back.BundleID, back.FileVersion, back.CreationDate));
             var pa = new PenAppModel(back);
             Assert.Equal((PenAppModel.EAppType.Firmware, "P1", 12), (pa.AppType, pa.PenID, pa.SizeInKB));
+            In("de-DE", () => dal.UpdateModel(New(new QueueModel { FileName = "de.bin", CreationDate = fw.CreationDate })));
+            In("en-US", () => Assert.Equal(fw.CreationDate, dal.SelectByField(QueueDAL.QUEUE_FILENAME, "de.bin").CreationDate));
         }
 
         [Fact]
@@ -172,6 +195,7 @@ namespace Quabenor.Tests.DataStores
             UserMetricsDAL.AddMetric("note", "x", "P2", new DateTime(2020, 1, 1));
             dal.StartPending();
             UserMetricsDAL.IncrementMetric("pending");
+            UserMetricsDAL.IncrementMetric("pending");
             Assert.Null(dal.SelectByField(UserMetricsDAL.METRICS_NAME, "pending"));
             dal.CloseAndSavePending(false);
             Assert.Equal("2", dal.SelectByField(UserMetricsDAL.METRICS_NAME, UserMetricsDAL.PEN_CRASH).Value);
@@ -179,7 +203,7 @@ namespace Quabenor.Tests.DataStores
             Assert.Equal(4, dal.SelectAllItems().Count);
             string text = dal.GetMetricsAsText();
             Assert.Contains("<Metrics version=\"1.3\"", text);
-            Assert.Contains("name=\"pending\" value=\"1\"", text);
+            Assert.Contains("name=\"pending\" value=\"2\"", text);
         }
 
         [Fact]
@@ -187,14 +211,16 @@ namespace Quabenor.Tests.DataStores
         {
             string path = Path.Combine(Dir, "fw.bnd");
             var dal = BundleDAL.CreateInstance(path);
-            dal.FirmwareVersion = "3.2"; dal.Description = "Pen update"; dal.CreationDate = new DateTime(2023, 2, 3, 4, 5, 6); dal.FileFormatVersion = "3";
+            dal.FirmwareVersion = "3.2"; dal.Description = "Pen update"; dal.FileFormatVersion = "3";
+            Assert.Equal("1.0", dal.DBVersion);   // the new store's own fields are read
+            In("de-DE", () => dal.CreationDate = new DateTime(2023, 2, 3, 4, 5, 6));
             dal.UpdateModels(new List<BundleModel> {
                 New(new BundleModel { FileName = "/pkg/fw.bin", Name = "fw", Type = "firmware", SizeInBytes = 100, Action = BundleModel.ActionType.Update }),
                 New(new BundleModel { FileName = "/pkg/a.app", Name = "a", IsHidden = true }) });
             Assert.Equal(Path.Combine(Dir, "fw.xml"), dal.DBName);   // a bundle store is plain xml
 
             var again = BundleDAL.CreateInstance(path);
-            Assert.Equal(("3.2", "Pen update", (DateTime?)new DateTime(2023, 2, 3, 4, 5, 6), "3"), (again.FirmwareVersion, again.Description, again.CreationDate, again.FileFormatVersion));
+            In("en-US", () => Assert.Equal(("3.2", "Pen update", (DateTime?)new DateTime(2023, 2, 3, 4, 5, 6), "3"), (again.FirmwareVersion, again.Description, again.CreationDate, again.FileFormatVersion)));
             var fw = again.SelectByFileNameWithoutPath("fw.bin");
             Assert.Equal(("fw", 100, BundleModel.ActionType.Update), (fw.Name, fw.SizeInBytes, fw.Action));
             Assert.True(again.SelectByFileNameWithoutPath("a.app").IsHidden);
@@ -244,6 +270,14 @@ namespace Quabenor.Tests.DataStores
             bnd.UpdateModel(New(new BundleModel { FileName = "/p/a.app", Name = "a", SizeInBytes = 1 }));
             bnd.ImportDB(src);
             Assert.Equal(new[] { ("a", 1), ("x", 0) }, bnd.SelectAllItems().Select(e => (e.Name, e.SizeInBytes)).OrderBy(e => e.Name));
+
+            var own = new OwnDAL(Path.Combine(Dir, "own.xml"), "<Bundle/>");   // an error not about the entry keeps it
+            File.WriteAllText(own.DBName, "<Bundle><entry filename=\"/p/x.bin\"/></Bundle>");
+            Assert.Throws<NotImplementedException>(() => own.SelectAllItems());
+            Assert.Contains("x.bin", File.ReadAllText(own.DBName));
+            var late = new OwnDAL(Path.Combine(Dir, "late.xml"), null);   // a not-found handler that makes the store and asks to load again
+            late.DBNotFound += (string db, out string text) => { text = null; File.WriteAllText(db, "<Bundle/>"); return true; };
+            Assert.Empty(late.SelectAllItems());
         }
 
         [Fact]

@@ -545,8 +545,8 @@ namespace com.Quabenor.LDSlim.DAL
                     }
                 }
 
-                //Create if InitialDatabaseText passed,
-                //otherwise throw not found exception.
+                //Create if InitialDatabaseText passed, load again if
+                //a handler returned true, otherwise throw not found exception.
                 if (loop || !string.IsNullOrEmpty(InitialDatabaseText))
                 {
                     //Create default datbase.
@@ -565,11 +565,12 @@ namespace com.Quabenor.LDSlim.DAL
                         {
                             throw new DatabaseNotFoundException("Unable to create:" + fileName);
                         }
+                        PopulateCoreFields(_CoreXmlDoc);
                         break;
                     }
                     else
                     {
-                        throw new DatabaseNotFoundException(fileName);
+                        continue; //The handler addressed the access: load again.
                     }
                 }
                 else

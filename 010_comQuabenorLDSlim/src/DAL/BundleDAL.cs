@@ -143,7 +143,7 @@ namespace com.Quabenor.LDSlim.DAL
 
                             if (!String.IsNullOrEmpty(creationDateValue))
                             {
-                                this.m_oCreationDate = DateTime.Parse(creationDateValue, Thread.CurrentThread.CurrentCulture);
+                                this.m_oCreationDate = ParseStoredDate(creationDateValue);
                             }
                         }
                     }
@@ -160,7 +160,7 @@ namespace com.Quabenor.LDSlim.DAL
                     XmlElement currentElem = this._CoreXmlDoc.DocumentElement;
                     if (m_oCreationDate.HasValue)
                     {
-                        String creationDateValue = this.m_oCreationDate.Value.ToString(Thread.CurrentThread.CurrentCulture);
+                        String creationDateValue = StoredDate(this.m_oCreationDate.Value);
                         currentElem.SetAttribute("CreationDate", creationDateValue);
                     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Xml;
 using System.Threading;
+using System.Globalization;
 
 namespace com.Quabenor.LDSlim.DAL
 {
@@ -83,7 +84,8 @@ namespace com.Quabenor.LDSlim.DAL
             double i;
             try
             {
-                i = double.Parse(xmlNode.Attributes[AttributeName].Value, Thread.CurrentThread.CurrentCulture);
+                if (!double.TryParse(xmlNode.Attributes[AttributeName].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out i))
+                    i = double.Parse(xmlNode.Attributes[AttributeName].Value, Thread.CurrentThread.CurrentCulture);
             }
             catch (Exception)
             {
@@ -142,8 +144,25 @@ namespace com.Quabenor.LDSlim.DAL
 
         protected static void ModifyAttribute(XmlNode node, string attribute, DateTime value, bool create)
         {
-            string v = value.Subtract(new DateTime(1970, 1, 1)).TotalSeconds.ToString(Thread.CurrentThread.CurrentCulture);
+            string v = value.Subtract(new DateTime(1970, 1, 1)).TotalSeconds.ToString(CultureInfo.InvariantCulture);
             ModifyAttribute(node, attribute, v, create);
+        }
+
+        /// <summary>
+        /// Dates are stored culture-invariantly (round-trip form); a date stored earlier
+        /// in the current culture's form still reads.
+        /// </summary>
+        protected static string StoredDate(DateTime value)
+        {
+            return value.ToString("o", CultureInfo.InvariantCulture);
+        }
+
+        protected static DateTime ParseStoredDate(string value)
+        {
+            DateTime dt;
+            if (DateTime.TryParseExact(value, "o", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out dt))
+                return dt;
+            return DateTime.Parse(value, Thread.CurrentThread.CurrentCulture);
         }
     }
 }

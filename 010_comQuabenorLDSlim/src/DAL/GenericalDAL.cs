@@ -270,7 +270,8 @@ namespace com.Quabenor.LDSlim.DAL
                     ModelType CurrentItem = HydrateItem(noteXml);
                     returnItems.Add(CurrentItem);
                 }
-                catch (Exception ex)
+                // only an entry whose own data cannot be read is removed
+                catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is ArgumentException || ex is NullReferenceException)
                 {
                     Logger.LogError("Invalid Entry found in Database, Removing. Error :'" + ex.Message + "', Entry:" + noteXml.OuterXml);
                     noteXml.ParentNode.RemoveChild(noteXml);

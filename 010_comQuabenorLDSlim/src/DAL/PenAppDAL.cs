@@ -85,11 +85,11 @@ namespace com.Quabenor.LDSlim.DAL
             ModifyAttribute(NoteXml, APP_STATUS, ((int)model.Status).ToString(), create); //Don't remove this one!
 
             DateTime creationDate = model.CreationDate;
-            String creationDateString = creationDate.ToString(Thread.CurrentThread.CurrentCulture);
+            String creationDateString = StoredDate(creationDate);
             ModifyAttribute(NoteXml, APP_CREATIONDATE, creationDateString, create);
 
             DateTime datePutOnPen = model.DatePutOnPen;
-            String datePutOnPenString = datePutOnPen.ToString(Thread.CurrentThread.CurrentCulture);
+            String datePutOnPenString = StoredDate(datePutOnPen);
             ModifyAttribute(NoteXml, APP_DATEPUTONPEN, datePutOnPenString, create);
 
             ModifyAttribute(NoteXml, APP_TRANSFERDATAFROM, model.TransferFromPen.ToString(), create);
@@ -118,10 +118,10 @@ namespace com.Quabenor.LDSlim.DAL
             item.SizeInKB = Convert.ToInt32(penXml.Attributes[APP_SIZE].Value);
             item.Status = (PenAppModel.StatusTypes)Convert.ToInt32(penXml.Attributes[APP_STATUS].Value);
             String creationDate = penXml.Attributes[APP_CREATIONDATE].Value;
-            DateTime date = DateTime.Parse(creationDate, Thread.CurrentThread.CurrentCulture);
+            DateTime date = ParseStoredDate(creationDate);
             item.CreationDate = date;
             String datePutOnPen = penXml.Attributes[APP_DATEPUTONPEN].Value;
-            DateTime date1 = DateTime.Parse(datePutOnPen, Thread.CurrentThread.CurrentCulture);
+            DateTime date1 = ParseStoredDate(datePutOnPen);
             item.DatePutOnPen = date1;
             if (penXml.Attributes[APP_TRANSFERDATAFROM] != null)
             {

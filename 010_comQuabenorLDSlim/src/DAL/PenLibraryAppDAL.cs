@@ -71,8 +71,8 @@ namespace com.Quabenor.LDSlim.DAL
             }            
             BaseXMLDAL.ModifyAttribute(NoteXml, APP_SIZE, model.SizeInKB.ToString(), create);
             BaseXMLDAL.ModifyAttribute(NoteXml, APP_STATUS, ((int)model.Status).ToString(), create);
-            BaseXMLDAL.ModifyAttribute(NoteXml, APP_CREATIONDATE, model.CreationDate.ToString(Thread.CurrentThread.CurrentCulture), create);
-            BaseXMLDAL.ModifyAttribute(NoteXml, APP_DATEPUTONPEN, model.DatePutOnPen.ToString(Thread.CurrentThread.CurrentCulture), create);
+            BaseXMLDAL.ModifyAttribute(NoteXml, APP_CREATIONDATE, StoredDate(model.CreationDate), create);
+            BaseXMLDAL.ModifyAttribute(NoteXml, APP_DATEPUTONPEN, StoredDate(model.DatePutOnPen), create);
             BaseXMLDAL.ModifyAttribute(NoteXml, APP_TRANSFERDATAFROM, model.TransferFromPen.ToString(), create);
             BaseXMLDAL.ModifyAttribute(NoteXml, APP_HIDDEN, model.isHidden.ToString(), create);
             BaseXMLDAL.ModifyAttribute(NoteXml, APP_LOCKED, model.isLocked.ToString(), create);
@@ -92,8 +92,8 @@ namespace com.Quabenor.LDSlim.DAL
             app.PenID = penXml.Attributes[APP_PENID].Value;
             app.SizeInKB = Convert.ToInt32(penXml.Attributes[APP_SIZE].Value);
             app.Status = (PenAppModel.StatusTypes)Convert.ToInt32(penXml.Attributes[APP_STATUS].Value);
-            app.CreationDate = Convert.ToDateTime(penXml.Attributes[APP_CREATIONDATE].Value, Thread.CurrentThread.CurrentCulture);
-            app.DatePutOnPen = Convert.ToDateTime(penXml.Attributes[APP_DATEPUTONPEN].Value, Thread.CurrentThread.CurrentCulture);
+            app.CreationDate = ParseStoredDate(penXml.Attributes[APP_CREATIONDATE].Value);
+            app.DatePutOnPen = ParseStoredDate(penXml.Attributes[APP_DATEPUTONPEN].Value);
             if (penXml.Attributes[APP_TRANSFERDATAFROM] != null) 
             {
                 app.TransferFromPen = Boolean.Parse(penXml.Attributes[APP_TRANSFERDATAFROM].Value);

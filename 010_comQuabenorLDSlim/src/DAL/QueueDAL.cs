@@ -63,7 +63,7 @@ namespace com.Quabenor.LDSlim.DAL
         {
             BaseXMLDAL.ModifyAttribute(NoteXml, QUEUE_FILENAME, model.FileName, create);
             BaseXMLDAL.ModifyAttribute(NoteXml, QUEUE_NAME, model.Name, create);
-            BaseXMLDAL.ModifyAttribute(NoteXml, QUEUE_CREATIONDATE, model.CreationDate.ToString(Thread.CurrentThread.CurrentCulture), create);
+            BaseXMLDAL.ModifyAttribute(NoteXml, QUEUE_CREATIONDATE, StoredDate(model.CreationDate), create);
             BaseXMLDAL.ModifyAttribute(NoteXml, QUEUE_TYPE, ((int)model.FileType).ToString(), create);
             BaseXMLDAL.ModifyAttribute(NoteXml, QUEUE_SIZE, model.SizeInKB.ToString(), create);
             BaseXMLDAL.ModifyAttribute(NoteXml, QUEUE_STATUS, ((int)model.Status).ToString(), create);
@@ -89,7 +89,7 @@ namespace com.Quabenor.LDSlim.DAL
             }
             if (penXml.Attributes[QUEUE_CREATIONDATE] != null)
             {
-                obj.CreationDate = Convert.ToDateTime(penXml.Attributes[QUEUE_CREATIONDATE].Value, Thread.CurrentThread.CurrentCulture);
+                obj.CreationDate = ParseStoredDate(penXml.Attributes[QUEUE_CREATIONDATE].Value);
             }
             if (penXml.Attributes[QUEUE_TYPE] != null)
             {

@@ -68,7 +68,7 @@ namespace com.Quabenor.LDSlim.DAL
             BaseXMLDAL.ModifyAttribute(SessionXml, SESSION_DURATION, model.Duration.ToString(), create);
             BaseXMLDAL.ModifyAttribute(SessionXml, SESSION_HASPAGES, model.HasPages.ToString(), create);
             BaseXMLDAL.ModifyAttribute(SessionXml, SESSION_ONPEN, model.OnPen.ToString(), create);
-            String recordedStr = model.Recorded.ToString(Thread.CurrentThread.CurrentCulture);
+            String recordedStr = StoredDate(model.Recorded);
             BaseXMLDAL.ModifyAttribute(SessionXml, SESSION_DATE_RECORDED, recordedStr, create);
             BaseXMLDAL.ModifyAttribute(SessionXml, SESSION_SIZE, model.SizeInKB.ToString(), create);
             BaseXMLDAL.ModifyAttribute(SessionXml, SESSION_NAME, model.SessionName, create);
@@ -119,7 +119,7 @@ namespace com.Quabenor.LDSlim.DAL
                 DateTime val;
                 try
                 {
-                   val = DateTime.Parse(penXml.Attributes[SESSION_DATE_RECORDED].Value, System.Threading.Thread.CurrentThread.CurrentCulture);
+                   val = ParseStoredDate(penXml.Attributes[SESSION_DATE_RECORDED].Value);
                    model.Recorded = val;
                 }
                 catch (Exception)

@@ -91,7 +91,7 @@ namespace com.Quabenor.LDSlim.DAL
         public static void IncrementMetric(String name)
         {
             UserMetricsDAL instance = UserMetricsDAL.CreateInstance();
-            UserMetricModel metric = instance.SelectByField(METRICS_NAME, name);
+            UserMetricModel metric = instance._pendingList.Find(m => m.Name == name) ?? instance.SelectByField(METRICS_NAME, name);
             if (metric == null)
             {
                 metric = new UserMetricModel();
@@ -116,7 +116,8 @@ namespace com.Quabenor.LDSlim.DAL
             }
             if (UserMetricsDAL._instance._storePending)
             {
-                UserMetricsDAL._instance._pendingList.Add(metric);
+                if (!UserMetricsDAL._instance._pendingList.Contains(metric))
+                    UserMetricsDAL._instance._pendingList.Add(metric);
             }
             else
             {
@@ -153,7 +154,7 @@ namespace com.Quabenor.LDSlim.DAL
         public static void SetMetric(String name, String value, String source, DateTime when)
         {
             UserMetricsDAL instance = UserMetricsDAL.CreateInstance();
-            UserMetricModel metric = instance.SelectByFields(new String[] {METRICS_NAME, METRICS_SOURCE}, new String[]{name, source});
+            UserMetricModel metric = instance._pendingList.Find(m => m.Name == name && m.Source == source) ?? instance.SelectByFields(new String[] {METRICS_NAME, METRICS_SOURCE}, new String[]{name, source});
             if (metric == null)
             {
                 metric = new UserMetricModel();
@@ -169,7 +170,8 @@ namespace com.Quabenor.LDSlim.DAL
             metric.When = when;
             if (UserMetricsDAL._instance._storePending)
             {
-                UserMetricsDAL._instance._pendingList.Add(metric);
+                if (!UserMetricsDAL._instance._pendingList.Contains(metric))
+                    UserMetricsDAL._instance._pendingList.Add(metric);
             }
             else
             {
@@ -201,7 +203,7 @@ namespace com.Quabenor.LDSlim.DAL
 
         public static String DateTimeToMetricsDateTime(DateTime sourceDateTime)
         {
-            return sourceDateTime.Subtract(new DateTime(1970, 01, 01, 0, 0, 0)).TotalSeconds.ToString(System.Threading.Thread.CurrentThread.CurrentCulture);
+            return sourceDateTime.Subtract(new DateTime(1970, 01, 01, 0, 0, 0)).TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
         #region HydrateModel
         protected override void HydrateItemXmlNode(XmlNode PageXml, UserMetricModel model, Boolean create)

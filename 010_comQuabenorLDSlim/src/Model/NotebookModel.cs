@@ -96,7 +96,7 @@ namespace com.Quabenor.LDSlim.Model
                 get
                 {
                     if (_fileName.StartsWith("~" + System.IO.Path.DirectorySeparatorChar))
-                        return _fileName.Replace("~", Paths.GetFolder(Paths.SpecialFolder.LocalData));
+                        return Paths.GetFolder(Paths.SpecialFolder.LocalData) + _fileName.Substring(1);
 
                     return _fileName; 
                 }
