@@ -60,9 +60,9 @@ namespace GARTATRO.Desktop.AFDDB
                                 {
                                     LSGraphicsElementImage oImageElement = (LSGraphicsElementImage)oGraphicElement;
                                     string planLegend = oImageElement.imageFilename;
-                                    if (sImageName.Length == planLegend.Length)
+                                    if (System.IO.Path.ChangeExtension(sImageName, null) == System.IO.Path.ChangeExtension(planLegend, null))
                                     {
-                                        if ((System.IO.Path.GetExtension(sImageName) == System.IO.Path.GetExtension(planLegend)) || System.IO.Path.GetExtension(sImageName) == "png")
+                                        if ((System.IO.Path.GetExtension(sImageName) == System.IO.Path.GetExtension(planLegend)) || System.IO.Path.GetExtension(sImageName) == ".png")
                                         {
                                             return new LSPageTemplate(pageTemplatePtr);
                                         }//we found a page template with a corresponding planLegend.

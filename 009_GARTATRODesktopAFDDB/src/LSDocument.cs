@@ -156,6 +156,7 @@ namespace GARTATRO.Desktop.AFDDB
                             {
                                 AFDAreaCollection.destroy(ref c);
                             }
+                            AFDPageInstance.destroy(ref pi);
                         }
                     }
                 }

@@ -66,6 +66,7 @@ namespace GARTATRO.Desktop.AFDDB
       AFDDocumentInfo.setTargetURI(m_pDocumentInfo, this.targetURI);
       AFDDocumentInfo.setTitle(m_pDocumentInfo, this.title);
       AFDDocumentInfo.setTotalCopies(m_pDocumentInfo, this.copies);
+      AFD.Interop.AFDDocument.Save(m_pParent);
     }
 
     public AFDDocumentInfoPtr anotoPtr   { get { return m_pDocumentInfo; } }

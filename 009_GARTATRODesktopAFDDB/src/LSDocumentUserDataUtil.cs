@@ -84,7 +84,11 @@ namespace GARTATRO.Desktop.AFDDB
                     AFDPageInstancePtr dstPageInst = AFDDocument.CreatePageInstance(dest_docPtr, PageNum, PageCopy);
                     AFDStrokeCollectionPtr strokeCollectionPtr = AFDPageInstance.loadStrokes(srcPageInst, ulong.MaxValue);
                     AFDPageInstance.storeStrokes(dstPageInst, strokeCollectionPtr, 0);
+                    AFDAreaCollectionPtr acPtr = (AFDAreaCollectionPtr)(IntPtr)strokeCollectionPtr;
+                    AFDAreaCollection.destroy(ref acPtr);
+                    AFDPageInstance.destroy(ref dstPageInst);
                 }
+                AFDDocument.Save(dest_docPtr);
             }
             finally
             {

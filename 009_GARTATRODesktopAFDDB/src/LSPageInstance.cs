@@ -29,6 +29,7 @@ namespace GARTATRO.Desktop.AFDDB
         public LSShapeStroke GetStroke(int nIndex)
         {
             // find the transaction that has the stroke
+            if (transactionCollection != null)
             foreach (LSTransaction t in transactionCollection)
             {
                 if (nIndex >= t.strokes.Count)
@@ -93,6 +94,7 @@ namespace GARTATRO.Desktop.AFDDB
             get
             {
                 int nNumStrokes = 0;
+                if (transactionCollection != null)
                 foreach (LSTransaction transaction in transactionCollection)
                 {
                     nNumStrokes += transaction.strokes.Count;

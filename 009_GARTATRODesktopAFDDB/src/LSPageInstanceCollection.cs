@@ -60,6 +60,10 @@ namespace GARTATRO.Desktop.AFDDB
                             //Only add instances that have ink.
                             this.Add(new LSPageInstance(instancePtr));
                         }
+                        else
+                        {
+                            AFDPageInstance.destroy(ref instancePtr);
+                        }
                         if (acPtr != IntPtr.Zero)
                         {
                             AFDAreaCollection.destroy(ref acPtr);

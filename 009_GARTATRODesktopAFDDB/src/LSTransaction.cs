@@ -174,7 +174,7 @@ namespace GARTATRO.Desktop.AFDDB
 			{
 				if (m_oStrokes == null)
 				{
-					m_oStrokes = new LSStrokeCollection(m_pParentHandle, m_pTransactionHandle, this.timeStampLow, m_pFilter);
+					m_oStrokes = new LSStrokeCollection(m_pParentHandle, m_pTransactionHandle, (long)(((ulong)this.timeStampHigh << 32) | this.timeStampLow), m_pFilter);
 				}
 
 				return m_oStrokes;

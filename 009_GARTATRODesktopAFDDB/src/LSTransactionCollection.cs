@@ -86,7 +86,7 @@ namespace GARTATRO.Desktop.AFDDB
                 if (pFirst == IntPtr.Zero) return null;
                 uint nLow = 0, nHigh = 0;
                 AFDPenData.getTimestamps(pFirst, ref nLow, ref nHigh);
-                return new LSStrokeCollection(m_pTransactionList, pFirst, nLow, IntPtr.Zero);
+                return new LSStrokeCollection(m_pTransactionList, pFirst, (long)(((ulong)nHigh << 32) | nLow), IntPtr.Zero);
             }
         }
 

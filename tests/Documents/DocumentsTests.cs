@@ -41,6 +41,7 @@ namespace Quabenor.Tests.Documents
                 add("pages/1/page.txt", "width=2000\nheight=3000\npattern=1\nbase=" + LongBase + "\n");
                 add(LongBase + "page.gfx", "image x=0 y=0 w=2000 h=3000 page=1 file=legend.png\n");
                 add("pages/2/page.txt", "width=2000\nheight=3000\npattern=0\n");
+                add("pages/2/page.gfx", "image x=0 y=0 w=2000 h=3000 page=2 file=site.jpg\n");
                 if (ink)
                     add("pendata.txt", "T 1.2.3.0 11 1700000000000\nS 0 10,10,50 20,20,60\nS 100 30,30 40,40\n"
                         + "T 1.2.3.0 22 1700000005000\nS 10 5,5 6,6\nT 1.2.3.4 11 1700000009000\nS 0 1,1 2,2\n");
@@ -70,6 +71,8 @@ namespace Quabenor.Tests.Documents
             Assert.Equal(3, AFDDB.GetNumberOfPageTemplates(path));
             Assert.Equal(Low, AFDDB.GetPageAddressLow(path));
             Assert.Equal(Low + 6, AFDDB.GetPageAddressHigh(path));
+            using (var info = new LSDocumentInfo(path)) { GARTATRO.Desktop.AFD.Interop.AFDDocumentInfo.setTitle(info.anotoPtr, "Plans"); info.Save(); }
+            using (var info = new LSDocumentInfo(path)) Assert.Equal("Plans", info.title);
             // a missing file
             Assert.Throws<FileNotFoundException>(() => LSDocument.LoadDocument(P("none.afd")));
             Assert.Equal(0, AFDDB.GetNumberOfPageTemplates(P("none.afd")));
@@ -93,12 +96,16 @@ namespace Quabenor.Tests.Documents
                 LSPageTemplate t = doc.pageTemplates[1];
                 Assert.Equal(new object[] { 1, 2000, 3000, true }, new object[] { t.pageNumber, t.width, t.height, t.hasPattern });
                 Assert.EndsWith("page.gfx", t.absoluteGFXFilename); // a base path longer than 50 characters
+                Assert.Equal(LongBase, t.BasePath);
+                Assert.EndsWith(LongBase + "page.area", t.absoluteAreaFilename);
                 Assert.False(doc.pageTemplates[2].hasPattern);
             }
             Assert.Equal(2000, AFDDB.GetPageTemplateByIndex(path, 1).width);
             Assert.Null(AFDDB.GetPageTemplateByIndex(path, 3));
             Assert.Equal(1, AFDDB.GetPageTemplateByImageName(path, "legend.png").pageNumber);
             Assert.Null(AFDDB.GetPageTemplateByImageName(path, "nothere.png"));
+            Assert.Null(AFDDB.GetPageTemplateByImageName(path, "plot.png")); // same length and extension as plan.png
+            Assert.Equal(2, AFDDB.GetPageTemplateByImageName(path, "site.png").pageNumber); // stored as site.jpg
         }
 
         [Fact]
@@ -189,6 +196,7 @@ namespace Quabenor.Tests.Documents
                 Assert.Equal(3, trs.strokes.Count);
                 LSShapeStroke s = pi.GetStroke(1);
                 Assert.Equal(new[] { 30, 30, 40, 40 }, s.SelectMany(v => new[] { v.X, v.Y }));
+                Assert.Equal(new[] { 1700000000100L, 1700000000100L }, new[] { s.strokeTime, trs.strokes[1].strokeTime });
                 Assert.Null(pi.GetStroke(3));
                 var epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
                 Assert.Equal(epoch.AddMilliseconds(1700000000000).ToLocalTime(), pi.FirstModified);
