@@ -3,7 +3,7 @@
  * replacement so the project's code can run here. It reads the archive with the SharpCompress RAR
  * reader, one entry after another: ReadHeader moves to the next entry and fills CurrentFile, Skip
  * passes it by, Extract writes it below DestinationPath (sub-folders created as needed); the
- * archive file is let go when ReadHeader finds no more entries.
+ * archive file is let go when ReadHeader finds no more entries, or by Close.
  * Only the members the project calls are here.
  */
 using System;
@@ -89,7 +89,7 @@ namespace Schematrix
 				_reader.WriteEntryTo(output);
 		}
 
-		private void Close()
+		public void Close()
 		{
 			_reader?.Dispose();
 			_stream?.Dispose();

@@ -28,6 +28,13 @@ namespace Quabenor.Tests.Crystal
         [Fact]
         public void C1_GridShowsFolderImagesWithLayoutOptions()
         {
+            using (var empty = new GridCtx(Orientation.Vertical, 150, 300))        // nothing collected yet
+            {
+                int sized = 0;
+                empty.G.SizeChanged += (o, e) => sized++;
+                empty.F.ClientSize = new Size(200, 300);
+                Assert.True(sized > 0);
+            }
             using (var x = Folder(Orientation.Vertical, 150, 300, Four))
             {
                 File.WriteAllText(Path.Combine(x.C.ImageLocation, "notes.txt"), "x");
@@ -149,6 +156,10 @@ namespace Quabenor.Tests.Crystal
                 Assert.True(Near(x.At(x.M[3], 0.5f), Color.Blue));
                 x.G.Click(Mid(x.M[2], 0.5f));
                 Assert.True(x.M[2].Selected);
+                x.G.BorderState = CrystalBorderState.CrystalFrameRectBorder;        // the selected cell's frame, zoomed too
+                x.G.CellBorderColor = Color.Orange;
+                var r = x.G.GetZoomedRect(x.M[2].BorderRect);
+                using (var b = Frame(x.G)) Assert.True(Near(b.GetPixel(r.X + 2, r.Y + r.Height / 2), Color.Orange));
 
                 x.G.Wheel(120);
                 Assert.Empty(zooms);
@@ -192,6 +203,13 @@ namespace Quabenor.Tests.Crystal
                 Assert.False(one.Collapsed);
                 Assert.Equal(cTop, m[4].CellRect.Y);
 
+                x.G.CellTextColor = Color.Red;                           // a header after thumbnails, zoomed: title in its place
+                x.G.ZoomFactor = 0.5f;
+                var t = x.G.GetZoomedRect(two.TextRect);
+                using (var b = Frame(x.G))
+                    Assert.Contains(Enumerable.Range(t.X, 40).SelectMany(i => Enumerable.Range(t.Y, t.Height).Select(j => b.GetPixel(i, j))), p => Near(p, Color.Red, 80));
+                x.G.ZoomFactor = 1f;
+
                 x.G.Orientation = Orientation.Horizontal;                // no headers in a strip
                 Assert.True(one.CellRect.IsEmpty);
                 Assert.Equal(new Point(5, 5), m[1].CellRect.Location);
@@ -218,6 +236,9 @@ namespace Quabenor.Tests.Crystal
                 Assert.Equal(30, c.GridModel.Count);
                 Assert.Equal(15, c.GridModel.GetSelectedImageList().Count);
                 Assert.All(c.GridModel, i => Assert.NotNull(i.ThumbnailImage));
+                g.SelectImage(c.GridModel[3]);                                   // placeholders have no path
+                g.MoveToRightImage();
+                Assert.Same(c.GridModel[4], g.FocusedImage);
                 using (var b = Frame(g)) Assert.NotEqual(b.GetPixel(0, 0), b.GetPixel(GridCtx.Mid(c.GridModel[1]).X, GridCtx.Mid(c.GridModel[1]).Y));
             }
         }

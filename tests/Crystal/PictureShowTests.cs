@@ -67,6 +67,15 @@ namespace Quabenor.Tests.Crystal
             s.EmptyCollectorList();
             // a quarter of the new blue over three quarters of the old picture over the white background
             Assert.True(Near(px, Color.FromArgb(190, 119, 184), 25), px.ToString());
+
+            var half = Solid(Color.Blue, 50, 50);                                // spin: the last step before the swap is near upright
+            using (var g = Graphics.FromImage(half)) g.FillRectangle(Brushes.Lime, 0, 0, 50, 25);
+            s.Next(half);
+            typeof(CrystalPictureShow).GetField("_currentSlideEffect", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(s, SlideShowEffect.Spin);
+            typeof(CrystalPictureShow).GetField("_imageInterval", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(s, 249);
+            using (var b = Frame(s)) px = b.GetPixel(50, 40);
+            s.EmptyCollectorList();
+            Assert.True(Near(px, Color.Lime), px.ToString());
         }
 
         [Fact]

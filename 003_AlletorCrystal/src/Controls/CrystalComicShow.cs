@@ -143,6 +143,7 @@ namespace Alletor.Crystal.Controls
 			{
 				caption = target.GetPixel(ccX, ccY);
 			}
+			target.Dispose();
 			Color inverseCaption = CrystalTools.InvertColor(caption);
 
 			StringFormatFlags sysFormatFlags = StringFormatFlags.NoWrap;
@@ -152,9 +153,13 @@ namespace Alletor.Crystal.Controls
 			FontFamily ff = new FontFamily("Arial");
 			Font f = new Font(ff, 11, FontStyle.Bold);
 			Brush fBrush = new SolidBrush(inverseCaption);
-			gfx.Transform = new System.Drawing.Drawing2D.Matrix(1, 0, 0, 1, 0, 0);
+			gfx.ResetTransform();
 			gfx.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
 			gfx.DrawString(PageNumberCaption, f, fBrush, ccRect, s);
+			fBrush.Dispose();
+			f.Dispose();
+			ff.Dispose();
+			s.Dispose();
 		}
 
 		protected override void OnPaint(PaintEventArgs e)

@@ -725,6 +725,8 @@ namespace Alletor.Crystal.Controls
 
         protected override void OnSizeChanged(EventArgs e)
         {
+            base.OnSizeChanged(e);
+
             if (!this.IsModelControllerSafe())
                 return;
 
@@ -733,7 +735,6 @@ namespace Alletor.Crystal.Controls
                 return;
 
             this._internalResize = true;
-            base.OnSizeChanged(e);
             RepositionGrid();
             this._internalResize = false;
         }
@@ -1078,6 +1079,7 @@ namespace Alletor.Crystal.Controls
             Pen borderRectPen = new Pen(borderColor, this.BorderWidth);
 
             gfx.DrawRectangle(borderRectPen, innerRect);
+            borderRectPen.Dispose();
 
             if (hasFocus)
             {
@@ -1127,6 +1129,8 @@ namespace Alletor.Crystal.Controls
             {
                 gfx.DrawRectangle(selectRectPen, innerRect);
             }
+            borderRectPen.Dispose();
+            selectRectPen.Dispose();
 
             // if hasFocus
             if (hasFocus)
@@ -1220,7 +1224,7 @@ namespace Alletor.Crystal.Controls
         /// <param name="gfx"></param>
         protected virtual void DrawBorder(Graphics gfx, CrystalImageItem crystalImage)
         {
-            Rectangle borderRect = crystalImage.BorderRect;
+            Rectangle borderRect = this.GetZoomedRect(crystalImage.BorderRect);
             Color borderColor = crystalImage.BorderColor;
             Color cellSplitColor = this.CellSplitColor;
             bool isSelected = crystalImage.Selected;
@@ -1328,6 +1332,7 @@ namespace Alletor.Crystal.Controls
 
             if (showBorder && this.BorderState != CrystalBorderState.CrystalRoundedRectFilledBorder)
                 gfx.FillRectangle(selBrush, dispRect);
+            selBrush.Dispose();
 
             string title = CrystalTools.GetFileNameWithoutPath(stringTitle);
 
@@ -1346,6 +1351,7 @@ namespace Alletor.Crystal.Controls
 
             selBrush.Dispose();
             displayFont.Dispose();
+            formatNoWrap.Dispose();
         }
 
         /// <summary>
@@ -1399,6 +1405,9 @@ namespace Alletor.Crystal.Controls
 
             this._controlPainting = true;
 
+            // the icons take the zoom, as thumbnails do; the title is drawn unscaled in its zoomed rect
+            this.SetupMainImageMatrix(gfx);
+
             // draw the expand or collapse icons
             if (groupItem.Collapsed)
             {
@@ -1413,6 +1422,7 @@ namespace Alletor.Crystal.Controls
 
             // visible if we are in horizontal, show the image
             gfx.DrawImage(groupItem.FullImage, groupItem.ImageRect.X, groupItem.ImageRect.Y, groupItem.FullImage.Width, groupItem.FullImage.Height);
+            this.SetupMainImageMatrix(gfx, 1.0F);
 
             bool showBorder = groupItem.Selected;
             Color borderColor = groupItem.BorderColor;
@@ -1437,6 +1447,7 @@ namespace Alletor.Crystal.Controls
 
             if (showBorder && this.BorderState != CrystalBorderState.CrystalRoundedRectFilledBorder)
                 gfx.FillRectangle(selBrush, dispRect);
+            selBrush.Dispose();
 
             string title = CrystalTools.GetFileNameWithoutPath(stringTitle);
 
@@ -1452,6 +1463,7 @@ namespace Alletor.Crystal.Controls
 
             selBrush.Dispose();
             displayFont.Dispose();
+            formatNoWrap.Dispose();
 
             this._controlPainting = false;
         }

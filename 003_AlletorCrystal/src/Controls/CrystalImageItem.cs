@@ -243,12 +243,16 @@ namespace Alletor.Crystal.Controls {
 
     /// <summary>
     /// Compares full paths with ordinal, case-sensitive string equality, so 'A.jpg' and 'a.jpg' in
-    /// one folder are different items. A group equals any item with the same path.
+    /// one folder are different items. A group equals any item with the same path. An item without
+    /// a path equals only itself, as its per-instance hash asks.
     /// </summary>
     public override bool Equals(object obj) {
       CrystalImageItem il = obj as CrystalImageItem;
       if (il == null)
         return false;
+
+      if (this.ImageFullPath.Length == 0)
+        return ReferenceEquals(il, this);
 
       return (il.ImageFullPath.Equals(this.ImageFullPath));
     }

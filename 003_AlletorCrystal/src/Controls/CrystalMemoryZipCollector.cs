@@ -38,11 +38,13 @@ namespace Alletor.Crystal.Controls
                     ZipFile compressedFile = (ZipFile)base.CompressedFile;
                     if (compressedFile != null)
                     {
-                        // Decodes the full picture straight from the archive entry's stream, so
-                        // nothing is extracted to disk.
-                        Stream inputStream = compressedFile.GetInputStream(tag);
-                        imageItem.FullImage = Image.FromStream(inputStream);
-                        inputStream.Close();
+                        // Decodes the full picture from a copy of the entry in memory, so nothing is
+                        // extracted to disk; the image keeps that copy as its stream for its life.
+                        MemoryStream imageStream = new MemoryStream();
+                        using (Stream inputStream = compressedFile.GetInputStream(tag))
+                            inputStream.CopyTo(imageStream);
+                        imageStream.Position = 0;
+                        imageItem.FullImage = Image.FromStream(imageStream);
                         return true;
                     }
                 }

@@ -101,6 +101,8 @@ namespace Alletor.Crystal.Controls
 
 			gfx.DrawImage(_nextImageInfo.DisplayImage, tmp, 0, 0, _nextImageInfo.DisplayImage.Width,
 				_nextImageInfo.DisplayImage.Height, GraphicsUnit.Pixel, imgAttrib);
+			imgAttrib.Dispose();
+			x.Dispose();
 		}
 		
 		/// <summary>
@@ -119,7 +121,7 @@ namespace Alletor.Crystal.Controls
 			}
 
 			// angle of rotation
-			float rotationAngle = (360 * _imageInterval / 100);
+			float rotationAngle = (360 * _imageInterval / 255);
 
 			// Center of screen
 			float centerX = this.Width / 2;
@@ -294,6 +296,7 @@ namespace Alletor.Crystal.Controls
 				_mainImageInfo.DisplayImage.Height);
 
 			gfx.DrawImage(_mainImageInfo.DisplayImage, rect, 0,0, _mainImageInfo.DisplayImage.Width, _mainImageInfo.DisplayImage.Height, GraphicsUnit.Pixel, imgAttrib);
+			imgAttrib.Dispose();
 		}
 
 		/// <summary>

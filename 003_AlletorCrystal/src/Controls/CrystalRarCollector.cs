@@ -139,6 +139,10 @@ namespace Alletor.Crystal.Controls
                 CrystalLogger.LogException("CrystalRarCollector UncompressFiles", ex);
 				return false;
 			}
+			finally
+			{
+				_rarFile?.Close();
+			}
 
 			return true;
 		}
@@ -286,9 +290,9 @@ namespace Alletor.Crystal.Controls
 		#region Protected
 		protected bool UnrarImage( CrystalImageItem imageItem )
 		{
+			Schematrix.Unrar unrar = new Schematrix.Unrar();
 			try
 			{
-				Schematrix.Unrar unrar = new Schematrix.Unrar();
 				unrar.Open( CompressedFileName, Schematrix.Unrar.OpenMode.Extract );
 				unrar.DestinationPath = ImageLocation;
 
@@ -319,6 +323,10 @@ namespace Alletor.Crystal.Controls
 			catch( Exception e )
 			{
                 CrystalLogger.LogException("UnrarImage", e);
+			}
+			finally
+			{
+				unrar.Close();
 			}
 
 			return false;
@@ -406,6 +414,10 @@ namespace Alletor.Crystal.Controls
                 CrystalLogger.LogException("CollectRarImages", e);
 				// On any failure the grid is neither laid out nor given a thumbnail thread.
 				return;
+			}
+			finally
+			{
+				_rarFile?.Close();
 			}
 
 			// Layout the grid

@@ -26,8 +26,9 @@ namespace Alletor.Crystal.Controls
 		}
 
         /// <summary>
-        /// UseFileStream picks how Load reads the file: through a FileStream, or through
-        /// Image.FromFile, which keeps the file open for as long as the image lives.
+        /// UseFileStream picks how Load reads the file: into a memory stream that the image keeps,
+        /// leaving the file closed, or through Image.FromFile, which keeps the file open for as long
+        /// as the image lives.
         /// </summary>
         private bool _useFileStream = true;
         public bool UseFileStream
@@ -47,9 +48,8 @@ namespace Alletor.Crystal.Controls
                     Image image = null;
                     if (UseFileStream)
                     {
-                        FileStream stream = new FileStream(thumbFullPath,FileMode.Open, FileAccess.Read);
+                        MemoryStream stream = new MemoryStream(File.ReadAllBytes(thumbFullPath));
                         image = Image.FromStream(stream);
-                        stream.Close();
                     }
                     else
                     {
