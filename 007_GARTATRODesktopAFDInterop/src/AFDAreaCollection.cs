@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
+using System.Linq;
 using GARTATRO.Desktop.AFD.Interop;
 
 namespace GARTATRO.Desktop.AFD.Interop
@@ -313,12 +314,12 @@ namespace GARTATRO.Desktop.AFD.Interop
 
 
         [DllImport("afpdocument_win32_dyn.dll", EntryPoint = "acTransform", CharSet = CharSet.Ansi, SetLastError = true)]
-        internal static extern bool acTransform(AFDAreaCollectionPtr aC, short origoX, short origoY, int[][] trans);
+        internal static extern bool acTransform(AFDAreaCollectionPtr aC, short origoX, short origoY, int[] trans);
 
         public static bool transform(AFDAreaCollectionPtr aC, short origoX, short origoY, int[][] transf)
         {
 
-            bool _result = acTransform(aC, origoX, origoY, transf);
+            bool _result = acTransform(aC, origoX, origoY, transf.SelectMany(row => row).ToArray()); // the matrix row by row
 
 
             return _result;

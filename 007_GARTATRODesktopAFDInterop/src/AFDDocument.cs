@@ -41,7 +41,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
         internal static extern bool fileIsDirectory(AFDAnotoFilePtr filePtr);
 
         [DllImport("afpdocument_win32_dyn.dll", CharSet=System.Runtime.InteropServices.CharSet.Ansi, SetLastError=true)]
-        internal static extern string fileGetFileName(AFDAnotoFilePtr filePtr);
+        internal static extern IntPtr fileGetFileName(AFDAnotoFilePtr filePtr);
 
         [DllImport("afpdocument_win32_dyn.dll", CharSet=System.Runtime.InteropServices.CharSet.Ansi, SetLastError=true)]
         internal static extern AFDAnotoFilePtr docCreateLicenseDir(AFDAnotoDocumentPtr docPtr);
@@ -194,7 +194,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
         {
             if (filePtr == IntPtr.Zero)
                 return "";
-            return fileGetFileName(filePtr);
+            return Marshal.PtrToStringAnsi(fileGetFileName(filePtr));
         }
 
         public static AFDAnotoDocumentPtr CreateNewDoc(string filePath, bool overwrite)
@@ -605,7 +605,11 @@ namespace GARTATRO.Desktop.AFD.Interop {
 
             AFDAnotoFilePtr localDestFilePtr = AFDDocument.stdFileCreate(LocalDestFile);
 
-            return AFDDocument.fileCopy(localDestFilePtr, srcAnotoFilePtr);
+            Int32 result = AFDDocument.fileCopy(localDestFilePtr, srcAnotoFilePtr);
+
+            AFDDocument.fileDestroy(ref localDestFilePtr);
+
+            return result;
         }
 
         public static bool IsFileDirectory(AFDAnotoFilePtr cPtr)
@@ -651,7 +655,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
 
 				if (!AFDDocument.fileIsDirectory(fFilePtr))
 				{
-					String fileName = AFDDocument.fileGetFileName(fFilePtr);
+					String fileName = Marshal.PtrToStringAnsi(AFDDocument.fileGetFileName(fFilePtr));
 
 					AFDLicensePtr licensePtr = AFDDocument.docLoadLicense(docPtr, fileName);
 
@@ -681,7 +685,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
 
 					if (!AFDDocument.fileIsDirectory(filePtr))
 					{
-						String fileName = AFDDocument.fileGetFileName(filePtr);
+						String fileName = Marshal.PtrToStringAnsi(AFDDocument.fileGetFileName(filePtr));
 
 						AFDLicensePtr licensePtr = AFDDocument.docLoadLicense(docPtr, fileName);
 

@@ -32,7 +32,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         [DllImport("afpdocument_win32_dyn.dll", SetLastError = true, CharSet = CharSet.Ansi)]
         internal static extern AFDGfxClearPatternPtr gfxeCreateClearPattern(float x, float y, float width, float height, int areaId);
         [DllImport("afpdocument_win32_dyn.dll", SetLastError = true, CharSet = CharSet.Ansi)]
-        internal static extern AFDGfxDotcodePtr gfxeCreateDotcode(float x, float y, float width, float height, int areaId, ushort messageType, int transpose, StringBuilder encoding, ushort data, int dataLen);
+        internal static extern AFDGfxDotcodePtr gfxeCreateDotcode(float x, float y, float width, float height, int areaId, ushort messageType, int transpose, StringBuilder encoding, ushort[] data, int dataLen);
         [DllImport("afpdocument_win32_dyn.dll", SetLastError = true, CharSet = CharSet.Ansi)]
         internal static extern AFDGfxElementPtr gfxeCreateCopy(AFDGfxElementPtr gfxElem);
         [DllImport("afpdocument_win32_dyn.dll", SetLastError = true, CharSet = CharSet.Ansi)]
@@ -208,7 +208,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         [DllImport("afpdocument_win32_dyn.dll", SetLastError = true, CharSet = CharSet.Ansi)]
         internal static extern bool gfxeSetEncoding(AFDGfxElementPtr gfxElem, string encoding);
         [DllImport("afpdocument_win32_dyn.dll", SetLastError = true, CharSet = CharSet.Ansi)]
-        internal static extern bool gfxeSetData(AFDGfxElementPtr gfxElem, ushort data, int dataLen);
+        internal static extern bool gfxeSetData(AFDGfxElementPtr gfxElem, ushort[] data, int dataLen);
         public static AFDGfxTextPtr createText(float x, float y, float angle, string font, string fontEncoding, StringBuilder text, float textSize, int areaId)
         {
             AFDGfxTextPtr ret = gfxeCreateText(x, y, angle, font, fontEncoding, text, textSize, areaId);
@@ -319,7 +319,7 @@ namespace GARTATRO.Desktop.AFD.Interop
             }
             return ret;
         }
-        public static AFDGfxDotcodePtr createDotcode(float x, float y, float width, float height, int areaId, ushort messageType, int transpose, StringBuilder encoding, ushort data, int dataLen)
+        public static AFDGfxDotcodePtr createDotcode(float x, float y, float width, float height, int areaId, ushort messageType, int transpose, StringBuilder encoding, ushort[] data, int dataLen)
         {
             AFDGfxDotcodePtr ret = gfxeCreateDotcode(x, y, width, height, areaId, messageType, transpose, encoding, data, dataLen);
             if (ret == IntPtr.Zero)
@@ -768,7 +768,7 @@ namespace GARTATRO.Desktop.AFD.Interop
             bool ret = gfxeSetEncoding(gfxElem, encoding);
             return ret;
         }
-        public static bool setData(AFDGfxElementPtr gfxElem, ushort data, int dataLen)
+        public static bool setData(AFDGfxElementPtr gfxElem, ushort[] data, int dataLen)
         {
             bool ret = gfxeSetData(gfxElem, data, dataLen);
             return ret;

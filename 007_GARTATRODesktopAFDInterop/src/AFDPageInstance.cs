@@ -184,7 +184,7 @@ public sealed class AFDPageInstance
 
   public static AFDTransactionListPtr createTransactionList(AFDPageInstancePtr pI) {
     AFDTransactionListPtr retPtr;
-    retPtr = piCreateTransactionList(pI);
+    retPtr = piCreateTransactionList(pI, ulong.MaxValue); // the export takes the pen id; MaxValue = every pen
     if (retPtr == IntPtr.Zero) throw new Win32Exception(Marshal.GetLastWin32Error());
     else return retPtr;
   }

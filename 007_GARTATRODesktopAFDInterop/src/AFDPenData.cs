@@ -62,7 +62,7 @@ namespace GARTATRO.Desktop.AFD.Interop
 
         /* void tGetType (const AFDTransactionHandle t, char* dest) */
         [DllImport("afpdocument_win32_dyn.dll", SetLastError = true, CharSet = CharSet.Ansi)]
-        internal static extern void tGetType(AFDTransactionHandle t, ref ushort dest);
+        internal static extern void tGetType(AFDTransactionHandle t, StringBuilder dest);
 
         /* void tSetPage (AFDTransactionHandle t, AFPUInt64 page) */
         [DllImport("afpdocument_win32_dyn.dll", SetLastError = true, CharSet = CharSet.Ansi)]
@@ -375,7 +375,10 @@ namespace GARTATRO.Desktop.AFD.Interop
         public static void getType(AFDTransactionHandle t,
                            ref ushort dest)
         {
-            tGetType(t, ref dest);
+            // the native call writes the type as a string; dest takes its first character
+            StringBuilder type = new StringBuilder(256);
+            tGetType(t, type);
+            dest = type.Length > 0 ? type[0] : (ushort)0;
         }
 
         /*===============================================================================*\

@@ -37,7 +37,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         		EntryPoint = "afdPrintGetNameReference",
                 CharSet = CharSet.Ansi,
                 SetLastError = true)]
-        internal static extern string
+        internal static extern System.IntPtr
             afdPrintGetNameReference(AFDPrinterListPtr printerListPtr,
                                 int printerNumber);
 
@@ -89,7 +89,7 @@ namespace GARTATRO.Desktop.AFD.Interop
 
         public static string PrintGetNameReference(AFDPrinterListPtr printerListPtr, int printerNumber)
         {
-            return afdPrintGetNameReference(printerListPtr, printerNumber);
+            return Marshal.PtrToStringAnsi(afdPrintGetNameReference(printerListPtr, printerNumber));
         }
 
         public static bool PrintIsQualified(AFDPrinterListPtr printerListPtr, int printerNumber)

@@ -105,11 +105,11 @@ namespace GARTATRO.Desktop.AFD.Interop
         /// <param name = "propertyID">ID of the requested property</param>
         /// <returns>Reference to the property, or 'null' if not found.</returns>
         [DllImport("afpdocument_win32_dyn.dll", SetLastError = true, CharSet = CharSet.Ansi)]
-        internal static extern String pcGetReferencetoProperty(AFDPropertyCollectionPtr collectionPtr, int propertyID);
+        internal static extern IntPtr pcGetReferencetoProperty(AFDPropertyCollectionPtr collectionPtr, int propertyID);
 
         public static String GetReferencetoProperty(AFDPropertyCollectionPtr collectionPtr, int propertyID)
         {
-            String property = pcGetReferencetoProperty(collectionPtr, propertyID);
+            String property = Marshal.PtrToStringAnsi(pcGetReferencetoProperty(collectionPtr, propertyID));
             return property;
         }
 
@@ -194,11 +194,11 @@ namespace GARTATRO.Desktop.AFD.Interop
 
         // get the next property in a property iterator
         [DllImport("afpdocument_win32_dyn.dll", SetLastError = true, CharSet = CharSet.Ansi)]
-        internal static extern string pcPropertyIteratorGetNextProperty(AFDPropertyIteratorPtr propIterator, ref int propertyID);
+        internal static extern IntPtr pcPropertyIteratorGetNextProperty(AFDPropertyIteratorPtr propIterator, ref int propertyID);
 
         public static string PropertyIteratorGetNextProperty(AFDPropertyIteratorPtr propIterator, ref int propertyID)
         {
-            return pcPropertyIteratorGetNextProperty(propIterator, ref propertyID);
+            return Marshal.PtrToStringAnsi(pcPropertyIteratorGetNextProperty(propIterator, ref propertyID));
         }
 
         // start, or restart a property iterator

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
 using System.Text;
+using System.Linq;
 
 namespace GARTATRO.Desktop.AFD.Interop
 {
@@ -58,7 +59,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         internal static extern bool shpScale(AFDShapePtr shape, short origoX, short origoY, int ilsx, int ilsy);
 
         [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
-        internal static extern bool shpTransform(AFDShapePtr shape, short origoX, short origoY, int[][] trans);
+        internal static extern bool shpTransform(AFDShapePtr shape, short origoX, short origoY, int[] trans);
 
         [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
         internal static extern void shpFixSquare(AFDShapePtr shape);
@@ -76,7 +77,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         internal static extern int shpSave(AFDShapePtr shape, int iD, AFDCommon.AnotoWriteFunc writeFunc, IntPtr userData);
 
         [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
-        internal static extern string shpGets(AFDShapePtr shape, StringBuilder buffer);
+        internal static extern IntPtr shpGets(AFDShapePtr shape, StringBuilder buffer);
         
         [DllImport("afpdocument_win32_dyn.dll", CharSet = CharSet.Ansi, SetLastError = true)]
         internal static extern int shpIntersect(AFDShapePtr shape1, AFDShapePtr shape2);
@@ -291,7 +292,7 @@ namespace GARTATRO.Desktop.AFD.Interop
 
         public static bool transform(AFDShapePtr shape, short origoX, short origoY, int[][] trans)
         {
-            bool result = shpTransform(shape, origoX, origoY, trans);
+            bool result = shpTransform(shape, origoX, origoY, trans.SelectMany(row => row).ToArray()); // the matrix row by row
             return result;
         }
 
@@ -331,8 +332,9 @@ namespace GARTATRO.Desktop.AFD.Interop
 
         public static string gets(AFDShapePtr shape, StringBuilder buffer)
         {
-            string result = shpGets(shape, buffer);
-            return result;
+            // the native call fills buffer and returns it (NULL on failure)
+            IntPtr result = shpGets(shape, buffer);
+            return result == IntPtr.Zero ? null : buffer.ToString();
         }
 		
         public static int intersect(AFDShapePtr shape1, AFDShapePtr shape2)

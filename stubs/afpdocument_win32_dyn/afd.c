@@ -24,7 +24,11 @@
  * PA: number or dotted a.b.c.d (a<<40|b<<28|c<<12|d). With N templates, page p of copy c has
  * PA = pagestart + c*N + p. docSave writes the zip; docClose writes it too when pen data, user
  * data or properties were stored (009 closes after merging without saving).
- * Errors: NULL or -1 (FALSE for BOOL) with errno set. Strings returned are malloc'ed.
+ * Errors: NULL or -1 (FALSE for BOOL) with errno set. Strings returned belong to the library
+ * (fileGetFileName, pcGetReferencetoProperty, pcPropertyIteratorGetNextProperty), except the one
+ * pcRemoveProperty hands over (malloc'ed). Also for 007's own calls: shpGets, shpTransform,
+ * acTransform (2x2 integer matrix read row by row: x' = ox + t00(x-ox) + t01(y-oy), y' likewise),
+ * tGetType (the type as a string), gfxeCreateDotcode, gfxeSetData, gfxeGetDataSize.
  */
 #define _GNU_SOURCE
 #include <zip.h>
@@ -355,7 +359,7 @@ u64 piGetPageAddress(PInst *pi) { CHECK(pi, K_PI, 0); return pa_of(pi->doc, pi->
 /* ---------- shapes and area / stroke collections ---------- */
 typedef struct { int x, y; short f; unsigned short d; } Vtx;
 /* a stroke also keeps its pen, its transaction's start time, offset and type */
-typedef struct { int magic, type, n; u64 id, pen, ttime; long long off; char ttype; Vtx *v; } Shape;
+typedef struct { int magic, type, n; u64 id, pen, ttime; long long off; char ttype[16]; Vtx *v; } Shape;
 typedef struct { int magic, strokes, n, cap; Shape **s; u64 base; } AC;
 typedef struct { int magic; AC *ac; int i; } SIt;
 enum { SHP_POINT, SHP_LINE, SHP_RECT, SHP_ELLIPSE, SHP_POLYGON, SHP_POLYLINE, SHP_STROKE, SHP_COMPOSITE };
@@ -443,6 +447,22 @@ void *shpCreateCenterOfMass(Shape *s) {
     return shpCreatePoint((int)lround(x / s->n), (int)lround(y / s->n));
 }
 
+/* "<type> x,y x,y ..." into buf (as in an area file); returns buf */
+char *shpGets(Shape *s, char *buf) {
+    CHECK(s, K_SHP, NULL); if (!buf) { errno = EINVAL; return NULL; }
+    int k = sprintf(buf, "%s", s->type >= 0 && s->type <= SHP_STROKE ? snames[s->type] : "composite");
+    for (int i = 0; i < s->n; i++) k += sprintf(buf + k, " %d,%d", s->v[i].x, s->v[i].y);
+    return buf;
+}
+BOOL shpTransform(Shape *s, short ox, short oy, const int t[2][2]) {
+    CHECK(s, K_SHP, 0); if (!t) { errno = EINVAL; return 0; }
+    for (int i = 0; i < s->n; i++) {
+        int dx = s->v[i].x - ox, dy = s->v[i].y - oy;
+        s->v[i].x = ox + t[0][0] * dx + t[0][1] * dy; s->v[i].y = oy + t[1][0] * dx + t[1][1] * dy;
+    }
+    return 1;
+}
+
 void acDestroy(AC **pa) {
     if (!pa || !IS(*pa, K_AC)) return;
     AC *a = *pa; *pa = NULL;
@@ -450,6 +470,11 @@ void acDestroy(AC **pa) {
     a->magic = 0; free(a->s); free(a);
 }
 int acGetNumberOfShapes(AC *a) { CHECK(a, K_AC, -1); return a->n; }
+BOOL acTransform(AC *a, short ox, short oy, const int t[2][2]) {
+    CHECK(a, K_AC, 0);
+    for (int i = 0; i < a->n; i++) if (!shpTransform(a->s[i], ox, oy, t)) return 0;
+    return 1;
+}
 void *acIteratorCreate(AC *a) { CHECK(a, K_AC, NULL); SIt *it = calloc(1, sizeof *it); it->magic = K_SIT; it->ac = a; return it; }
 void acIteratorDestroy(SIt **pi) { if (pi && IS(*pi, K_SIT)) { (*pi)->magic = 0; free(*pi); *pi = NULL; } }
 BOOL acIteratorEnd(SIt *it) { CHECK(it, K_SIT, 1); return it->i >= it->ac->n; }
@@ -499,7 +524,7 @@ void *ptLoadAreaCollection(Tmpl *t) {
 }
 
 /* ---------- pen data: transactions and strokes ---------- */
-typedef struct { int magic, any, owned, ns; u64 pa, pen, time; char type; Shape **s; } Trans;
+typedef struct { int magic, any, owned, ns; u64 pa, pen, time; char type[16]; Shape **s; } Trans;
 typedef struct { int magic, n; Trans **t; } TL;
 typedef struct { int magic; TL *tl; int i; } TIt;
 static void tr_free(Trans *t) { for (int i = 0; i < t->ns; i++) shp_free(t->s[i]); t->magic = 0; free(t->s); free(t); }
@@ -514,23 +539,23 @@ static TL *tl_parse(Doc *d, u64 pa, u64 pen) {
         char *e;
         if (*p == 'T' && (p[1] == ' ' || p[1] == '\t')) {
             char tok[64] = ""; sscanf(p + 1, "%63s", tok);
-            Trans t = { K_T, 0, 1, 0, pa_parse(tok), 0, 0, 's', NULL };
+            Trans t = { K_T, 0, 1, 0, pa_parse(tok), 0, 0, "s", NULL };
             e = strstr(p + 1, tok) + strlen(tok);
             t.pen = strtoull(e, &e, 0); t.time = strtoull(e, &e, 0);
             while (*e == ' ' || *e == '\t') e++;
-            if (*e && *e != '\r' && *e != '\n') t.type = *e;
+            if (*e && *e != '\r' && *e != '\n') sscanf(e, "%15s", t.type);
             cur = NULL;
             if ((pa == ANY || t.pa == pa) && (pen == ANY || t.pen == pen)) { cur = malloc(sizeof *cur); *cur = t; tl_add(l, cur); }
         } else if (*p == 'S' && cur) {
             long long off = strtoll(p + 1, &e, 0);
-            Shape *s = shp_parse(SHP_STROKE, e); s->pen = cur->pen; s->ttime = cur->time; s->off = off; s->ttype = cur->type;
+            Shape *s = shp_parse(SHP_STROKE, e); s->pen = cur->pen; s->ttime = cur->time; s->off = off; strcpy(s->ttype, cur->type);
             cur->s = realloc(cur->s, (cur->ns + 1) * sizeof(Shape *)); cur->s[cur->ns++] = s;
         }
     }
     return l;
 }
 static int tr_match(const Trans *f, const Trans *t) {
-    return f == t || f->any || (f->pa == t->pa && f->pen == t->pen && f->time == t->time && f->type == t->type);
+    return f == t || f->any || (f->pa == t->pa && f->pen == t->pen && f->time == t->time && !strcmp(f->type, t->type));
 }
 /* stroke collection (copies) of the transactions in l that match f (NULL = all) */
 static AC *strokes_of(TL *l, const Trans *f) {
@@ -544,7 +569,7 @@ static AC *strokes_of(TL *l, const Trans *f) {
     return a;
 }
 static int tr_equal(const Trans *a, const Trans *b) {
-    if (a->pa != b->pa || a->pen != b->pen || a->time != b->time || a->type != b->type || a->ns != b->ns) return 0;
+    if (a->pa != b->pa || a->pen != b->pen || a->time != b->time || strcmp(a->type, b->type) || a->ns != b->ns) return 0;
     for (int i = 0; i < a->ns; i++)
         if (a->s[i]->off != b->s[i]->off || a->s[i]->n != b->s[i]->n || memcmp(a->s[i]->v, b->s[i]->v, a->s[i]->n * sizeof(Vtx))) return 0;
     return 1;
@@ -560,7 +585,7 @@ static int pendata_append(Doc *d, Trans **ts, int n) {
         for (int j = 0; j < i && !dup; j++) dup = tr_equal(ts[j], ts[i]);
         if (dup) continue;
         Trans *t = ts[i]; added++;
-        bput(&b, "T %llu %llu %llu %c\n", (unsigned long long)t->pa, (unsigned long long)t->pen, (unsigned long long)t->time, t->type);
+        bput(&b, "T %llu %llu %llu %s\n", (unsigned long long)t->pa, (unsigned long long)t->pen, (unsigned long long)t->time, t->type);
         for (int j = 0; j < t->ns; j++) {
             bput(&b, "S %lld", t->s[j]->off);
             for (int k = 0; k < t->s[j]->n; k++) { Vtx v = t->s[j]->v[k]; bput(&b, " %d,%d,%d,%u", v.x, v.y, v.f, v.d); }
@@ -593,7 +618,7 @@ u64 tGetPenId(Trans *t) { CHECK(t, K_T, 0); return t->pen; }
 void tGetTimestamps(Trans *t, unsigned *lo, unsigned *hi) {
     CHECK(t, K_T, ); if (lo) *lo = (unsigned)t->time; if (hi) *hi = (unsigned)(t->time >> 32);
 }
-void tGetType(Trans *t, unsigned short *dest) { CHECK(t, K_T, ); if (dest) *dest = (unsigned char)t->type; }
+void tGetType(Trans *t, char *dest) { CHECK(t, K_T, ); if (dest) strcpy(dest, t->type); }
 void *tlCreateStrokeObjectFromTransactionList(TL *l) { CHECK(l, K_TL, NULL); return strokes_of(l, NULL); }
 void *tlCreateStrokeObjectFromTransactionListFiltered(TL *l, Trans *f) {
     CHECK(l, K_TL, NULL); CHECK(f, K_T, NULL); return strokes_of(l, f);
@@ -610,9 +635,9 @@ BOOL piSaveStrokes(PInst *pi, AC *a, u64 pen) {
     for (int i = 0; i < a->n; i++) {
         Shape *s = a->s[i]; u64 p = pen && pen != ANY ? pen : s->pen;
         Trans *t = n ? ts[n - 1] : NULL;
-        if (!t || t->pen != p || t->time != s->ttime || t->type != (s->ttype ? s->ttype : 's')) {
+        if (!t || t->pen != p || t->time != s->ttime || strcmp(t->type, *s->ttype ? s->ttype : "s")) {
             t = calloc(1, sizeof *t); t->magic = K_T; t->pa = piGetPageAddress(pi); t->pen = p;
-            t->time = s->ttime; t->type = s->ttype ? s->ttype : 's';
+            t->time = s->ttime; strcpy(t->type, *s->ttype ? s->ttype : "s");
             ts = realloc(ts, (n + 1) * sizeof *ts); ts[n++] = t;
         }
         t->s = realloc(t->s, (t->ns + 1) * sizeof(Shape *)); t->s[t->ns++] = s;
@@ -677,7 +702,12 @@ BOOL pcPropertyIteratorEnd(PIt *it) { CHECK(it, K_PIT, 1); return it->i >= it->p
 char *pcPropertyIteratorGetNextProperty(PIt *it, int *id) {
     CHECK(it, K_PIT, NULL); if (it->i >= it->pc->n) { errno = ENOENT; return NULL; }
     if (id) *id = it->pc->id[it->i];
-    return strdup(it->pc->v[it->i++]);
+    return it->pc->v[it->i++];
+}
+char *pcGetReferencetoProperty(PC *p, int id) {
+    CHECK(p, K_PC, NULL);
+    for (int i = 0; i < p->n; i++) if (p->id[i] == id) return p->v[i];
+    errno = ENOENT; return NULL;
 }
 /* file of the template's (copy < 0) or a page instance's properties */
 static char *prop_name(Tmpl *t, int copy, const char *suffix) {
@@ -710,7 +740,7 @@ BOOL ptSavePropertyCollection(Tmpl *t, PC *p, const char *sfx) { CHECK(t, K_PT, 
 BOOL piSavePropertyCollection(PInst *pi, PC *p, const char *sfx) { CHECK(pi, K_PI, 0); return prop_save(&pi->doc->tp[pi->page], pi->copy, p, sfx); }
 
 /* ---------- graphics ---------- */
-typedef struct { int magic, type, area, page; float x, y, w, h, th; unsigned short msg; char *file; } GE;
+typedef struct { int magic, type, area, page, ndata; float x, y, w, h, th; unsigned short msg, *data; char *file; } GE;
 typedef struct { int magic, n; GE **e; } GC;
 typedef struct { int magic; GC *gc; int i; } GIt;
 static const char *gnames[] = { "graphics", "text", "image", "box", "pidgetbox", "rgbcolor", "cmykcolor", "scale",
@@ -760,6 +790,19 @@ float gfxeGetWidth(GE *e) { CHECK(e, K_GE, 0); return e->w; }
 float gfxeGetHeight(GE *e) { CHECK(e, K_GE, 0); return e->h; }
 float gfxeGetThickness(GE *e) { CHECK(e, K_GE, 0); return e->th; }
 unsigned short gfxeGetMessageType(GE *e) { CHECK(e, K_GE, 0); return e->msg; }
+/* dotcode: data = dataLen 16-bit items (copied) */
+BOOL gfxeSetData(GE *e, const unsigned short *data, int len) {
+    CHECK(e, K_GE, 0); if (len < 0 || (len && !data)) { errno = EINVAL; return 0; }
+    free(e->data); e->data = malloc(len * sizeof *data + 1); memcpy(e->data, data, len * sizeof *data); e->ndata = len; return 1;
+}
+void *gfxeCreateDotcode(float x, float y, float w, float h, int area, unsigned short msg, int transpose, const char *enc,
+                        const unsigned short *data, int len) {
+    (void)transpose; (void)enc;
+    GE *e = calloc(1, sizeof *e); e->magic = K_GE; e->type = 12; e->x = x; e->y = y; e->w = w; e->h = h; e->area = area; e->msg = msg;
+    if (!gfxeSetData(e, data, len)) { free(e); return NULL; }
+    return e;
+}
+int gfxeGetDataSize(GE *e) { CHECK(e, K_GE, -1); return e->ndata; }
 int gfxeGetMemSize(GE *e) { CHECK(e, K_GE, -1); return (int)(sizeof *e + (e->file ? strlen(e->file) + 1 : 0)); }
 BOOL gfxeGetImageFilename(GE *e, char *b, int n) {
     CHECK(e, K_GE, 0); if (!e->file) { put_str(b, n, ""); errno = ENOENT; return 0; }
@@ -797,7 +840,7 @@ BOOL fileIsDirectory(File *f) {
 }
 char *fileGetFileName(File *f) {
     CHECK(f, K_FILE, NULL);
-    const char *s = strrchr(f->path, '/'); return strdup(s ? s + 1 : f->path);
+    char *s = strrchr(f->path, '/'); return s ? s + 1 : f->path;
 }
 static int cmpstr(const void *a, const void *b) { return strcmp(*(char *const *)a, *(char *const *)b); }
 /* direct children of a folder, sorted by name */

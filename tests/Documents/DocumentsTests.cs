@@ -10,6 +10,9 @@ using Xunit;
 
 namespace Quabenor.Tests.Documents
 {
+    using System.Text;
+    using GARTATRO.Desktop.AFD.Interop;
+
     // Documents in the document stand-in's format (stubs/afpdocument_win32_dyn): 3 templates x 2 copies,
     // template 2 without pattern, ink of pens 11 and 22 on page 0 copy 0 and of pen 11 on page 1 copy 1.
     public class DocumentsTests : IDisposable
@@ -122,6 +125,11 @@ namespace Quabenor.Tests.Documents
                 Assert.IsType<LSGraphicsElementDrawingArea>(gfx[1]);
                 Assert.Equal(new[] { 3000, 5000 }, new[] { t.DrawingArea.width, t.DrawingArea.height });
                 Assert.Null(doc.pageTemplates[2].DrawingArea);
+                // dotcode data: a buffer of several items (007)
+                IntPtr dot = AFDGraphicsElement.createDotcode(0, 0, 100, 100, 1, 0, 0, new StringBuilder("hex"), new ushort[] { 1, 2, 3 }, 3);
+                Assert.Equal(3, AFDGraphicsElement.getDataSize(dot));
+                Assert.True(AFDGraphicsElement.setData(dot, new ushort[] { 4, 5 }, 2));
+                Assert.Equal(2, AFDGraphicsElement.getDataSize(dot));
             }
         }
 
@@ -142,6 +150,15 @@ namespace Quabenor.Tests.Documents
                 Assert.Equal(1, Assert.Single(hits).AreaID);
                 Assert.NotEqual(LSShape.EIntersectType.NA, hits[0].IntersectType);
                 Assert.Null(t.areaCollection.getIntersectingShapes(LSShapePoint.Create(2200, 2200)));
+                // a shape as text; transformation matrices (007)
+                Assert.Equal("rect 0,0 2000,1000", AFDShape.gets(kitchen.anotoPtr, new StringBuilder(256)));
+                AFDShapePtr r = (IntPtr)AFDShape.createRectangle(10, 20, 30, 40);
+                Assert.True(AFDShape.transform(r, 0, 0, new[] { new[] { 2, 0 }, new[] { 0, 3 } }));
+                Assert.Equal("rect 20,60 60,120", AFDShape.gets(r, new StringBuilder(256)));
+                AFDAreaCollectionPtr ac = AFDPageTemplate.loadAreaCollection(t.anotoPtr);
+                Assert.True(AFDAreaCollection.transform(ac, 0, 0, new[] { new[] { 0, 1 }, new[] { 1, 0 } }));
+                ulong id = 0;
+                Assert.Equal("rect 0,0 1000,2000", AFDShape.gets(AFDAreaCollection.iteratorGetNextShape(AFDAreaCollection.iteratorCreate(ac), ref id), new StringBuilder(256)));
             }
         }
 
@@ -154,6 +171,9 @@ namespace Quabenor.Tests.Documents
                 Assert.Equal("Kitchen", props.Single(p => p.ID == 1).Value);
                 Assert.Equal("Signed", doc.CreatePageInstance(1, 0).propertyCollection.Single(p => p.ID == 7).Value);
                 Assert.Empty(doc.pageTemplates[2].propertyCollection);
+                AFDPropertyCollectionPtr pc = AFDPageTemplate.loadPropertyCollection(doc.pageTemplates[0].anotoPtr, ".info");
+                Assert.Equal("Kitchen", AFDPropertiesCollection.GetReferencetoProperty(pc, 1));
+                AFDPropertiesCollection.Destroy(ref pc);
                 LSProperty prop = props.Single(p => p.ID == 2);
                 prop.Value = "Hall";
                 prop.save();
@@ -202,7 +222,12 @@ namespace Quabenor.Tests.Documents
                 Assert.Equal(epoch.AddMilliseconds(1700000000000).ToLocalTime(), pi.FirstModified);
                 Assert.Equal(epoch.AddMilliseconds(1700000005000).ToLocalTime(), pi.LastModified);
                 Assert.Equal(3, doc.documentTransactions.Count);
+                Assert.Equal(2, new LSTransactionCollection(AFDPageInstance.createTransactionList(pi.anotoPtr)).Count); // every pen
             }
+            string typed = Make("t.afd", false);
+            using (var zip = ZipFile.Open(typed, ZipArchiveMode.Update))
+            using (var w = new StreamWriter(zip.CreateEntry("pendata.txt").Open())) w.Write("T 1.2.3.0 11 0 stf\nS 0 1,1\n");
+            using (var doc = LSDocument.LoadDocument(typed)) Assert.Equal((ushort)'s', doc.pageInstances[0].transactionCollection[0].type);
         }
 
         [Fact]
