@@ -68,11 +68,14 @@ namespace Quabenor.Tests.Logger
             Assert.Equal((2 << 20) - 262144, kept.Length);
             Assert.Equal(data.Skip(data.Length - kept.Length).ToArray(), kept);
 
-            File.WriteAllBytes(Path.Combine(_dir, "test.log"), data);
-            Log.LogError("before trim");
-            Log.ManageLogFile();
-            Log.LogError("after trim");
-            Assert.Contains("after trim", Written());
+            // a log of its own, which no other test's messages reach while it is trimmed
+            string active = Path.Combine(_dir, "active.log");
+            File.WriteAllBytes(active, data);
+            Log.LogError("before trim", active);
+            Log.ManageLogFile(active);
+            Log.LogError("after trim", active);
+            Log.CloseLog();
+            Assert.Contains("after trim", File.ReadAllText(active));
 
             Log.LogError("before close");
             Log.CloseLog();
