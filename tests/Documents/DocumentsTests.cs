@@ -3,6 +3,8 @@ using System.ComponentModel;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Text;
+using GARTATRO.Desktop.AFD.Interop;
 using GARTATRO.Desktop.AFDDB;
 using GARTATRO.Desktop.AFDDB.GraphicsElements;
 using GARTATRO.Desktop.AFDDB.Shapes;
@@ -10,9 +12,6 @@ using Xunit;
 
 namespace Quabenor.Tests.Documents
 {
-    using System.Text;
-    using GARTATRO.Desktop.AFD.Interop;
-
     // Documents in the document stand-in's format (stubs/afpdocument_win32_dyn): 3 templates x 2 copies,
     // template 2 without pattern, ink of pens 11 and 22 on page 0 copy 0 and of pen 11 on page 1 copy 1.
     public class DocumentsTests : IDisposable
@@ -74,7 +73,7 @@ namespace Quabenor.Tests.Documents
             Assert.Equal(3, AFDDB.GetNumberOfPageTemplates(path));
             Assert.Equal(Low, AFDDB.GetPageAddressLow(path));
             Assert.Equal(Low + 6, AFDDB.GetPageAddressHigh(path));
-            using (var info = new LSDocumentInfo(path)) { GARTATRO.Desktop.AFD.Interop.AFDDocumentInfo.setTitle(info.anotoPtr, "Plans"); info.Save(); }
+            using (var info = new LSDocumentInfo(path)) { AFDDocumentInfo.setTitle(info.anotoPtr, "Plans"); info.Save(); }
             using (var info = new LSDocumentInfo(path)) Assert.Equal("Plans", info.title);
             // a missing file
             Assert.Throws<FileNotFoundException>(() => LSDocument.LoadDocument(P("none.afd")));
