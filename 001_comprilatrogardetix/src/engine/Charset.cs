@@ -26,7 +26,7 @@ namespace com.prilatro.gardetix.engine
             // Creates the native object with this class's fixed constant and then wraps it. A
             // disposed engine throws InvalidStateException from NativeReference before anything is
             // created.
-            return new Charset(engine, Library.CreateObject(engine.NativeReference, 101));
+            return new Charset(engine, Library.CreateObject(engine.NativeReference, (int)VO_ENGINE_T.VO_Charset));
         }
 
         public static Charset Create(Engine engine, CodedCharacterSet codedCharacterSet, CharacterEncodingScheme characterEncodingScheme, char defaultCharacter)
@@ -44,7 +44,7 @@ namespace com.prilatro.gardetix.engine
             initializer.ccs = codedCharacterSet.NativeReference;
             initializer.ces = (int)characterEncodingScheme;
             initializer.defaultChar = defaultCharacter;
-            return new Charset(engine, Library.CreateObject(engine.NativeReference, 101, &initializer, (uint)sizeof(voCharsetInitializer)));
+            return new Charset(engine, Library.CreateObject(engine.NativeReference, (int)VO_ENGINE_T.VO_Charset, &initializer, (uint)sizeof(voCharsetInitializer)));
         }
 
         public CodedCharacterSet CodedCharacterSet

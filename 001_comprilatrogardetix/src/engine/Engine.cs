@@ -40,7 +40,7 @@ namespace com.prilatro.gardetix.engine
         public static unsafe void ResetLimit()
         {
             // Calls SetTypeProperty with no engine reference, so it needs no Engine instance.
-            Library.SetTypeProperty(null, 0, 0, null, 4u);
+            Library.SetTypeProperty(null, (int)VO_ENGINE_T.VO_Engine, (int)VO_ENGINE_TPROP.VO_ENGINE_LIMIT, null, 4u);
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace com.prilatro.gardetix.engine
             {
                 throw new System.NullReferenceException("invald engine: null is not allowed");
             }
-            com.prilatro.gardetix.impl.engine.Library.SetTypeProperty(engine.NativeReference, 4, 0, null, 4u);
+            com.prilatro.gardetix.impl.engine.Library.SetTypeProperty(engine.NativeReference, (int)VO_ENGINE_T.VO_EngineObject, (int)VO_ENGINEOBJECT_TPROP.VO_USER_OBJ_LIMIT, null, 4u);
         }
 
         /// <summary>

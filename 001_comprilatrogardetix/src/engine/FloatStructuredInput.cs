@@ -26,7 +26,7 @@ namespace com.prilatro.gardetix.engine
             }
             // Engine.NativeReference throws InvalidStateException for a disposed engine before any
             // native object is created.
-            return new com.prilatro.gardetix.engine.FloatStructuredInput(engine, Library.CreateObject(engine.NativeReference, 108));
+            return new com.prilatro.gardetix.engine.FloatStructuredInput(engine, Library.CreateObject(engine.NativeReference, (int)VO_ENGINE_T.VO_FloatStructuredInput));
         }
 
         public void SetCoordinateResolution(float resolution)

@@ -25,7 +25,7 @@ namespace com.prilatro.gardetix.engine
             }
             // Engine.NativeReference throws InvalidStateException for a disposed engine before
             // anything is created.
-            return new com.prilatro.gardetix.engine.FloatUnstructuredInput(engine, Library.CreateObject(engine.NativeReference, 104));
+            return new com.prilatro.gardetix.engine.FloatUnstructuredInput(engine, Library.CreateObject(engine.NativeReference, (int)VO_ENGINE_T.VO_FloatUnstructuredInput));
         }
 
         public void SetCoordinateResolution(float resolution)

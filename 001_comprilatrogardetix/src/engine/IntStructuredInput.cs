@@ -25,7 +25,7 @@ namespace com.prilatro.gardetix.engine
             }
             // A disposed engine throws InvalidStateException from NativeReference before any
             // native object is made.
-            return new com.prilatro.gardetix.engine.IntStructuredInput(engine, Library.CreateObject(engine.NativeReference, 109));
+            return new com.prilatro.gardetix.engine.IntStructuredInput(engine, Library.CreateObject(engine.NativeReference, (int)VO_ENGINE_T.VO_LongStructuredInput));
         }
 
         public void SetCoordinateResolution(int resolution)

@@ -25,7 +25,7 @@ namespace com.prilatro.gardetix.engine
             }
             // Engine.NativeReference throws InvalidStateException for a disposed engine before any
             // native object is created.
-            return new com.prilatro.gardetix.engine.IntUnstructuredInput(engine, Library.CreateObject(engine.NativeReference, 105));
+            return new com.prilatro.gardetix.engine.IntUnstructuredInput(engine, Library.CreateObject(engine.NativeReference, (int)VO_ENGINE_T.VO_LongUnstructuredInput));
         }
 
         public void SetCoordinateResolution(int resolution)

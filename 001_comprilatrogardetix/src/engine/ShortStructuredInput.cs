@@ -24,8 +24,7 @@ namespace com.prilatro.gardetix.engine
 			{
 				throw new NullReferenceException("invalid parent engine: null is not allowed");
 			}
-			void* reference = Library.CreateObject(engine.NativeReference, 110);
-			return new ShortStructuredInput(engine, reference);
+			return new ShortStructuredInput(engine, Library.CreateObject(engine.NativeReference, (int)VO_ENGINE_T.VO_ShortStructuredInput));
 		}
 
 		private static readonly IShortStructuredInputInvoker iShortStructuredInputInvoker = new IShortStructuredInputInvoker();

@@ -24,8 +24,7 @@ namespace com.prilatro.gardetix.engine
 			{
 				throw new NullReferenceException("invalid parent engine: null is not allowed");
 			}
-			void* reference = Library.CreateObject(engine.NativeReference, 106);
-			return new ShortUnstructuredInput(engine, reference);
+			return new ShortUnstructuredInput(engine, Library.CreateObject(engine.NativeReference, (int)VO_ENGINE_T.VO_ShortUnstructuredInput));
 		}
 
 		private static readonly IShortUnstructuredInputInvoker iShortUnstructuredInputInvoker = new IShortUnstructuredInputInvoker();
