@@ -218,8 +218,7 @@ namespace com.prilatro.gardetix.engine
 
         public unsafe override string ToString()
         {
-            System.Type cls = this.GetType();
-            string name = cls.Name;
+            string name = this.GetType().Name;
             // The capacity is only a starting size, and the builder grows as needed.
             System.Text.StringBuilder buffer = new System.Text.StringBuilder(name.Length + 17);
             buffer.Append(name);

@@ -23,9 +23,9 @@ namespace com.prilatro.gardetix.impl.engine
 
 		public static unsafe com.prilatro.gardetix.engine.EngineObject Create(com.prilatro.gardetix.engine.Engine engine, int type, void* reference)
 		{
-			Type conc = (Type)registry[type];
+			Type concrete = (Type)registry[type];
 
-			if (conc == null)
+			if (concrete == null)
 			{
 				/* load a service initializer */
 				string voTypeAsUTF8 = Marshal.PtrToStringAnsi(Library.voTypeToServiceName(engine.NativeReference, type));
@@ -49,7 +49,7 @@ namespace com.prilatro.gardetix.impl.engine
 							Type klass = engineAssembly.GetType(className);
 							MethodInfo initTable = klass.GetMethod("Initialize", BindingFlags.Static | BindingFlags.Public | BindingFlags.ExactBinding);
 							initTable.Invoke(klass, null);
-							conc = (Type)registry[type];
+							concrete = (Type)registry[type];
 						}
 						catch (Exception)
 						{
@@ -57,12 +57,12 @@ namespace com.prilatro.gardetix.impl.engine
 					}
 				}
 			}
-			if (conc == null)
+			if (concrete == null)
 			{
 				return new Unknown(engine, reference);
 			}
 			BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.ExactBinding;
-			ConstructorInfo constructor = conc.GetConstructor(flags, null, new Type[] {typeof(com.prilatro.gardetix.engine.Engine), typeof(void*)}, null);
+			ConstructorInfo constructor = concrete.GetConstructor(flags, null, new Type[] {typeof(com.prilatro.gardetix.engine.Engine), typeof(void*)}, null);
 			return (com.prilatro.gardetix.engine.EngineObject) constructor.Invoke(new object[] {engine, new IntPtr(reference)});
 		}
 

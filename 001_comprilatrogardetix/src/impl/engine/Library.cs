@@ -519,9 +519,7 @@ namespace com.prilatro.gardetix.impl.engine {
 
 			voReadFunc readFunc = new voReadFunc(readWriteStub.readFunc);
 
-			void* obj = null;
-
-			obj = voLoadObject(engine, readFunc, read);
+			void* obj = voLoadObject(engine, readFunc, read);
 
 			if (obj == null) {
 
@@ -579,9 +577,7 @@ namespace com.prilatro.gardetix.impl.engine {
 
 			voWriteFunc writeFunc = new voWriteFunc(readWriteStub.writeFunc);
 
-			bool stored = false;
-
-			stored = voStoreObject(engine, obj, writeFunc, write, options);
+			bool stored = voStoreObject(engine, obj, writeFunc, write, options);
 
 			if (!stored) {
 
