@@ -285,9 +285,9 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 
 				//  NOTE:  we can't use BinaryReader because the file data might be
 				//  compressed and that would screw up the read position of
-				using (var inStream1 = br.BaseStream)
+				using (var archiveStream = br.BaseStream)
 				{
-					using (var inStream = cdsh.Compressed ? new DeflateStream(inStream1, CompressionMode.Decompress, true) : inStream1)
+					using (var inStream = cdsh.Compressed ? new DeflateStream(archiveStream, CompressionMode.Decompress, true) : archiveStream)
 					{
 						using (var checkedStream = new ObvaNorCrc32Stream(inStream))
 						{
@@ -378,7 +378,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 
 			localHeader.VersionNeededToExtract = 20;
 			localHeader.GeneralPurposeBitFlag = 0;
-			localHeader.CompressionMethod = 0;
+			localHeader.CompressionMethod = ObvaNorConstants.STORED;
 			localHeader.LastModFileTime = 0;
 			localHeader.LastModFileDate = 0;
 			localHeader.Crc32 = 0;
@@ -437,8 +437,8 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 					//  so we can use it for the cdirheader without re-reading it back in
 					localHeader.Crc32 = crc32;
 					localHeader.CompressionMethod = bCompressedFile
-						? (UInt16)8
-						: (UInt16)0;
+						? ObvaNorConstants.DEFLATED
+						: ObvaNorConstants.STORED;
 					localHeader.CompressedSize = (UInt32)bw.BaseStream.Position - dataStart;
 
 					//  create central dir header and copy appropriate fields -- this code will
@@ -482,7 +482,7 @@ namespace com.Quabenor.Desktop.Utilities.Zip
 					this.CentralDirectoryStructure.Write(bw);
 
 					//  write end of central dir record 
-					EndOfCentralDirectoryRecord.OffsetOfStartOfCentralDirectory = (UInt32)centralDirPosition;
+					EndOfCentralDirectoryRecord.OffsetOfStartOfCentralDirectory = centralDirPosition;
 					EndOfCentralDirectoryRecord.SizeOfTheCentralDirectory = (UInt32)(bw.BaseStream.Position - centralDirPosition);
 					EndOfCentralDirectoryRecord.TotalNumberOfEntries += 1;
 					EndOfCentralDirectoryRecord.TotalNumberOfEntriesOnThisDisk = EndOfCentralDirectoryRecord.TotalNumberOfEntries;
