@@ -61,8 +61,7 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
 					if (!Dfu.DetachDevice(penHandle))
 					{
 						Logger.LogCategory("After DetachDevice - FAILED", "DFU");
-						bool result = false;
-						return result;
+						return false;
 					}
 					Logger.LogCategory("After DetachDevice - SUCCEEDED", "DFU");
 					Thread.Sleep(3000);
@@ -81,8 +80,7 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
 					if (!this.penInDfuState)
 					{
 						Logger.LogCategory("DFU ERROR - pen not detected in DFU state after detach", "DFU");
-						bool result = false;
-						return result;
+						return false;
 					}
 				}
 				this.penUndockedEvent.Reset();
@@ -109,15 +107,14 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
 					{
 						Logger.LogCategory("Thread enter event set", "DFU");
 						Logger.LogCategory("Waiting for thread exit event", "DFU");
-						WaitHandle[] array = new WaitHandle[]
+						WaitHandle[] waitHandles = new WaitHandle[]
 						{
 							this.penThreadExitEvent,
 							this.penUndockedEvent
 						};
 						for (int j = 0; j < 1200; j++)
 						{
-							int num = WaitHandle.WaitAny(array, 3000, false);
-							switch (num)
+							switch (WaitHandle.WaitAny(waitHandles, 3000, false))
 							{
 							case 0:
 								if (this._exitType == PulsePenConnection.PenActionExitTypes.Success)
@@ -166,10 +163,9 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
 			this.penFindEvent.Set();
 		}
 
-		private void DfuManager_PenThreadEnter(int data)
+		private void DfuManager_PenThreadEnter(int transferSize)
 		{
 			this.penThreadEnterEvent.Set();
-			int transferSize = data;
 			PenFirmwareUploadStartHandler uploadStartHandler = this.PenFirmwareUploadStart;
 			if (uploadStartHandler != null)
 			{
@@ -177,9 +173,8 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
 			}
 		}
 
-		private void DfuManager_PenThreadStatus(int data)
+		private void DfuManager_PenThreadStatus(int bytesTransfered)
 		{
-			int bytesTransfered = data;
 			PenFirmwareUploadStatusHandler uploadStatusHandler = this.PenFirmwareUploadStatus;
 			if (uploadStatusHandler != null)
 			{

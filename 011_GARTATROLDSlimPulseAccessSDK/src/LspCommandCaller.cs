@@ -46,7 +46,7 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
 
             if (lspCallInstance == null)
             {
-                Common.Util.Logger.Logger.LogCategory("SendCommand TIMED OUT (" + appNameOrGuid + ", " + command + ")", "LspCommandCaller");
+                Logger.LogCategory("SendCommand TIMED OUT (" + appNameOrGuid + ", " + command + ")", "LspCommandCaller");
                 return false;
             }
 

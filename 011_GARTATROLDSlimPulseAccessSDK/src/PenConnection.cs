@@ -137,7 +137,7 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
 		private void HandlePenEventThread(object data)
 		{
 			Thread.CurrentThread.CurrentCulture = _culture;
-			bool flag = false;
+			bool eventTaken = false;
 			PulsePenConnection.MarshalledPenEventCallbackInfo marshalledPenEventCallbackInfo = null;
 			while (!m_exitPenEventThread)
 			{
@@ -147,12 +147,12 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
 					{
 						marshalledPenEventCallbackInfo = m_handleEventArgsList[0];
 						m_handleEventArgsList.RemoveAt(0);
-						flag = true;
+						eventTaken = true;
 					}
 				}
-				if (flag)
+				if (eventTaken)
 				{
-					flag = false;
+					eventTaken = false;
 					HandlePenEventFunc(marshalledPenEventCallbackInfo);
 				}
 				else
@@ -164,14 +164,14 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
 
 		private void HandlePenEventFunc(PulsePenConnection.MarshalledPenEventCallbackInfo marshalledEventInfo)
 		{
-			ulong num = 0uL;
-			if (!_penSerialNumberDictionary.TryGetValue(marshalledEventInfo.penHandle, out num) && marshalledEventInfo.eventType == PulsePenConnection.PenEventTypes.Attached)
+			ulong penSerNo = 0uL;
+			if (!_penSerialNumberDictionary.TryGetValue(marshalledEventInfo.penHandle, out penSerNo) && marshalledEventInfo.eventType == PulsePenConnection.PenEventTypes.Attached)
 			{
-				num = PulseNativeAPI.pcGetPenId(marshalledEventInfo.penHandle);
-				_penSerialNumberDictionary.Add(marshalledEventInfo.penHandle, num);
-				Logger.LogCategory("Pen serial number ADDED to dictionary (" + num + ")", "PULSE");
+				penSerNo = PulseNativeAPI.pcGetPenId(marshalledEventInfo.penHandle);
+				_penSerialNumberDictionary.Add(marshalledEventInfo.penHandle, penSerNo);
+				Logger.LogCategory("Pen serial number ADDED to dictionary (" + penSerNo + ")", "PULSE");
 			}
-			PulsePenConnection.PenEventCallbackInfo eventInfo = new PulsePenConnection.PenEventCallbackInfo(marshalledEventInfo, num);
+			PulsePenConnection.PenEventCallbackInfo eventInfo = new PulsePenConnection.PenEventCallbackInfo(marshalledEventInfo, penSerNo);
 			switch (eventInfo.eventType)
 			{
 			case PulsePenConnection.PenEventTypes.State:
@@ -240,19 +240,19 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
 				}
 				break;
 			case PulsePenConnection.PenEventTypes.Detached:
-				Logger.LogCategory("PEN DETACHED SN:" + num + " (" + eventInfo.ToString() + ")", "PULSE");
-				if (_penSerialNumberDictionary.TryGetValue(eventInfo.penHandle, out num))
+				Logger.LogCategory("PEN DETACHED SN:" + penSerNo + " (" + eventInfo.ToString() + ")", "PULSE");
+				if (_penSerialNumberDictionary.TryGetValue(eventInfo.penHandle, out penSerNo))
 				{
 					_penSerialNumberDictionary.Remove(eventInfo.penHandle);
-					Logger.LogCategory("Pen serial number REMOVED from dictionary (" + num + ")", "PULSE");
+					Logger.LogCategory("Pen serial number REMOVED from dictionary (" + penSerNo + ")", "PULSE");
 				}
 				if (OnPenUnDockedFirstLevel != null && eventInfo.penHandle != 0)
 				{
-					OnPenUnDockedFirstLevel(num);
+					OnPenUnDockedFirstLevel(penSerNo);
 				}
 				if (OnPenUnDocked != null && eventInfo.penHandle != 0)
 				{
-					OnPenUnDocked(num);
+					OnPenUnDocked(penSerNo);
 				}
 				break;
 			case PulsePenConnection.PenEventTypes.ConnectFailed:
@@ -305,9 +305,9 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
 
 		public static string GetPASVersion()
 		{
-			PulseVersionInfo data = new PulseVersionInfo();
+			PulseVersionInfo versionInfo = new PulseVersionInfo();
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder(85);
-			PulseNativeAPI.pcVersion(data, stringBuilder, 83);
+			PulseNativeAPI.pcVersion(versionInfo, stringBuilder, 83);
 			return stringBuilder.ToString();
 		}
 

@@ -248,7 +248,7 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
                 Logger.LogCategory(@"SavePenCrashData FAILED at GetDebugRamList", "PenData");
                 return false;
             }
-            if (!Interop.PenData.SetPenProperty(penHandle, 32769, (string)null)) {
+            if (!Interop.PenData.SetPenProperty(penHandle, 32769, null)) {
                 Logger.LogCategory(@"SavePenCrashData FAILED at SetPenProperty", "PenData");
                 return false;
             }

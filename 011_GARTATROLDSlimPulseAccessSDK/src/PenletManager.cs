@@ -208,7 +208,7 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
                 return true;
             }
 
-            MarshalledPenletData penInfo;
+            MarshalledPenletData penletInfo;
             PulsePenConnection.PenActionExitTypes penExitType;
 
             try
@@ -222,14 +222,14 @@ namespace GARTATRO.LDSlim.PulseAccessSDK
                     _penletUninstallCompleteEventList.Add(hwPen.PenHandle, new AutoResetEvent(false));
                 }
 
-                penInfo = new MarshalledPenletData();
-                penInfo.ClassName = hwPenlet.UniqueID;
-                penInfo.PenletName = hwPenlet.PenletName;
+                penletInfo = new MarshalledPenletData();
+                penletInfo.ClassName = hwPenlet.UniqueID;
+                penletInfo.PenletName = hwPenlet.PenletName;
 
                 // uninstall the penlet
                 try
                 {
-                    if (PulseNativeAPI.pcUninstallPenlet(hwPen.PenHandle, penInfo) != 0)
+                    if (PulseNativeAPI.pcUninstallPenlet(hwPen.PenHandle, penletInfo) != 0)
                     {
                         return false;
                     }
