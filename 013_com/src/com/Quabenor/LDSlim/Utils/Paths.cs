@@ -78,9 +78,9 @@ namespace com.Quabenor.LDSlim.Utils
 
 		public Paths()
 		{
-			string LocalAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+			string documentsFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 
-			_myQuabenor = Path.Combine(LocalAppDataPath, "My Quabenor");
+			_myQuabenor = Path.Combine(documentsFolder, "My Quabenor");
 
 			_exeFolder = Assembly.GetExecutingAssembly().CodeBase;
 			_exeFolder = new Uri(_exeFolder).LocalPath;
