@@ -16,12 +16,12 @@ namespace Updater.Updates
 
         public bool DoUpdate()
         {
-            Assembly _llDALAssembly = Assembly.GetAssembly(typeof(BaseXMLDAL));
+            Assembly dalAssembly = Assembly.GetAssembly(typeof(BaseXMLDAL));
             Dictionary<String, BaseXMLDAL> InitVectorMap = new Dictionary<string, BaseXMLDAL>();
 
             // Find all types that derive from BaseXMLDAL
             // and have createinstance with no parameters
-            foreach (Type typ in _llDALAssembly.GetTypes())
+            foreach (Type typ in dalAssembly.GetTypes())
             {
                 if (typ.IsClass && typ.IsPublic && typ.BaseType.FullName != null
                     && typ.BaseType.FullName.ToUpper().StartsWith("COM.QUABENOR.LDSLIM.DAL.GENERICALDAL"))
