@@ -611,10 +611,10 @@ namespace com.Quabenor.LDSlim.DAL
         /// <summary>
         /// Gets/sets the initialization vector to be used.
         /// </summary>
-        /// <param name="encKey"></param>
-        public virtual void SetEncryptIV(byte[] encKey)
+        /// <param name="iv"></param>
+        public virtual void SetEncryptIV(byte[] iv)
         {
-            _IVKey = encKey;
+            _IVKey = iv;
         }
         /// <summary>
         /// Gets/sets the initialization vector to be used.
@@ -763,8 +763,8 @@ namespace com.Quabenor.LDSlim.DAL
             XmlNode removeNode = rootNode.SelectSingleNode(selectNodeQry);
             if (removeNode != null)
             {
-                XmlNode deleteNode = removeNode.ParentNode;
-                deleteNode.RemoveChild(removeNode);
+                XmlNode parentNode = removeNode.ParentNode;
+                parentNode.RemoveChild(removeNode);
             }
         }
 

@@ -48,9 +48,9 @@ namespace com.Quabenor.LDSlim.DAL
             if (xmlNode == null || xmlNode.Attributes[AttributeName] == null)
                 return null;
 
-            long k32;
-            if (Int64.TryParse(xmlNode.Attributes[AttributeName].Value, out k32))
-                return k32;
+            long il;
+            if (Int64.TryParse(xmlNode.Attributes[AttributeName].Value, out il))
+                return il;
             else
                 return null;
         }
@@ -81,35 +81,35 @@ namespace com.Quabenor.LDSlim.DAL
                 return null;
 
 
-            double i;
+            double seconds;
             try
             {
-                if (!double.TryParse(xmlNode.Attributes[AttributeName].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out i))
-                    i = double.Parse(xmlNode.Attributes[AttributeName].Value, Thread.CurrentThread.CurrentCulture);
+                if (!double.TryParse(xmlNode.Attributes[AttributeName].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                    seconds = double.Parse(xmlNode.Attributes[AttributeName].Value, Thread.CurrentThread.CurrentCulture);
             }
             catch (Exception)
             {
                 return null;
             }
 
-            return new DateTime(1970, 1, 1).AddSeconds(i);
+            return new DateTime(1970, 1, 1).AddSeconds(seconds);
         }
         public DateTime? GetAttributeUTCTime(string AttributeName, XmlNode xmlNode)
         {
             if (xmlNode == null || xmlNode.Attributes[AttributeName] == null)
                 return null;
 
-            long i;
+            long fileTime;
             try
             {
-                i = long.Parse(xmlNode.Attributes[AttributeName].Value);
+                fileTime = long.Parse(xmlNode.Attributes[AttributeName].Value);
             }
             catch (Exception)
             {
                 return null;
             }
 
-            return DateTime.FromFileTimeUtc(i);
+            return DateTime.FromFileTimeUtc(fileTime);
         }
 
         ///<summary>

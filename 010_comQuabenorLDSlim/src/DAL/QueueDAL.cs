@@ -82,64 +82,64 @@ namespace com.Quabenor.LDSlim.DAL
 
         protected override QueueModel HydrateItem(XmlNode penXml)
         {
-            QueueModel obj = new QueueModel();
+            QueueModel item = new QueueModel();
             if (penXml.Attributes[QUEUE_FILENAME] != null)
             {
-                obj.FileName = penXml.Attributes[QUEUE_FILENAME].Value;
+                item.FileName = penXml.Attributes[QUEUE_FILENAME].Value;
             }
             if (penXml.Attributes[QUEUE_CREATIONDATE] != null)
             {
-                obj.CreationDate = ParseStoredDate(penXml.Attributes[QUEUE_CREATIONDATE].Value);
+                item.CreationDate = ParseStoredDate(penXml.Attributes[QUEUE_CREATIONDATE].Value);
             }
             if (penXml.Attributes[QUEUE_TYPE] != null)
             {
-                obj.FileType = (QueueModel.FileTypes)Convert.ToInt32(penXml.Attributes[QUEUE_TYPE].Value);
+                item.FileType = (QueueModel.FileTypes)Convert.ToInt32(penXml.Attributes[QUEUE_TYPE].Value);
             }
             if (penXml.Attributes[QUEUE_SIZE] != null)
             {
-                obj.SizeInKB = Convert.ToInt32(penXml.Attributes[QUEUE_SIZE].Value);
+                item.SizeInKB = Convert.ToInt32(penXml.Attributes[QUEUE_SIZE].Value);
             }
             if (penXml.Attributes[QUEUE_STATUS] != null)
             {
-                obj.Status = (QueueModel.StatusTypes)Convert.ToInt32(penXml.Attributes[QUEUE_STATUS].Value);
+                item.Status = (QueueModel.StatusTypes)Convert.ToInt32(penXml.Attributes[QUEUE_STATUS].Value);
             }
             if (penXml.Attributes[QUEUE_ID] != null)
             {
-                obj.ID = Convert.ToInt32(penXml.Attributes[QUEUE_ID].Value);
+                item.ID = Convert.ToInt32(penXml.Attributes[QUEUE_ID].Value);
             }
 			if (penXml.Attributes[QUEUE_PENSERIALNO] != null)
 			{
-				obj.PenSerialNo = penXml.Attributes[QUEUE_PENSERIALNO].Value;
+				item.PenSerialNo = penXml.Attributes[QUEUE_PENSERIALNO].Value;
 			}
 			if (penXml.Attributes[QUEUE_UNIQUENAME] != null)
 			{
-				obj.UniqueName = penXml.Attributes[QUEUE_UNIQUENAME].Value;
+				item.UniqueName = penXml.Attributes[QUEUE_UNIQUENAME].Value;
 			}
             if (penXml.Attributes[QUEUE_TEMPROOT] != null)
             {
-                obj.BundleTempRoot = penXml.Attributes[QUEUE_TEMPROOT].Value;
+                item.BundleTempRoot = penXml.Attributes[QUEUE_TEMPROOT].Value;
             }
 		    if (penXml.Attributes[QUEUE_NAME] != null)
 		    {
-		        obj.Name = penXml.Attributes[QUEUE_NAME].Value;
+		        item.Name = penXml.Attributes[QUEUE_NAME].Value;
 		    }
 		    if (penXml.Attributes[QUEUE_FILEVERSION] != null)
 		    {
-		        obj.FileVersion = penXml.Attributes[QUEUE_FILEVERSION].Value;
+		        item.FileVersion = penXml.Attributes[QUEUE_FILEVERSION].Value;
 		    }
             if (penXml.Attributes[QUEUE_TRANSFERSTATUS] != null)
             {
-                obj.TransferStatus = (QueueModel.TransferStatusType)Convert.ToInt32(penXml.Attributes[QUEUE_TRANSFERSTATUS].Value);
+                item.TransferStatus = (QueueModel.TransferStatusType)Convert.ToInt32(penXml.Attributes[QUEUE_TRANSFERSTATUS].Value);
             }
             if (penXml.Attributes[QUEUE_BUNDLEID] != null)
             {
-                obj.BundleID = Convert.ToInt32(penXml.Attributes[QUEUE_BUNDLEID].Value);
+                item.BundleID = Convert.ToInt32(penXml.Attributes[QUEUE_BUNDLEID].Value);
             }
 		    if (penXml.Attributes[QUEUE_GROUPNAME] != null)
 		    {
-		        obj.GroupName = penXml.Attributes[QUEUE_GROUPNAME].Value;
+		        item.GroupName = penXml.Attributes[QUEUE_GROUPNAME].Value;
 		    }
-            return obj;
+            return item;
         }
 
         protected override String GetCreateText()
