@@ -51,8 +51,7 @@ namespace com.Quabenor.LDSlim.DAL
 
         public static BundleDAL CreateInstance(String DBPath)
         {
-            BundleDAL Instance = new BundleDAL(DBPath, "Bundle", BundleDAL.BUNDLE_NODE, BundleDAL.BUNDLE_FILENAME);
-            return Instance;
+            return new BundleDAL(DBPath, "Bundle", BundleDAL.BUNDLE_NODE, BundleDAL.BUNDLE_FILENAME);
         }
 
         #endregion CreateInstance

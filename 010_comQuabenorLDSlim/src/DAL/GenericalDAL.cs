@@ -181,7 +181,7 @@ namespace com.Quabenor.LDSlim.DAL
             }
 
             OnAfterDBUpdated();
-            return 0; //everything is fine
+            return SUCCESS; //everything is fine
         }
 
         public int UpdateModels(List<ModelType> items)
@@ -210,7 +210,7 @@ namespace com.Quabenor.LDSlim.DAL
 
             SaveDB(DBName);
             OnAfterDBUpdated();
-            return 0; //everything is fine
+            return SUCCESS; //everything is fine
         }
 
         public ModelType SelectSingleItem()
@@ -392,8 +392,7 @@ namespace com.Quabenor.LDSlim.DAL
             }
             else
             {
-                string data = value;
-                return string.Format("@{0}={1}", field, ToXPathLiteral(data));
+                return string.Format("@{0}={1}", field, ToXPathLiteral(value));
             }
         }
 

@@ -84,13 +84,9 @@ namespace com.Quabenor.LDSlim.DAL
             ModifyAttribute(NoteXml, APP_SIZE, model.SizeInKB.ToString(), create);
             ModifyAttribute(NoteXml, APP_STATUS, ((int)model.Status).ToString(), create); //Don't remove this one!
 
-            DateTime creationDate = model.CreationDate;
-            String creationDateString = StoredDate(creationDate);
-            ModifyAttribute(NoteXml, APP_CREATIONDATE, creationDateString, create);
+            ModifyAttribute(NoteXml, APP_CREATIONDATE, StoredDate(model.CreationDate), create);
 
-            DateTime datePutOnPen = model.DatePutOnPen;
-            String datePutOnPenString = StoredDate(datePutOnPen);
-            ModifyAttribute(NoteXml, APP_DATEPUTONPEN, datePutOnPenString, create);
+            ModifyAttribute(NoteXml, APP_DATEPUTONPEN, StoredDate(model.DatePutOnPen), create);
 
             ModifyAttribute(NoteXml, APP_TRANSFERDATAFROM, model.TransferFromPen.ToString(), create);
             ModifyAttribute(NoteXml, APP_HIDDEN, model.isHidden.ToString(), create);
@@ -117,12 +113,8 @@ namespace com.Quabenor.LDSlim.DAL
             item.PenID = penXml.Attributes[APP_PENID].Value;
             item.SizeInKB = Convert.ToInt32(penXml.Attributes[APP_SIZE].Value);
             item.Status = (PenAppModel.StatusTypes)Convert.ToInt32(penXml.Attributes[APP_STATUS].Value);
-            String creationDate = penXml.Attributes[APP_CREATIONDATE].Value;
-            DateTime date = ParseStoredDate(creationDate);
-            item.CreationDate = date;
-            String datePutOnPen = penXml.Attributes[APP_DATEPUTONPEN].Value;
-            DateTime date1 = ParseStoredDate(datePutOnPen);
-            item.DatePutOnPen = date1;
+            item.CreationDate = ParseStoredDate(penXml.Attributes[APP_CREATIONDATE].Value);
+            item.DatePutOnPen = ParseStoredDate(penXml.Attributes[APP_DATEPUTONPEN].Value);
             if (penXml.Attributes[APP_TRANSFERDATAFROM] != null)
             {
                 item.TransferFromPen = bool.Parse(penXml.Attributes[APP_TRANSFERDATAFROM].Value);

@@ -68,8 +68,7 @@ namespace com.Quabenor.LDSlim.DAL
             BaseXMLDAL.ModifyAttribute(SessionXml, SESSION_DURATION, model.Duration.ToString(), create);
             BaseXMLDAL.ModifyAttribute(SessionXml, SESSION_HASPAGES, model.HasPages.ToString(), create);
             BaseXMLDAL.ModifyAttribute(SessionXml, SESSION_ONPEN, model.OnPen.ToString(), create);
-            String recordedStr = StoredDate(model.Recorded);
-            BaseXMLDAL.ModifyAttribute(SessionXml, SESSION_DATE_RECORDED, recordedStr, create);
+            BaseXMLDAL.ModifyAttribute(SessionXml, SESSION_DATE_RECORDED, StoredDate(model.Recorded), create);
             BaseXMLDAL.ModifyAttribute(SessionXml, SESSION_SIZE, model.SizeInKB.ToString(), create);
             BaseXMLDAL.ModifyAttribute(SessionXml, SESSION_NAME, model.SessionName, create);
             BaseXMLDAL.ModifyAttribute(SessionXml, SESSION_PEN_ID, model.SessionPenID.ToString(), create);
@@ -116,11 +115,9 @@ namespace com.Quabenor.LDSlim.DAL
             }
             if (penXml!=null && penXml.Attributes[SESSION_DATE_RECORDED] != null)
             {
-                DateTime val;
                 try
                 {
-                   val = ParseStoredDate(penXml.Attributes[SESSION_DATE_RECORDED].Value);
-                   model.Recorded = val;
+                   model.Recorded = ParseStoredDate(penXml.Attributes[SESSION_DATE_RECORDED].Value);
                 }
                 catch (Exception)
                 {

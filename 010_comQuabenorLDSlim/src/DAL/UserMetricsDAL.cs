@@ -240,8 +240,7 @@ namespace com.Quabenor.LDSlim.DAL
 
         protected override String GetCreateText()
         {
-            String createText = String.Format("<{0} {1}=\"{2}\" />", "Metrics", "version", "1.3");
-            return createText;
+            return String.Format("<{0} {1}=\"{2}\" />", "Metrics", VERSION, "1.3");
         }
         #endregion HydrateModel
     }
