@@ -56,8 +56,7 @@ namespace GARTATRO.Common.Util.Logger
             {
                 if (_logFolder == null || _logFolder.Length < 1)
                 {
-                    string loc = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
-                    return loc;
+                    return Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
                 }
                 else
                     return _logFolder;
@@ -94,7 +93,7 @@ namespace GARTATRO.Common.Util.Logger
                     FileStream fsDestination = File.OpenWrite(logFile + ".tmp");
                     fsSource.Seek((fsSource.Length - _maxSize) + _TruncateOffset, SeekOrigin.Begin);
                     byte[] buffer = new byte[_maxSize - _TruncateOffset];
-                    fsSource.Read(buffer, 0, (int)(buffer.Length));
+                    fsSource.Read(buffer, 0, buffer.Length);
 
                     //WRITE contents in temporary log file
                     fsDestination.Write(buffer, 0, buffer.Length);
