@@ -51,12 +51,12 @@ namespace GARTATRO.Desktop.AFDDB
             List<LSShape> intersectingShapes = new List<LSShape>(count);
             for (int i = 0; i < count; i++)
             {
-                foreach(LSShape method in this)
+                foreach(LSShape shape in this)
                 {
-                    if (method.shapeID == intersectIDs[i])
+                    if (shape.shapeID == intersectIDs[i])
                     {
-                        method.IntersectType = (LSShape.EIntersectType) intersectTypes[i] + 1;
-                        intersectingShapes.Add(method);
+                        shape.IntersectType = (LSShape.EIntersectType) intersectTypes[i] + 1;
+                        intersectingShapes.Add(shape);
                         break;
                     }
                 }

@@ -140,9 +140,9 @@ namespace GARTATRO.Desktop.AFDDB
         {
             get
             {
-                UInt64 flag = 0xFFFF;
-                UInt64 mask = (m_llShapeID >> 8) & flag;
-                return Convert.ToInt32(mask);
+                UInt64 mask = 0xFFFF;
+                UInt64 areaID = (m_llShapeID >> 8) & mask;
+                return Convert.ToInt32(areaID);
             }
         }
 
@@ -153,9 +153,9 @@ namespace GARTATRO.Desktop.AFDDB
         {
             get
             {
-                UInt64 flag = 0xFFFF;
-                UInt64 mask = (m_llShapeID >> 24) & flag;
-                return Convert.ToInt32(mask);
+                UInt64 mask = 0xFFFF;
+                UInt64 instanceID = (m_llShapeID >> 24) & mask;
+                return Convert.ToInt32(instanceID);
             }
         }
 
@@ -167,9 +167,9 @@ namespace GARTATRO.Desktop.AFDDB
         {
             get
             {
-                UInt64 flag = 0x7FFF;
-                UInt64 mask = (m_llShapeID >> 48) & flag;
-                return Convert.ToInt32(mask);
+                UInt64 mask = 0x7FFF;
+                UInt64 zOrder = (m_llShapeID >> 48) & mask;
+                return Convert.ToInt32(zOrder);
             }
         }
 
@@ -182,8 +182,8 @@ namespace GARTATRO.Desktop.AFDDB
         {
             get
             {
-                UInt64 mask = (m_llShapeID >> 1) & 1;
-                return mask == 0;
+                UInt64 occlusiveBit = (m_llShapeID >> 1) & 1;
+                return occlusiveBit == 0;
             }
         }
 
@@ -195,8 +195,8 @@ namespace GARTATRO.Desktop.AFDDB
         {
             get
             {
-                UInt64 mask = (m_llShapeID >> 1) & 1;
-                return mask == 1;
+                UInt64 occlusiveBit = (m_llShapeID >> 1) & 1;
+                return occlusiveBit == 1;
             }
         }
 
