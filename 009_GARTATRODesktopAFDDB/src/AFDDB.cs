@@ -59,13 +59,13 @@ namespace GARTATRO.Desktop.AFDDB
                                 if (oGraphicElement.type == GraphicsElementType.GFX_IMAGE)
                                 {
                                     LSGraphicsElementImage oImageElement = (LSGraphicsElementImage)oGraphicElement;
-                                    string planLegend = oImageElement.imageFilename;
-                                    if (System.IO.Path.ChangeExtension(sImageName, null) == System.IO.Path.ChangeExtension(planLegend, null))
+                                    string sTemplateImageName = oImageElement.imageFilename;
+                                    if (System.IO.Path.ChangeExtension(sImageName, null) == System.IO.Path.ChangeExtension(sTemplateImageName, null))
                                     {
-                                        if ((System.IO.Path.GetExtension(sImageName) == System.IO.Path.GetExtension(planLegend)) || System.IO.Path.GetExtension(sImageName) == ".png")
+                                        if ((System.IO.Path.GetExtension(sImageName) == System.IO.Path.GetExtension(sTemplateImageName)) || System.IO.Path.GetExtension(sImageName) == ".png")
                                         {
                                             return new LSPageTemplate(pageTemplatePtr);
-                                        }//we found a page template with a corresponding planLegend.
+                                        }//we found a page template with a corresponding image.
                                     }//Found a image name that matched
                                 }//Keep looking until we find a graphic element where we know the full image. 
                             }//Each graphic element on the page

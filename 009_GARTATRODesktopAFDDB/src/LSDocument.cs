@@ -122,7 +122,7 @@ namespace GARTATRO.Desktop.AFDDB
         // Return the pages that have strokes on them from the source document
         public static IList<UInt64> GetPagesWithStrokes(string srcDocument)
         {
-            List<UInt64> l = new List<ulong>();
+            List<UInt64> pageAddresses = new List<ulong>();
             AFDAnotoDocumentPtr src = IntPtr.Zero;
             try
             {
@@ -141,20 +141,20 @@ namespace GARTATRO.Desktop.AFDDB
                             // Determine if page instance with specified number currently exists in source document
                             AFDPageInstancePtr pi = AFDDocument.CreatePageInstance(src, i, j);
                             AFDStrokeCollectionPtr pStrokeCollection = AFDPageInstance.loadStrokes(pi, UInt64.MaxValue);
-                            AFDAreaCollectionPtr c = (IntPtr)pStrokeCollection;
+                            AFDAreaCollectionPtr pAreaCollection = (IntPtr)pStrokeCollection;
                             int nNumStrokes = 0;
-                            if (c != IntPtr.Zero)
+                            if (pAreaCollection != IntPtr.Zero)
                             {
-                                nNumStrokes = AFDAreaCollection.getNumberOfShapes(c);
+                                nNumStrokes = AFDAreaCollection.getNumberOfShapes(pAreaCollection);
                             }
                             if (nNumStrokes > 0)
                             {
-                                l.Add(AFDPageInstance.getPageAddress(pi));
+                                pageAddresses.Add(AFDPageInstance.getPageAddress(pi));
                             }
                             //Clean Up
-                            if (c != IntPtr.Zero)
+                            if (pAreaCollection != IntPtr.Zero)
                             {
-                                AFDAreaCollection.destroy(ref c);
+                                AFDAreaCollection.destroy(ref pAreaCollection);
                             }
                             AFDPageInstance.destroy(ref pi);
                         }
@@ -168,7 +168,7 @@ namespace GARTATRO.Desktop.AFDDB
                     AFDDocument.Close(ref src);
                 }
             }
-            return l;
+            return pageAddresses;
         }
 
         // Return whether or not there were strokes on the source pages

@@ -74,8 +74,8 @@ namespace GARTATRO.Desktop.AFDDB
                             AFDAnotoFilePtr pFile = AFDDocument.FileIteratorGetNext(pFileIterator);
                             if (!AFDDocument.IsFileDirectory(pFile))
                             {
-                                string sFolder = AFDDocument.FileGetFileName(pFile);
-                                oRetFileList.Add(sFolder);
+                                string sFile = AFDDocument.FileGetFileName(pFile);
+                                oRetFileList.Add(sFile);
                             }
                             AFDDocument.FileDestroyHandle(ref pFile);
                         }
@@ -97,9 +97,9 @@ namespace GARTATRO.Desktop.AFDDB
             return new FileStream(sTemp, FileMode.Open, FileAccess.Read, FileShare.Read, 4096, FileOptions.DeleteOnClose);
         }
 
-        public Stream getFileWriteStream(string srcFile)
+        public Stream getFileWriteStream(string destFile)
         {
-            return new AFDWriteStream(this, srcFile, Path.GetTempFileName());
+            return new AFDWriteStream(this, destFile, Path.GetTempFileName());
         }
 
         // A local temporary file that is copied into the document when closed.

@@ -46,11 +46,11 @@ namespace GARTATRO.Desktop.AFDDB
     {
       if (collection == IntPtr.Zero) { return; }
       AFDPropertyIteratorPtr iter = AFDPropertiesCollection.PropertyIteratorCreate(collection);
-      int type = -1;
+      int propertyID = -1;
       while(!AFDPropertiesCollection.PropertyIteratorEnd(iter))
       {
-        String key = AFDPropertiesCollection.PropertyIteratorGetNextProperty(iter, ref type);
-        this.Add(new LSProperty(this, type, key));
+        String propertyValue = AFDPropertiesCollection.PropertyIteratorGetNextProperty(iter, ref propertyID);
+        this.Add(new LSProperty(this, propertyID, propertyValue));
       }
       AFDPropertiesCollection.PropertyIteratorDestroy(ref iter);
     }
