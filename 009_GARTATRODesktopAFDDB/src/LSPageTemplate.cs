@@ -234,8 +234,7 @@ namespace GARTATRO.Desktop.AFDDB
                         int h = Convert.ToInt32(elem.height);
                         AFDRectanglePtr frmRect = AFDShape.createRectangle(x, y, x + w, y + h);
                         IntPtr nPtr = (IntPtr)frmRect;
-                        LSShapeRectangle oRect = new LSShapeRectangle((AFDShapePtr)nPtr);
-                        return oRect;
+                        return new LSShapeRectangle((AFDShapePtr)nPtr);
                     }
                 }
                 return null;
