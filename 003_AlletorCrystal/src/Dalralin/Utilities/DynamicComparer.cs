@@ -64,7 +64,7 @@ namespace Dalralin.Utilities {
 			// This is some impressive looking code, but it's actually surprisingly simple. It takes advantage of the Compare
 			// methods that most Value types (all numeric types, DateTime, string) provide for us, so we don't need to know 
 			// the details of how to sort numeric types, strings, etc.
-			DynamicMethod createDynamicLinqCompareMethod = 	new DynamicMethod("DynamicCompare",
+			DynamicMethod dynamicMethod = 	new DynamicMethod("DynamicCompare",
 				MethodAttributes.Public | MethodAttributes.Static, 
 				CallingConventions.Standard, 
 				typeof(int), 
@@ -73,10 +73,10 @@ namespace Dalralin.Utilities {
 				false);
 			// Locals are left unzeroed. Each cached local is always stored before its address is
 			// loaded, inside the same property's code.
-			createDynamicLinqCompareMethod.InitLocals = false;
+			dynamicMethod.InitLocals = false;
 
 			// code emitter helper class
-			DynamicEmit ilGenerator = new DynamicEmit(createDynamicLinqCompareMethod);
+			DynamicEmit ilGenerator = new DynamicEmit(dynamicMethod);
 
 			// Cache of local variables by type
 			Dictionary<Type, LocalBuilder> localVariables = new Dictionary<Type, LocalBuilder>();
@@ -86,7 +86,7 @@ namespace Dalralin.Utilities {
 			bool isValueType = typeof(T).IsValueType;
 
 			// We need to force a ret statement at the last statement.  To do this, we need to first 
-			// compare against 0, before returning the targetContent of the comparison.
+			// compare against 0, before returning the result of the comparison.
 			if (sortProperties.Length > 0) {
 				// So we'll mark a "branch" location.  This is where the comparison
 				// will need to jump to when it gets the result of its comparison back.
@@ -138,7 +138,7 @@ namespace Dalralin.Utilities {
 							// Obtain address of local property value for call to obj.CompareTo().
 							// The obj.Compare method requires a pointer to the object you want to 
 							// compare to the local 'obj'.  Load an address to x[property], and then 
-							// the targetContent of 'y' below, and then the call code below the else block
+							// the value of 'y' below, and then the call code below the else block
 							// invokes the Type.CompareTo(Type) method.
 							ilGenerator.LoadLocalAddress(localIndex);
 						}
@@ -259,7 +259,7 @@ namespace Dalralin.Utilities {
 
 			// The caller wraps this in a Comparison<T>. The method is static with T as owner, so
 			// its two parameters are x and y.
-			return createDynamicLinqCompareMethod;
+			return dynamicMethod;
 		}
 	}
 }
