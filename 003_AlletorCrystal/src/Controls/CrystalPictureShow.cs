@@ -443,30 +443,30 @@ namespace Alletor.Crystal.Controls
 			if (_nextImageIndex < _crystalImageCollector.GridModel.Count)
 			{	
 				// if not, go to the next image in the ordered collection
-				CrystalImageGridModel _crystalDisplayModel = _crystalImageCollector.GridModel;
-				if (_crystalDisplayModel != null)
+				CrystalImageGridModel gridModel = _crystalImageCollector.GridModel;
+				if (gridModel != null)
 				{
-					CrystalImageItem tag = _crystalDisplayModel[_nextImageIndex++];
-					CrystalThumbnailer t = new CrystalThumbnailer();
+					CrystalImageItem imageItem = gridModel[_nextImageIndex++];
+					CrystalThumbnailer thumbnailer = new CrystalThumbnailer();
 					string fullpath = string.Empty;
-					t.UseFileStream = false;
+					thumbnailer.UseFileStream = false;
 
 					// fetch thumb for later optimization
 					if (UseThumbnailer)
 					{
-						fullpath = t.GetThumbFullPath(tag.ImageName, 
-							tag.ThumbLocation, this.Size,
-							tag.ImageFormat);
-						tmpImage = t.Load(fullpath, tag.LastWriteTime);
+						fullpath = thumbnailer.GetThumbFullPath(imageItem.ImageName, 
+							imageItem.ThumbLocation, this.Size,
+							imageItem.ImageFormat);
+						tmpImage = thumbnailer.Load(fullpath, imageItem.LastWriteTime);
 					}
 					// regenerate
 					else
 					{
-						if (!_crystalImageCollector.LoadThumbnailImage(ref tag))
+						if (!_crystalImageCollector.LoadThumbnailImage(ref imageItem))
 						{
 							return null;
 						}
-						tmpImage = tag.ThumbnailImage;
+						tmpImage = imageItem.ThumbnailImage;
 					}
 					// no thumb yet, must always run either time, if use thumbnailer is true
 					// or false, since the collector may have not yet called get thumb to load it
@@ -476,19 +476,19 @@ namespace Alletor.Crystal.Controls
 						// we must make sure a full image is loaded. we should
 						// test this because the collector should only grab a full image
 						// when requested (i.e. if using the thumbnailer)
-						if (_crystalImageCollector.LoadImage(ref tag))
+						if (_crystalImageCollector.LoadImage(ref imageItem))
 						{
-							tmpFullImage = tag.FullImage;
+							tmpFullImage = imageItem.FullImage;
 						}
 						// if full image obtained, generate the thumb and store it
 						if (tmpFullImage != null)
 						{
-							tmpImage = t.Generate(tmpFullImage, Size);
+							tmpImage = thumbnailer.Generate(tmpFullImage, Size);
 							if (tmpImage != null)
 							{
-								t.Store(fullpath, tmpImage, tag.LastWriteTime, tmpFullImage.RawFormat);
+								thumbnailer.Store(fullpath, tmpImage, imageItem.LastWriteTime, tmpFullImage.RawFormat);
 							}
-							tag.FullImage = null;
+							imageItem.FullImage = null;
 						}
 					}
 				}			
@@ -545,8 +545,7 @@ namespace Alletor.Crystal.Controls
 			}
 
 			// Fractional delay, so it switches quickly
-			int interval = (int)((1000f * SlideShowOptions.ImageIntervalTime) / 32f);
-			_timerSlide.Interval = interval;
+			_timerSlide.Interval = (int)((1000f * SlideShowOptions.ImageIntervalTime) / 32f);
 			_timerSlide.Enabled = true;
 		}
 
@@ -762,7 +761,7 @@ namespace Alletor.Crystal.Controls
 		{
 			if (KeystrokeNavigation != null)
 			{	
-				CrystalKeystrokeEventArgs e = new CrystalKeystrokeEventArgs(new Message(){Msg = KeyFilter.WM_KEYDOWN}, (Keys) keyData);
+				CrystalKeystrokeEventArgs e = new CrystalKeystrokeEventArgs(new Message(){Msg = KeyFilter.WM_KEYDOWN}, keyData);
 				// Call the client's event handling method.
 				KeystrokeNavigation(this, e);
 			}
