@@ -919,7 +919,7 @@ namespace Alletor.Crystal.Controls
 
             if (this.CtrlKeyPressed)
             {
-                this.ProcessZoomWheelEvent(e.Delta > 0 ? true : false);
+                this.ProcessZoomWheelEvent(e.Delta > 0);
             }
         }
 
@@ -1272,8 +1272,7 @@ namespace Alletor.Crystal.Controls
             {
                 borderColor = Color.FromArgb(this.AlphaBlendValue, borderColor.R, borderColor.G, borderColor.B);
             }
-            StringFormatFlags flags = new StringFormatFlags();
-            flags = StringFormatFlags.NoWrap;
+            StringFormatFlags flags = StringFormatFlags.NoWrap;
 
 
             StringFormat formatNoWrap = new StringFormat(flags);
@@ -1321,8 +1320,7 @@ namespace Alletor.Crystal.Controls
                 borderColor = Color.FromArgb(this.AlphaBlendValue, borderColor.R, borderColor.G, borderColor.B);
             }
 
-            StringFormatFlags flags = new StringFormatFlags();
-            flags = StringFormatFlags.NoWrap;
+            StringFormatFlags flags = StringFormatFlags.NoWrap;
 
             StringFormat formatNoWrap = new StringFormat(flags);
             formatNoWrap.Alignment = StringAlignment.Center;
@@ -1436,8 +1434,7 @@ namespace Alletor.Crystal.Controls
                 borderColor = Color.FromArgb(this.AlphaBlendValue, borderColor.R, borderColor.G, borderColor.B);
             }
 
-            StringFormatFlags flags = new StringFormatFlags();
-            flags = StringFormatFlags.NoWrap;
+            StringFormatFlags flags = StringFormatFlags.NoWrap;
 
             StringFormat formatNoWrap = new StringFormat(flags);
             formatNoWrap.Alignment = StringAlignment.Near;
@@ -1567,12 +1564,10 @@ namespace Alletor.Crystal.Controls
             Point currentLocation = this.GetVirtualMouseLocation(mousePosition);
 
             // load the selection rect info
-            Rectangle selectionRect = new Rectangle(Math.Min(_mouseDownLocation.X, currentLocation.X),
-                                           Math.Min(_mouseDownLocation.Y, currentLocation.Y),
-                                           Math.Abs(currentLocation.X - _mouseDownLocation.X),
-                                           Math.Abs(currentLocation.Y - _mouseDownLocation.Y));
-
-            return selectionRect;
+            return new Rectangle(Math.Min(_mouseDownLocation.X, currentLocation.X),
+                                 Math.Min(_mouseDownLocation.Y, currentLocation.Y),
+                                 Math.Abs(currentLocation.X - _mouseDownLocation.X),
+                                 Math.Abs(currentLocation.Y - _mouseDownLocation.Y));
         }
 
         protected virtual void SetScrollPosition()
@@ -1942,17 +1937,17 @@ namespace Alletor.Crystal.Controls
         
         public int GetZoomedCellWidth()
         {
-            return Convert.ToInt32((double)((double)this.CellWidth * this.ZoomFactor));
+            return Convert.ToInt32((double)this.CellWidth * this.ZoomFactor);
         }
 
         public int GetZoomedCellHeight()
         {
-            return Convert.ToInt32((double)((double)this.CellHeight * this.ZoomFactor));
+            return Convert.ToInt32((double)this.CellHeight * this.ZoomFactor);
         }
 
         public int GetZoomedGridMargin()
         {
-            return Convert.ToInt32((double)((double)GridMargin * this.ZoomFactor));
+            return Convert.ToInt32((double)GridMargin * this.ZoomFactor);
         }
 
         /// <summary>
