@@ -77,10 +77,10 @@ namespace Alletor.Crystal.Controls
             
             // Images are assigned after CalculateVirtualGrid, and each thumbnail is built from
             // that item's ImageRect.
-            foreach (CrystalImageItem item2 in _gridModel)
+            foreach (CrystalImageItem item in _gridModel)
             {
-                item2.ThumbnailImage = CrystalTools.GetDefaultThumbnail(Assembly.GetAssembly(typeof(CrystalDesignCollector)), item2.ImageRect);
-                item2.FullImage = CrystalTools.GetAssemblyDefaultImage(Assembly.GetAssembly(typeof(CrystalDesignCollector)));
+                item.ThumbnailImage = CrystalTools.GetDefaultThumbnail(Assembly.GetAssembly(typeof(CrystalDesignCollector)), item.ImageRect);
+                item.FullImage = CrystalTools.GetAssemblyDefaultImage(Assembly.GetAssembly(typeof(CrystalDesignCollector)));
             }
 
             if (GridViewList != null)

@@ -247,14 +247,14 @@ namespace Alletor.Crystal.Controls {
     /// a path equals only itself, as its per-instance hash asks.
     /// </summary>
     public override bool Equals(object obj) {
-      CrystalImageItem il = obj as CrystalImageItem;
-      if (il == null)
+      CrystalImageItem other = obj as CrystalImageItem;
+      if (other == null)
         return false;
 
       if (this.ImageFullPath.Length == 0)
-        return ReferenceEquals(il, this);
+        return ReferenceEquals(other, this);
 
-      return (il.ImageFullPath.Equals(this.ImageFullPath));
+      return (other.ImageFullPath.Equals(this.ImageFullPath));
     }
 
     /// <summary>
@@ -295,8 +295,8 @@ namespace Alletor.Crystal.Controls {
         this._crystalImageList = value;
 
         if (this._crystalImageList != null) {
-          foreach (CrystalImageItem ili in this._crystalImageList)
-            ili.Parent = this;
+          foreach (CrystalImageItem item in this._crystalImageList)
+            item.Parent = this;
         }
       }
     }

@@ -32,8 +32,8 @@ namespace Alletor.Crystal.Controls
             }
             try
             {
-                ZipEntry tag = (ZipEntry)imageItem.Tag;
-                if (tag != null)
+                ZipEntry entry = (ZipEntry)imageItem.Tag;
+                if (entry != null)
                 {
                     ZipFile compressedFile = (ZipFile)base.CompressedFile;
                     if (compressedFile != null)
@@ -41,7 +41,7 @@ namespace Alletor.Crystal.Controls
                         // Decodes the full picture from a copy of the entry in memory, so nothing is
                         // extracted to disk; the image keeps that copy as its stream for its life.
                         MemoryStream imageStream = new MemoryStream();
-                        using (Stream inputStream = compressedFile.GetInputStream(tag))
+                        using (Stream inputStream = compressedFile.GetInputStream(entry))
                             inputStream.CopyTo(imageStream);
                         imageStream.Position = 0;
                         imageItem.FullImage = Image.FromStream(imageStream);
@@ -118,7 +118,7 @@ namespace Alletor.Crystal.Controls
             {
                 _zipFile = (ZipFile)CompressedFile;
 
-                List<CrystalImageItem> dirList = new List<CrystalImageItem>();
+                List<CrystalImageItem> imageList = new List<CrystalImageItem>();
 
                 foreach (ZipEntry entry in _zipFile)
                 {
@@ -144,12 +144,12 @@ namespace Alletor.Crystal.Controls
                             item.BorderColor = GridViewList[0].CellBorderColor;
                         }
                         Thumbnailer.AdjustThumbLocation(item);
-                        dirList.Add(item);
+                        imageList.Add(item);
                     }
                 }
 
-                _gridModel.AddList(dirList);
-                this.SortCrystalList(CrystalSortType.ImageName, true, dirList);
+                _gridModel.AddList(imageList);
+                this.SortCrystalList(CrystalSortType.ImageName, true, imageList);
             }
             catch (Exception ex)
             {
