@@ -20,7 +20,7 @@ namespace com.prilatro.gardetix.hwr {
             if (engine == null) {
                 throw new NullReferenceException("invald engine: null is not allowed");
             }
-            Library.SetTypeProperty(engine.NativeReference, 307, 0, null, 4);
+            Library.SetTypeProperty(engine.NativeReference, (int)VO_HWR_T.VO_Resource, (int)VO_RESOURCE_TPROP.VO_USER_RES_LIMIT, null, 4);
         }
 
         public new Resource Clone() {
@@ -59,7 +59,7 @@ namespace com.prilatro.gardetix.hwr {
             if (engine == null) {
                 throw new NullReferenceException("invalid parent engine: null is not allowed");
             }
-            return new Archive(engine, Library.CreateObject(engine.NativeReference, 319));
+            return new Archive(engine, Library.CreateObject(engine.NativeReference, (int)VO_HWR_T.VO_Archive));
         }
 
         public uint AttachedCount {
@@ -147,7 +147,7 @@ namespace com.prilatro.gardetix.hwr {
             if (engine == null) {
                 throw new NullReferenceException("invalid parent engine: null is not allowed");
             }
-            return new DigitalTextMatcher(engine, Library.CreateObject(engine.NativeReference, 306));
+            return new DigitalTextMatcher(engine, Library.CreateObject(engine.NativeReference, (int)VO_HWR_T.VO_DigitalTextMatcher));
         }
 
         public uint AttachedCount {
@@ -227,7 +227,7 @@ namespace com.prilatro.gardetix.hwr {
             if (engine == null) {
                 throw new NullReferenceException("invald engine: null is not allowed");
             }
-            Library.SetTypeProperty(engine.NativeReference, 300, 0, null, 4);
+            Library.SetTypeProperty(engine.NativeReference, (int)VO_HWR_T.VO_HandwritingContext, (int)VO_HANDWRITINGCONTEXT_TPROP.VO_USER_HWCTX_LIMIT, null, 4);
         }
 
         public uint AttachedCount {
@@ -247,7 +247,7 @@ namespace com.prilatro.gardetix.hwr {
         }
 
         public unsafe void ResetSpeedQualityCompromise() {
-            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, 19660800, null, 1);
+            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, (int)VO_HANDWRITINGCONTEXT_PROP.VO_SPEED_QUALITY_COMPROMISE, null, 1);
         }
 
         private readonly static IInputConsumerInvoker iInputConsumerInvoker;
@@ -384,19 +384,19 @@ namespace com.prilatro.gardetix.hwr {
 
     public abstract class Vocabulary : LinguisticKnowledge {
         public unsafe void ResetFrequencyScale() {
-            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, 20512768, null, 4);
+            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, (int)VO_VOCABULARY_PROP.VO_FREQUENCY_SCALE, null, 4);
         }
 
         public unsafe void ResetReservedRecognitionPaths() {
-            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, 20512769, null, 4);
+            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, (int)VO_VOCABULARY_PROP.VO_RESERVED_RECOGNITION_PATHS, null, 4);
         }
 
         public unsafe void ResetRecognitionPathLimit() {
-            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, 20512771, null, 4);
+            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, (int)VO_VOCABULARY_PROP.VO_RECOGNITION_PATH_LIMIT, null, 4);
         }
 
         public unsafe void ResetDisableCasingRules() {
-            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, 20512770, null, 1);
+            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, (int)VO_VOCABULARY_PROP.VO_DISABLE_CASING_RULES, null, 1);
         }
 
         public new Vocabulary Clone() {
@@ -412,7 +412,7 @@ namespace com.prilatro.gardetix.hwr {
             if (engine == null) {
                 throw new NullReferenceException("invalid parent engine: null is not allowed");
             }
-            return new LexicalUnit(engine, Library.CreateObject(engine.NativeReference, 314));
+            return new LexicalUnit(engine, Library.CreateObject(engine.NativeReference, (int)VO_HWR_T.VO_LexicalUnit));
         }
 
         public bool Compiled {
@@ -640,23 +640,23 @@ namespace com.prilatro.gardetix.hwr {
         }
 
         public unsafe void ResetCharacterCandidateListSize() {
-            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, 19726337, null, 4);
+            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, (int)VO_RECOGNIZER_PROP.VO_CHAR_CANDIDATE_LIST_SIZE, null, 4);
         }
 
         public unsafe void ResetWordCandidateListSize() {
-            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, 19726338, null, 4);
+            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, (int)VO_RECOGNIZER_PROP.VO_WORD_CANDIDATE_LIST_SIZE, null, 4);
         }
 
         public unsafe void ResetTextCandidateListSize() {
-            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, 19726339, null, 4);
+            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, (int)VO_RECOGNIZER_PROP.VO_TEXT_CANDIDATE_LIST_SIZE, null, 4);
         }
 
         public unsafe void ResetDiscardCaseVariations() {
-            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, 19726340, null, 1);
+            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, (int)VO_RECOGNIZER_PROP.VO_DISCARD_CASE_VARIATIONS, null, 1);
         }
 
         public unsafe void ResetRecognitionMode() {
-            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, 19726336, null, 4);
+            Library.SetProperty(this.Engine.NativeReference, this.NativeReference, (int)VO_RECOGNIZER_PROP.VO_RECOGNITION_MODE, null, 4);
         }
 
         private readonly static IRunnableInvoker iRunnableInvoker = new IRunnableInvoker();
