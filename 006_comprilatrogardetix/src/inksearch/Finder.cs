@@ -45,9 +45,8 @@ namespace com.prilatro.gardetix.inksearch
 	        if ( engine == null  ) {
 	            throw new NullReferenceException("invalid parent engine: null is not allowed");
 	        }
-	        // 813 equals VO_INKSEARCH_T.VO_Finder, so this literal must change if that code does.
 	        // The native pointer returned is wrapped together with the engine.
-	        return new Finder(engine, Library.CreateObject(engine.NativeReference, 813));
+	        return new Finder(engine, Library.CreateObject(engine.NativeReference, (int) VO_INKSEARCH_T.VO_Finder));
 	    }
 
 		/// <summary>
@@ -57,9 +56,8 @@ namespace com.prilatro.gardetix.inksearch
         /// </summary>
 		public unsafe void ResetFindScoreThreshold()
 		{
-			// 0x032D0000 equals VO_FINDER_PROP.VO_FIND_SCORE_THRESHOLD, written as a literal
-			// rather than through the enum. Null is passed as the value.
-			Library.SetProperty(Engine.NativeReference, NativeReference, unchecked((int) 0x032D0000), null, 4);
+			// Null is passed as the value.
+			Library.SetProperty(Engine.NativeReference, NativeReference, (int) VO_FINDER_PROP.VO_FIND_SCORE_THRESHOLD, null, 4);
         }        
         
         public uint AttachedCount 

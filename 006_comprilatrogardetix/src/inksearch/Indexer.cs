@@ -28,9 +28,8 @@ namespace com.prilatro.gardetix.inksearch
         /// </summary>
 		public unsafe void ResetSizeAccuracyCompromise()
 		{
-			// 0x03200000 equals VO_INDEXER_PROP.VO_INDEX_SIZE_ACCURACY_COMPROMISE. Null is passed
-			// as the value.
-			Library.SetProperty(Engine.NativeReference, NativeReference, unchecked((int) 0x03200000), null, 1);
+			// Null is passed as the value.
+			Library.SetProperty(Engine.NativeReference, NativeReference, (int) VO_INDEXER_PROP.VO_INDEX_SIZE_ACCURACY_COMPROMISE, null, 1);
         }        
         
         public void Run()

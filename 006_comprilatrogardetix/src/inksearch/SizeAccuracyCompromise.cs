@@ -1,3 +1,5 @@
+using com.prilatro.gardetix.impl.inksearch;
+
 namespace  com.prilatro.gardetix.inksearch 
 {
 	/// <summary>
@@ -11,10 +13,10 @@ namespace  com.prilatro.gardetix.inksearch
 		/// <summary>
 		/// minimize index size, maximize recognition speed
 		/// </summary>
-		MINIMIZE_SIZE = 0,
+		MINIMIZE_SIZE = (int) VO_INDEX_SIZE_ACCURACY_COMPROMISE.VO_MINIMIZE_INDEX_SIZE,
 		/// <summary>
 		/// maximize accuracy, maximize index size
 		/// </summary>
-		MAXIMIZE_ACCURACY = 255
+		MAXIMIZE_ACCURACY = (int) VO_INDEX_SIZE_ACCURACY_COMPROMISE.VO_MAXIMIZE_ACCURACY
 	}
 }

@@ -7,6 +7,7 @@
 using System;
 using com.prilatro.gardetix.impl.engine;
 using com.prilatro.gardetix.engine;
+using com.prilatro.gardetix.impl.inksearch;
 
 namespace com.prilatro.gardetix.inksearch
 {
@@ -51,10 +52,9 @@ namespace com.prilatro.gardetix.inksearch
 	        if ( engine == null  ) {
 	            throw new NullReferenceException("invalid parent engine: null is not allowed");
 	        }
-	        // 802 equals VO_INKSEARCH_T.VO_StructuredInputIndexer, and the literal must stay in
-	        // step with that enum. The slim structured indexer differs from this one only by
-	        // passing 804.
-	        return new StructuredInputIndexer(engine, Library.CreateObject(engine.NativeReference, 802));
+	        // The slim structured indexer differs from this one only by passing
+	        // VO_StructuredInputSlimIndexer.
+	        return new StructuredInputIndexer(engine, Library.CreateObject(engine.NativeReference, (int) VO_INKSEARCH_T.VO_StructuredInputIndexer));
 	    }	    
 
 		/// <summary>

@@ -5,6 +5,7 @@
 using System;
 using com.prilatro.gardetix.impl.engine;
 using com.prilatro.gardetix.engine;
+using com.prilatro.gardetix.impl.inksearch;
 
 namespace com.prilatro.gardetix.inksearch
 {
@@ -38,9 +39,9 @@ namespace com.prilatro.gardetix.inksearch
 	        if ( engine == null  ) {
 	            throw new NullReferenceException("invalid parent engine: null is not allowed");
 	        }
-	        // 804 equals VO_INKSEARCH_T.VO_StructuredInputSlimIndexer. This code is the only thing
-	        // that sets this Create apart from the structured full indexer's, which passes 802.
-	        return new StructuredInputSlimIndexer(engine, Library.CreateObject(engine.NativeReference, 804));
+	        // This type code is the only thing that sets this Create apart from the structured
+	        // full indexer's, which passes VO_StructuredInputIndexer.
+	        return new StructuredInputSlimIndexer(engine, Library.CreateObject(engine.NativeReference, (int) VO_INKSEARCH_T.VO_StructuredInputSlimIndexer));
 	    }	    
 
 		/// <summary>

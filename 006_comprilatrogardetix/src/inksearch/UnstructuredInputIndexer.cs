@@ -43,8 +43,7 @@ namespace com.prilatro.gardetix.inksearch
 	        if ( engine == null  ) {
 	            throw new NullReferenceException("invalid parent engine: null is not allowed");
 	        }
-	        // 801 equals VO_INKSEARCH_T.VO_UnstructuredInputIndexer.
-	        return new UnstructuredInputIndexer(engine, Library.CreateObject(engine.NativeReference, 801));
+	        return new UnstructuredInputIndexer(engine, Library.CreateObject(engine.NativeReference, (int) VO_INKSEARCH_T.VO_UnstructuredInputIndexer));
 	    }                  
         
         /// <summary>
@@ -53,11 +52,10 @@ namespace com.prilatro.gardetix.inksearch
         /// </summary>
         public unsafe void ResetDisableMultipleLines()
         {
-            // 0x012E0000 equals VO_UNSTRUCTUREDINPUTINDEXER_PROP.VO_DISABLE_MULTIPLE_LINES, and
-            // the slim indexer passes the same code. Null goes in as the value, while
+            // The slim indexer passes the same code. Null goes in as the value, while
             // Engine.NativeReference and NativeReference name the engine and the object being
             // changed.
-            Library.SetProperty(Engine.NativeReference, NativeReference, unchecked((int) 0x012E0000), null, 1);
+            Library.SetProperty(Engine.NativeReference, NativeReference, (int) VO_UNSTRUCTUREDINPUTINDEXER_PROP.VO_DISABLE_MULTIPLE_LINES, null, 1);
         }
 
 		/// <summary>

@@ -39,9 +39,8 @@ namespace com.prilatro.gardetix.inksearch
 	        if ( engine == null  ) {
 	            throw new NullReferenceException("invalid parent engine: null is not allowed");
 	        }
-	        // 803 equals VO_INKSEARCH_T.VO_UnstructuredInputSlimIndexer; the full unstructured
-	        // indexer passes 801 instead.
-	        return new UnstructuredInputSlimIndexer(engine, Library.CreateObject(engine.NativeReference, 803));
+	        // The full unstructured indexer passes VO_UnstructuredInputIndexer instead.
+	        return new UnstructuredInputSlimIndexer(engine, Library.CreateObject(engine.NativeReference, (int) VO_INKSEARCH_T.VO_UnstructuredInputSlimIndexer));
 	    }                  
         
         /// <summary>
@@ -50,9 +49,8 @@ namespace com.prilatro.gardetix.inksearch
         /// </summary>
         public unsafe void ResetDisableMultipleLines()
         {
-            // 0x012E0000 equals VO_UNSTRUCTUREDINPUTSLIMINDEXER_PROP.VO_DISABLE_MULTIPLE_LINES,
-            // the same value the full unstructured indexer uses. Null is passed as the value.
-            Library.SetProperty(Engine.NativeReference, NativeReference, unchecked((int) 0x012E0000), null, 1);
+            // The same value the full unstructured indexer uses. Null is passed as the value.
+            Library.SetProperty(Engine.NativeReference, NativeReference, (int) VO_UNSTRUCTUREDINPUTSLIMINDEXER_PROP.VO_DISABLE_MULTIPLE_LINES, null, 1);
         }
 
 		/// <summary>

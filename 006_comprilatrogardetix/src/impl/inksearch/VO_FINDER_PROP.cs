@@ -1,5 +1,5 @@
 /*
- * Finder property code, also written as a literal in ResetFindScoreThreshold.
+ * Finder property code, passed by ResetFindScoreThreshold.
  */
 namespace com.prilatro.gardetix.impl.inksearch
 {

@@ -1,5 +1,5 @@
 /*
- * Indexer property code, matching the literal in ResetSizeAccuracyCompromise.
+ * Indexer property code, passed by ResetSizeAccuracyCompromise.
  */
 namespace com.prilatro.gardetix.impl.inksearch
 {

@@ -1,7 +1,7 @@
 /*
  * Native type codes for every InkSearch object, consecutive from 0x320 to 0x330.
  * ServiceInitializer registers each code against its class, and the indexer and finder Create
- * methods pass several of them as decimal literals.
+ * methods pass several of them.
  */
 namespace com.prilatro.gardetix.impl.inksearch
 {
@@ -21,7 +21,7 @@ namespace com.prilatro.gardetix.impl.inksearch
         VO_AndNotQuery = 0x32B, //(811)
         VO_NearQuery = 0x32C, //(812)
         /// <summary>
-        /// Passed as the literal 813 by Finder.Create.
+        /// Passed by Finder.Create.
         /// </summary>
         VO_Finder = 0x32D, //(813)
         VO_FindResult = 0x32E, //(814)

@@ -1,5 +1,5 @@
 /*
- * Unstructured indexer property code, matching the literal in ResetDisableMultipleLines.
+ * Unstructured indexer property code, passed by ResetDisableMultipleLines.
  */
 namespace com.prilatro.gardetix.impl.inksearch
 {
