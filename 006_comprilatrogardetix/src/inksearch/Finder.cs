@@ -68,17 +68,17 @@ namespace com.prilatro.gardetix.inksearch
      
         public void Attach(com.prilatro.gardetix.engine.EngineObject obj)
         {
-                iAttachTargetInvoker.Attach((com.prilatro.gardetix.engine.EngineObject) (this), obj);
+                iAttachTargetInvoker.Attach(this, obj);
         }
 
         public void Detach(com.prilatro.gardetix.engine.EngineObject obj)
         {
-                iAttachTargetInvoker.Detach((com.prilatro.gardetix.engine.EngineObject) (this), obj);
+                iAttachTargetInvoker.Detach(this, obj);
         }
 
         public com.prilatro.gardetix.engine.EngineObject GetAttachedAt(uint index)
         {
-         	return iAttachTargetInvoker.GetAttachedAt((com.prilatro.gardetix.engine.EngineObject) (this), index);
+         	return iAttachTargetInvoker.GetAttachedAt(this, index);
         }
 
 	    public void Run()
@@ -88,7 +88,7 @@ namespace com.prilatro.gardetix.inksearch
 	    }
 	    public void Run(Progress progress)
 	    {
-	        iRunnableInvoker.Run ((com.prilatro.gardetix.engine.EngineObject) (this), progress);
+	        iRunnableInvoker.Run (this, progress);
 	    }
 	    public FindResult Result
 	    {

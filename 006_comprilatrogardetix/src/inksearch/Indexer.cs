@@ -39,7 +39,7 @@ namespace com.prilatro.gardetix.inksearch
 	    }
 	    public void Run(Progress progress)
 	    {
-	        iRunnableInvoker.Run ((com.prilatro.gardetix.engine.EngineObject) (this), progress);
+	        iRunnableInvoker.Run (this, progress);
 	    }
 	    public Index Result
 	    {

@@ -37,9 +37,9 @@ namespace com.prilatro.gardetix.impl.inksearch
 			GetParameters p;
 			p.engine = engine;
 			p.target = target.NativeReference;
-			void* obj = (void*) Library.InvokeLongInterfaceFunction(engine, Library.GetInterface(engine, (int) VO_INKSEARCH_I.VO_IFindResult), GET_OCCURRENCES, &p, (uint) sizeof(GetParameters));
-			if (obj == null) Library.GetError(engine);
-			return (com.prilatro.gardetix.inksearch.OccurrenceIterator) EngineObjectFactory.Create(owner, Library.GetType(engine, obj), obj);
+			void* occurrences = (void*) Library.InvokeLongInterfaceFunction(engine, Library.GetInterface(engine, (int) VO_INKSEARCH_I.VO_IFindResult), GET_OCCURRENCES, &p, (uint) sizeof(GetParameters));
+			if (occurrences == null) Library.GetError(engine);
+			return (com.prilatro.gardetix.inksearch.OccurrenceIterator) EngineObjectFactory.Create(owner, Library.GetType(engine, occurrences), occurrences);
 		}
 
 		public IFindResultInvoker(){}

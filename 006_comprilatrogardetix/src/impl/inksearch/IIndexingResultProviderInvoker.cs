@@ -25,9 +25,9 @@ namespace com.prilatro.gardetix.impl.inksearch
 			GetResultParameters p;
 			p.engine = engine;
 			p.target = target.NativeReference;
-			void* obj = (void*) Library.InvokeLongInterfaceFunction(engine, Library.GetInterface(engine, (int) VO_INKSEARCH_I.VO_IIndexingResultProvider), GET_RESULT, &p, (uint) sizeof(GetResultParameters));
-			if (obj == null) Library.GetError(engine);
-			return (com.prilatro.gardetix.inksearch.Index) EngineObjectFactory.Create(owner, Library.GetType(engine, obj), obj);
+			void* result = (void*) Library.InvokeLongInterfaceFunction(engine, Library.GetInterface(engine, (int) VO_INKSEARCH_I.VO_IIndexingResultProvider), GET_RESULT, &p, (uint) sizeof(GetResultParameters));
+			if (result == null) Library.GetError(engine);
+			return (com.prilatro.gardetix.inksearch.Index) EngineObjectFactory.Create(owner, Library.GetType(engine, result), result);
 		}
 
 		public IIndexingResultProviderInvoker(){}

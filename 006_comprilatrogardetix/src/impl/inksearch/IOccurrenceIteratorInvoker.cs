@@ -108,9 +108,9 @@ namespace com.prilatro.gardetix.impl.inksearch
 			GetScoreSearchUnitOccurrenceCharacterIteratorParameters p;
 			p.engine = engine;
 			p.target = target.NativeReference;
-			void* obj = (void*) Library.InvokeLongInterfaceFunction(engine, Library.GetInterface(engine, (int) VO_INKSEARCH_I.VO_IOccurrenceIterator), GET_CHARACTERS, &p, (uint) sizeof(GetScoreSearchUnitOccurrenceCharacterIteratorParameters));
-			if (obj == null) Library.GetError(engine);
-			return (com.prilatro.gardetix.inksearch.OccurrenceCharacterIterator) EngineObjectFactory.Create(owner, Library.GetType(engine, obj), obj);
+			void* characters = (void*) Library.InvokeLongInterfaceFunction(engine, Library.GetInterface(engine, (int) VO_INKSEARCH_I.VO_IOccurrenceIterator), GET_CHARACTERS, &p, (uint) sizeof(GetScoreSearchUnitOccurrenceCharacterIteratorParameters));
+			if (characters == null) Library.GetError(engine);
+			return (com.prilatro.gardetix.inksearch.OccurrenceCharacterIterator) EngineObjectFactory.Create(owner, Library.GetType(engine, characters), characters);
 		}
 
 		public IOccurrenceIteratorInvoker(){}
