@@ -231,7 +231,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
         public static Int32 Save(AFDAnotoDocumentPtr docPtr)
         {
             Int32 result = docSave(docPtr);
-            if (result == -1)
+            if (result == AFDCommon.ANOTO_ERROR)
             {
                 int errorCode = Marshal.GetLastWin32Error();
                 throw new Win32Exception(errorCode);
@@ -301,7 +301,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
         public static Int32 GetReservedPatternPages(AFDAnotoDocumentPtr docPtr)
         {
             Int32 result = docGetReservedPatternPages(docPtr);
-            if (result == -1)
+            if (result == AFDCommon.ANOTO_ERROR)
             {
                 int errorCode = Marshal.GetLastWin32Error();
                 throw new Win32Exception(errorCode);
@@ -351,7 +351,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
             AFDAnotoFilePtr filePtr = stdFileCreate(sourceName);
             Int32 result = docAddLayoutResource(docPtr, destName, filePtr);
             fileDestroy(ref filePtr);
-            if (result == -1)
+            if (result == AFDCommon.ANOTO_ERROR)
             {
                 int errorCode = Marshal.GetLastWin32Error();
                 throw new Win32Exception(errorCode);
@@ -362,7 +362,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
         public static Int32 DeleteLayoutResource(AFDAnotoDocumentPtr docPtr, String sourceName)
         {
             Int32 result = docDeleteLayoutResource(docPtr, sourceName);
-            if (result == -1)
+            if (result == AFDCommon.ANOTO_ERROR)
             {
                 int errorCode = Marshal.GetLastWin32Error();
                 throw new Win32Exception(errorCode);
@@ -375,7 +375,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
             AFDAnotoFilePtr filePtr = stdFileCreate(sourceName);
             Int32 result = docAddUserData(docPtr, destName, filePtr);
             fileDestroy(ref filePtr);
-            if (result == -1)
+            if (result == AFDCommon.ANOTO_ERROR)
             {
                 int errorCode = Marshal.GetLastWin32Error();
                 throw new Win32Exception(errorCode);
@@ -386,7 +386,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
         public static Int32 DeleteUserData(AFDAnotoDocumentPtr docPtr, String sourceName)
         {
             Int32 result = docDeleteUserData(docPtr, sourceName);
-            if (result == -1)
+            if (result == AFDCommon.ANOTO_ERROR)
             {
                 int errorCode = Marshal.GetLastWin32Error();
                 throw new Win32Exception(errorCode);
@@ -419,7 +419,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
         public static Int32 GetTotalNumberOfPageInstances(AFDAnotoDocumentPtr docPtr)
         {
             Int32 result = docGetTotalNumberOfPageInstances(docPtr);
-            if (result == -1)
+            if (result == AFDCommon.ANOTO_ERROR)
             {
                 int errorCode = Marshal.GetLastWin32Error();
                 throw new Win32Exception(errorCode);
@@ -430,7 +430,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
         public static Int32 GetNumberOfPageTemplates(AFDAnotoDocumentPtr docPtr)
         {
             Int32 result = docGetNumberOfPageTemplates(docPtr);
-            if (result == -1)
+            if (result == AFDCommon.ANOTO_ERROR)
             {
                 int errorCode = Marshal.GetLastWin32Error();
                 throw new Win32Exception(errorCode);
@@ -441,7 +441,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
         public static Int32 GetNumberOfCopies(AFDAnotoDocumentPtr docPtr)
         {
             Int32 result = docGetNumberOfCopies(docPtr);
-            if (result == -1)
+            if (result == AFDCommon.ANOTO_ERROR)
             {
                 int errorCode = Marshal.GetLastWin32Error();
                 throw new Win32Exception(errorCode);
@@ -452,7 +452,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
         public static Int32 GetPABoundingBox(AFDAnotoDocumentPtr docPtr, ref UInt64 pullPALow, ref UInt64 pullPAHigh)
         {
             Int32 result = docGetPABoundingBox(docPtr, ref pullPALow, ref pullPAHigh);
-            if(result != 0) {
+            if(result != AFDCommon.ANOTO_OK) {
                 pullPALow = 0;
                 pullPAHigh = 0;
             }
@@ -463,7 +463,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
         {
 
             Int32 result = docGetPageSizeBoundingBox(docPtr, ref width, ref height);
-            if (result == -1)
+            if (result == AFDCommon.ANOTO_ERROR)
             {
                 int errorCode = Marshal.GetLastWin32Error();
                 throw new Win32Exception(errorCode);
@@ -474,7 +474,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
         public static Int32 GetPageNumberFromPA(AFDAnotoDocumentPtr docPtr, UInt64 PA, ref Int32 pageNumber, ref Int32 copy)
         {
             Int32 result = docGetPageNumberFromPA(docPtr, PA, ref pageNumber, ref copy);
-            if (result == -1)
+            if (result == AFDCommon.ANOTO_ERROR)
             {
                 int errorCode = Marshal.GetLastWin32Error();
                 throw new Win32Exception(errorCode);
@@ -485,7 +485,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
         public static UInt64 GetPAFromPageAndCopy(AFDAnotoDocumentPtr docPtr, Int32 pageNumber, Int32 copy)
         {
             UInt64 result = docGetPAFromPageAndCopy(docPtr, pageNumber, copy);
-            if (result == 0xFFEFFFFFFFFFFFFFUL)
+            if (result == AFDCommon.ANOTO_PA_INVALID)
             {
                 int errorCode = Marshal.GetLastWin32Error();
                 throw new Win32Exception(errorCode);
@@ -495,7 +495,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
 
         public static String getPatternFilename(AFDAnotoDocumentPtr docPtr)
         {
-            StringBuilder result = new StringBuilder(255);
+            StringBuilder result = new StringBuilder(AFDCommon.MAX_BUFFER_SIZE);
 
             docGetPatternFilename(docPtr, result, result.Capacity);
 
@@ -505,7 +505,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
         public static Int32 CopyFromAFDLayoutResource(AFDAnotoDocumentPtr docPtr, String sourcePath, String destPath)
         {
             Int32 result = docCopyFromAFDLayoutResource(docPtr, sourcePath, destPath);
-            if (result == -1)
+            if (result == AFDCommon.ANOTO_ERROR)
             {
                 int errorCode = Marshal.GetLastWin32Error();
                 throw new Win32Exception(errorCode);

@@ -60,7 +60,7 @@ namespace GARTATRO.Desktop.AFD.Interop
 		Save( AFDGfxCollectionPtr gfxCollection, string basePath, AFDCommon.AnotoWriteFunc writeFunc, IntPtr userData )
 		{
 			int result = gfxcSave( gfxCollection, basePath, writeFunc, userData );
-			if( result == -1 )
+			if( result == AFDCommon.ANOTO_ERROR )
 			{
 				int error = Marshal.GetLastWin32Error();
 				throw new Win32Exception(error);
@@ -105,7 +105,7 @@ namespace GARTATRO.Desktop.AFD.Interop
 		GetNumberOfElements( AFDGfxCollectionPtr collectionPtr )
 		{
 			int result = gfxcGetNumberOfElements(collectionPtr);
-			if(result == -1) {
+			if(result == AFDCommon.ANOTO_ERROR) {
 				int error = Marshal.GetLastWin32Error();
 				throw new Win32Exception(error);
 			}

@@ -66,7 +66,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         {
             int size = pcGetMemSize(collectionPtr);
 
-            if (size == -1)
+            if (size == AFDCommon.ANOTO_ERROR)
             {
                 // failed to get size
                 int err = Marshal.GetLastWin32Error();
@@ -88,7 +88,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         {
             int number = pcGetNumberOfProperties(collectionPtr);
 
-            if (number == -1)
+            if (number == AFDCommon.ANOTO_ERROR)
             {
                 // failed to get number
                 int err = Marshal.GetLastWin32Error();
@@ -238,7 +238,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         {
             int bytesWritten = pcSave(propCollection, writeFunc, userData);
 
-            if (bytesWritten == -1)
+            if (bytesWritten == AFDCommon.ANOTO_ERROR)
             {
                 // failed to write anything
                 int err = Marshal.GetLastWin32Error();
