@@ -252,8 +252,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
 
         public static bool IsLocked(AFDAnotoDocumentPtr docPtr)
         {
-            bool result = docIsLocked(docPtr);
-            return result;
+            return docIsLocked(docPtr);
         }
 
         public static void Lock(AFDAnotoDocumentPtr docPtr)
@@ -278,8 +277,7 @@ namespace GARTATRO.Desktop.AFD.Interop {
 
         public static Int32 AddPageTemplateVerbose(AFDAnotoDocumentPtr docPtr, Int32 pageNumber, string basePath, string areaFile, string gfxFile, Int32 width, Int32 height, bool hasPattern)
         {
-            int result = docAddPageTemplateVerbose(docPtr, pageNumber, basePath, areaFile, gfxFile, width, height, hasPattern);
-            return result;
+            return docAddPageTemplateVerbose(docPtr, pageNumber, basePath, areaFile, gfxFile, width, height, hasPattern);
         }
 
         public static AFDPageTemplatePtr GetReferenceToPageTemplate(AFDAnotoDocumentPtr docPtr, Int32 pageNumber)

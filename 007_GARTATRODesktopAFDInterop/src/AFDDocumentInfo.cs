@@ -107,7 +107,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         public static AFDDocumentInfoPtr create()
         {
             AFDDocumentInfoPtr documentInfo = diCreate();
-            if (IntPtr.Zero == (IntPtr)documentInfo)
+            if (IntPtr.Zero == documentInfo)
             {
                 int hr = Marshal.GetLastWin32Error();
                 throw new System.ComponentModel.Win32Exception(hr);
@@ -329,7 +329,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         public static AFDDocumentInfoPtr load(AFDCommon.AnotoReadFunc readFunc, IntPtr userData)
         {
             AFDDocumentInfoPtr documentInfo = diLoad(readFunc, userData);
-            if (IntPtr.Zero == (IntPtr)documentInfo)
+            if (IntPtr.Zero == documentInfo)
             {
                 int hr = Marshal.GetLastWin32Error();
                 throw new System.ComponentModel.Win32Exception(hr);

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using System.Text;
 using Microsoft.Win32;
 using System.ComponentModel;
 using System.Runtime.InteropServices;

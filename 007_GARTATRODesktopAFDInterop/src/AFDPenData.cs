@@ -348,8 +348,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         \*===============================================================================*/
         public static ulong getPage(AFDTransactionHandle t)
         {
-            ulong AFPUInt64 = tGetPage(t);
-            return AFPUInt64;
+            return tGetPage(t);
         }
 
         /*===============================================================================*\
@@ -357,8 +356,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         \*===============================================================================*/
         public static ulong getPenId(AFDTransactionHandle t)
         {
-            ulong AFPUInt64 = tGetPenId(t);
-            return AFPUInt64;
+            return tGetPenId(t);
         }
 
         /*===============================================================================*\

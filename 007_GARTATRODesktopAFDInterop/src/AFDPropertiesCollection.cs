@@ -109,8 +109,7 @@ namespace GARTATRO.Desktop.AFD.Interop
 
         public static String GetReferencetoProperty(AFDPropertyCollectionPtr collectionPtr, int propertyID)
         {
-            String property = Marshal.PtrToStringAnsi(pcGetReferencetoProperty(collectionPtr, propertyID));
-            return property;
+            return Marshal.PtrToStringAnsi(pcGetReferencetoProperty(collectionPtr, propertyID));
         }
 
         /// <summary>
