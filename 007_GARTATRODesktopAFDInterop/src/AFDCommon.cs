@@ -97,7 +97,7 @@ namespace GARTATRO.Desktop.AFD.Interop
 
         /// <summary>The Inches to AU.</summary>
         [DllImport(AFP_DLL_NAME, EntryPoint = "metIN2AU", CharSet = CharSet.Ansi, SetLastError = true)]
-        internal static extern int metIN2AU(float iAU);
+        internal static extern int metIN2AU(float iIN);
 
         /// <summary>The AU to Inches. </summary>
         [DllImport(AFP_DLL_NAME, EntryPoint = "metAU2IN", CharSet = CharSet.Ansi, SetLastError = true)]

@@ -26,13 +26,13 @@ namespace GARTATRO.Desktop.AFD.Interop {
         internal static extern AFDAnotoFileIteratorPtr fileCreateFileIterator(AFDAnotoFilePtr filePtr);
 
         [DllImport("afpdocument_win32_dyn.dll", CharSet=System.Runtime.InteropServices.CharSet.Ansi, SetLastError=true)]
-        internal static extern AFDAnotoFilePtr fileIteratorGetNext(AFDAnotoFileIteratorPtr filePtr);
+        internal static extern AFDAnotoFilePtr fileIteratorGetNext(AFDAnotoFileIteratorPtr fItr);
 
         [DllImport("afpdocument_win32_dyn.dll", CharSet=System.Runtime.InteropServices.CharSet.Ansi, SetLastError=true)]
-        internal static extern bool fileIteratorEnd(AFDAnotoFileIteratorPtr filePtr);
+        internal static extern bool fileIteratorEnd(AFDAnotoFileIteratorPtr fItr);
 
         [DllImport("afpdocument_win32_dyn.dll", CharSet=System.Runtime.InteropServices.CharSet.Ansi, SetLastError=true)]
-        internal static extern void fileIteratorDestroy(ref AFDAnotoFileIteratorPtr filePtr);
+        internal static extern void fileIteratorDestroy(ref AFDAnotoFileIteratorPtr fItr);
 
         [DllImport("afpdocument_win32_dyn.dll", CharSet=System.Runtime.InteropServices.CharSet.Ansi, SetLastError=true)]
         internal static extern void fileDestroy(ref AFDAnotoFilePtr filePtr);
@@ -610,12 +610,12 @@ namespace GARTATRO.Desktop.AFD.Interop {
             return result;
         }
 
-        public static bool IsFileDirectory(AFDAnotoFilePtr cPtr)
+        public static bool IsFileDirectory(AFDAnotoFilePtr filePtr)
         {
-            if (cPtr.typedPointer == IntPtr.Zero)
+            if (filePtr.typedPointer == IntPtr.Zero)
                 return false;
 
-            return AFDDocument.fileIsDirectory(cPtr);
+            return AFDDocument.fileIsDirectory(filePtr);
         }
 
         public static AFDAnotoFileIteratorPtr FileCreateFileIterator(AFDAnotoFilePtr fPtr)

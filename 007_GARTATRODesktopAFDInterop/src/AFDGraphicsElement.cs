@@ -37,7 +37,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         [DllImport("afpdocument_win32_dyn.dll", SetLastError = true, CharSet = CharSet.Ansi)]
         internal static extern void gfxeDestroy(ref AFDGfxElementPtr gfxElem);
         [DllImport("afpdocument_win32_dyn.dll", SetLastError = true, CharSet = CharSet.Ansi)]
-        internal static extern int gfxeGetMemSize(AFDGfxElementPtr i);
+        internal static extern int gfxeGetMemSize(AFDGfxElementPtr gfxElem);
         [DllImport("afpdocument_win32_dyn.dll", SetLastError = true, CharSet = CharSet.Ansi)]
         internal static extern int gfxeGetType(AFDGfxElementPtr gfxElem);
         [DllImport("afpdocument_win32_dyn.dll", SetLastError = true, CharSet = CharSet.Ansi)]
@@ -342,9 +342,9 @@ namespace GARTATRO.Desktop.AFD.Interop
         {
             gfxeDestroy(ref gfxElem);
         }
-        public static int getMemSize(AFDGfxElementPtr i)
+        public static int getMemSize(AFDGfxElementPtr gfxElem)
         {
-            int ret = gfxeGetMemSize(i);
+            int ret = gfxeGetMemSize(gfxElem);
             return ret;
         }
         public static int getType(AFDGfxElementPtr gfxElem)

@@ -83,7 +83,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         [DllImport("afpdocument_win32_dyn.dll",
             CharSet = CharSet.Ansi, SetLastError = true)]
         internal static extern bool
-            ptHasPattern(AFDPageTemplatePtr pI);
+            ptHasPattern(AFDPageTemplatePtr pT);
 
         [DllImport("afpdocument_win32_dyn.dll", EntryPoint = "ptGetAreaFileName",
             CharSet = CharSet.Ansi, SetLastError = true)]
@@ -253,9 +253,9 @@ namespace GARTATRO.Desktop.AFD.Interop
             return val;
         }
 
-        public static bool hasPattern(AFDPageTemplatePtr pI)
+        public static bool hasPattern(AFDPageTemplatePtr pT)
         {
-            bool val = ptHasPattern(pI);
+            bool val = ptHasPattern(pT);
             return val;
         }
 

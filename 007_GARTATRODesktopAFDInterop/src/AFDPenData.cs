@@ -161,7 +161,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         internal static extern Boolean tlDeleteAllTransactions(AFDTransactionListPtr tL);
 
         [DllImport("afpdocument_win32_dyn.dll", SetLastError = true, CharSet = CharSet.Ansi)]
-        internal static extern AFDTransactionIteratorPtr tlIteratorCreate(AFDTransactionListPtr tI);
+        internal static extern AFDTransactionIteratorPtr tlIteratorCreate(AFDTransactionListPtr tL);
 
         [DllImport("afpdocument_win32_dyn.dll", SetLastError = true, CharSet = CharSet.Ansi)]
         internal static extern void tlIteratorDestroy(ref AFDTransactionIteratorPtr tI);

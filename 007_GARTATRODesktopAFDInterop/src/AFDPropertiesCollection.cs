@@ -156,9 +156,9 @@ namespace GARTATRO.Desktop.AFD.Interop
         [DllImport("afpdocument_win32_dyn.dll", SetLastError = true, CharSet = CharSet.Ansi)]
         internal static extern AFDPropertyIteratorPtr pcPropertyIteratorCreate(AFDPropertyCollectionPtr propCollectionSrc);
 
-        public static AFDPropertyIteratorPtr PropertyIteratorCreate(AFDPropertyCollectionPtr propIteratorSrc)
+        public static AFDPropertyIteratorPtr PropertyIteratorCreate(AFDPropertyCollectionPtr propCollectionSrc)
         {
-            AFDPropertyIteratorPtr propIteratorPtr = pcPropertyIteratorCreate(propIteratorSrc);
+            AFDPropertyIteratorPtr propIteratorPtr = pcPropertyIteratorCreate(propCollectionSrc);
 
             if (propIteratorPtr == System.IntPtr.Zero)
             {
