@@ -125,8 +125,7 @@ namespace GARTATRO.Desktop.AFD.Interop
 
         public static bool isDirty(AFDDocumentInfoPtr documentInfo)
         {
-            bool isDirty = diIsDirty(documentInfo);
-            return isDirty;
+            return diIsDirty(documentInfo);
         }
 
         public static bool getFileType(
@@ -135,8 +134,7 @@ namespace GARTATRO.Desktop.AFD.Interop
             int buffersize
             )
         {
-            bool retVal = diGetFileType(documentInfo, resultString, buffersize);
-            return retVal;
+            return diGetFileType(documentInfo, resultString, buffersize);
         }
 
         public static bool getAFDVersion(
@@ -145,8 +143,7 @@ namespace GARTATRO.Desktop.AFD.Interop
             int buffersize
             )
         {
-            bool retVal = diGetAFDVersion(documentInfo, resultString, buffersize);
-            return retVal;
+            return diGetAFDVersion(documentInfo, resultString, buffersize);
         }
 
         public static bool getInfoVersion(
@@ -155,8 +152,7 @@ namespace GARTATRO.Desktop.AFD.Interop
             int buffersize
             )
         {
-            bool retVal = diGetInfoVersion(documentInfo, resultString, buffersize);
-            return retVal;
+            return diGetInfoVersion(documentInfo, resultString, buffersize);
         }
 
         public static bool getGUID(
@@ -165,8 +161,7 @@ namespace GARTATRO.Desktop.AFD.Interop
             int buffersize
             )
         {
-            bool retVal = diGetGUID(documentInfo, resultString, buffersize);
-            return retVal;
+            return diGetGUID(documentInfo, resultString, buffersize);
         }
 
         public static bool getTargetURI(
@@ -175,8 +170,7 @@ namespace GARTATRO.Desktop.AFD.Interop
             int buffersize
             )
         {
-            bool retVal = diGetTargetURI(documentInfo, resultString, buffersize);
-            return retVal;
+            return diGetTargetURI(documentInfo, resultString, buffersize);
         }
 
         public static bool getOwner(
@@ -185,8 +179,7 @@ namespace GARTATRO.Desktop.AFD.Interop
             int buffersize
             )
         {
-            bool retVal = diGetOwner(documentInfo, resultString, buffersize);
-            return retVal;
+            return diGetOwner(documentInfo, resultString, buffersize);
         }
 
         public static bool getTitle(
@@ -195,8 +188,7 @@ namespace GARTATRO.Desktop.AFD.Interop
             int buffersize
             )
         {
-            bool retVal = diGetTitle(documentInfo, resultString, buffersize);
-            return retVal;
+            return diGetTitle(documentInfo, resultString, buffersize);
         }
 
         public static bool getAuthor(
@@ -205,8 +197,7 @@ namespace GARTATRO.Desktop.AFD.Interop
             int buffersize
             )
         {
-            bool retVal = diGetAuthor(documentInfo, resultString, buffersize);
-            return retVal;
+            return diGetAuthor(documentInfo, resultString, buffersize);
         }
 
         public static bool getBackgrounds(
@@ -215,32 +206,27 @@ namespace GARTATRO.Desktop.AFD.Interop
             int buffersize
             )
         {
-            bool retVal = diGetBackgrounds(documentInfo, resultString, buffersize);
-            return retVal;
+            return diGetBackgrounds(documentInfo, resultString, buffersize);
         }
 
         public static UInt64 getPageStart(AFDDocumentInfoPtr documentInfo)
         {
-            UInt64 retVal = diGetPageStart(documentInfo);
-            return retVal;
+            return diGetPageStart(documentInfo);
         }
 
         public static UInt64 getPageStop(AFDDocumentInfoPtr documentInfo)
         {
-            UInt64 retVal = diGetPageStop(documentInfo);
-            return retVal;
+            return diGetPageStop(documentInfo);
         }
 
         public static int getCurrentCopy(AFDDocumentInfoPtr documentInfo)
         {
-            int retVal = diGetCurrentCopy(documentInfo);
-            return retVal;
+            return diGetCurrentCopy(documentInfo);
         }
 
         public static int getTotalCopies(AFDDocumentInfoPtr documentInfo)
         {
-            int retVal = diGetTotalCopies(documentInfo);
-            return retVal;
+            return diGetTotalCopies(documentInfo);
         }
 
         public static void setDirty(AFDDocumentInfoPtr documentInfo)
@@ -250,80 +236,67 @@ namespace GARTATRO.Desktop.AFD.Interop
 
         public static bool setFileType(AFDDocumentInfoPtr documentInfo, string value)
         {
-            bool retVal = diSetFileType(documentInfo, value);
-            return retVal;
+            return diSetFileType(documentInfo, value);
         }
 
         public static bool setAFDVersion(AFDDocumentInfoPtr documentInfo, string value)
         {
-            bool retVal = diSetAFDVersion(documentInfo, value);
-            return retVal;
+            return diSetAFDVersion(documentInfo, value);
         }
 
         public static bool setInfoVersion(AFDDocumentInfoPtr documentInfo, string value)
         {
-            bool retVal = diSetInfoVersion(documentInfo, value);
-            return retVal;
+            return diSetInfoVersion(documentInfo, value);
         }
 
         public static bool setGUID(AFDDocumentInfoPtr documentInfo, string value)
         {
-            bool retVal = diSetGUID(documentInfo, value);
-            return retVal;
+            return diSetGUID(documentInfo, value);
         }
 
         public static bool setTargetURI(AFDDocumentInfoPtr documentInfo, string value)
         {
-            bool retVal = diSetTargetURI(documentInfo, value);
-            return retVal;
+            return diSetTargetURI(documentInfo, value);
         }
 
         public static bool setOwner(AFDDocumentInfoPtr documentInfo, string value)
         {
-            bool retVal = diSetOwner(documentInfo, value);
-            return retVal;
+            return diSetOwner(documentInfo, value);
         }
 
         public static bool setTitle(AFDDocumentInfoPtr documentInfo, string value)
         {
-            bool retVal = diSetTitle(documentInfo, value);
-            return retVal;
+            return diSetTitle(documentInfo, value);
         }
 
         public static bool setAuthor(AFDDocumentInfoPtr documentInfo, string value)
         {
-            bool retVal = diSetAuthor(documentInfo, value);
-            return retVal;
+            return diSetAuthor(documentInfo, value);
         }
 
         public static bool setBackgrounds(AFDDocumentInfoPtr documentInfo, string value)
         {
-            bool retVal = diSetBackgrounds(documentInfo, value);
-            return retVal;
+            return diSetBackgrounds(documentInfo, value);
         }
 
         public static bool setPageStart(AFDDocumentInfoPtr documentInfo, UInt64 pageStart)
         {
-            bool retVal = diSetPageStart(documentInfo, pageStart);
-            return retVal;
+            return diSetPageStart(documentInfo, pageStart);
         }
 
         public static bool setPageStop(AFDDocumentInfoPtr documentInfo, UInt64 pageStop)
         {
-            bool retVal = diSetPageStop(documentInfo, pageStop);
-            return retVal;
+            return diSetPageStop(documentInfo, pageStop);
         }
 
         public static bool setCurrentCopy(AFDDocumentInfoPtr documentInfo, int currentCopy)
         {
-            bool retVal = diSetCurrentCopy(documentInfo, currentCopy);
-            return retVal;
+            return diSetCurrentCopy(documentInfo, currentCopy);
         }
 
         public static bool setTotalCopies(AFDDocumentInfoPtr documentInfo, int totalCopies)
         {
-            bool retVal = diSetTotalCopies(documentInfo, totalCopies);
-            return retVal;
+            return diSetTotalCopies(documentInfo, totalCopies);
         }
 
         public static AFDDocumentInfoPtr load(AFDCommon.AnotoReadFunc readFunc, IntPtr userData)
@@ -342,8 +315,7 @@ namespace GARTATRO.Desktop.AFD.Interop
 
         public static int save(AFDDocumentInfoPtr documentInfo, AFDCommon.AnotoWriteFunc writeFunc, IntPtr userData)
         {
-            int retVal = diSave(documentInfo, writeFunc, userData);
-            return retVal;
+            return diSave(documentInfo, writeFunc, userData);
         }
         #endregion
     }

@@ -94,8 +94,7 @@ namespace GARTATRO.Desktop.AFD.Interop
 		public static bool
 		AddElement( AFDGfxCollectionPtr collectionPtr, AFDGfxElementPtr gfxElement, int propertyID )
 		{
-			bool result = gfxcAddElement(collectionPtr, gfxElement, propertyID);
-			return result;
+			return gfxcAddElement(collectionPtr, gfxElement, propertyID);
 		}
 
 		// int GetNumberOfElements(AFDGfxCollection collection);

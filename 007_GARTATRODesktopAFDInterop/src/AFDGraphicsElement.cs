@@ -344,433 +344,347 @@ namespace GARTATRO.Desktop.AFD.Interop
         }
         public static int getMemSize(AFDGfxElementPtr gfxElem)
         {
-            int ret = gfxeGetMemSize(gfxElem);
-            return ret;
+            return gfxeGetMemSize(gfxElem);
         }
         public static int getType(AFDGfxElementPtr gfxElem)
         {
-            int ret = gfxeGetType(gfxElem);
-            return ret;
+            return gfxeGetType(gfxElem);
         }
         public static bool hasAreaId(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasAreaId(gfxElem);
-            return ret;
+            return gfxeHasAreaId(gfxElem);
         }
         public static bool hasXY(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasXY(gfxElem);
-            return ret;
+            return gfxeHasXY(gfxElem);
         }
         public static bool hasWidth(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasWidth(gfxElem);
-            return ret;
+            return gfxeHasWidth(gfxElem);
         }
         public static bool hasHeight(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasHeight(gfxElem);
-            return ret;
+            return gfxeHasHeight(gfxElem);
         }
         public static bool hasSourceImagePage(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasSourceImagePage(gfxElem);
-            return ret;
+            return gfxeHasSourceImagePage(gfxElem);
         }
         public static bool hasImageFilename(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasImageFilename(gfxElem);
-            return ret;
+            return gfxeHasImageFilename(gfxElem);
         }
         public static bool hasFont(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasFont(gfxElem);
-            return ret;
+            return gfxeHasFont(gfxElem);
         }
         public static bool hasFontEncoding(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasFontEncoding(gfxElem);
-            return ret;
+            return gfxeHasFontEncoding(gfxElem);
         }
         public static bool hasText(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasText(gfxElem);
-            return ret;
+            return gfxeHasText(gfxElem);
         }
         public static bool hasFontSize(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasFontSize(gfxElem);
-            return ret;
+            return gfxeHasFontSize(gfxElem);
         }
         public static bool hasAngle(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasAngle(gfxElem);
-            return ret;
+            return gfxeHasAngle(gfxElem);
         }
         public static bool hasRGB(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasRGB(gfxElem);
-            return ret;
+            return gfxeHasRGB(gfxElem);
         }
         public static bool hasCMYK(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasCMYK(gfxElem);
-            return ret;
+            return gfxeHasCMYK(gfxElem);
         }
         public static bool hasScale(AFDGfxElementPtr scaleElem)
         {
-            bool ret = gfxeHasScale(scaleElem);
-            return ret;
+            return gfxeHasScale(scaleElem);
         }
         public static bool hasPageAndCopy(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasPageAndCopy(gfxElem);
-            return ret;
+            return gfxeHasPageAndCopy(gfxElem);
         }
         public static bool hasSoureAreaId(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasSoureAreaId(gfxElem);
-            return ret;
+            return gfxeHasSoureAreaId(gfxElem);
         }
         public static bool hasMargin(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasMargin(gfxElem);
-            return ret;
+            return gfxeHasMargin(gfxElem);
         }
         public static bool hasSourceAFD(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasSourceAFD(gfxElem);
-            return ret;
+            return gfxeHasSourceAFD(gfxElem);
         }
         public static bool hasThickness(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasThickness(gfxElem);
-            return ret;
+            return gfxeHasThickness(gfxElem);
         }
         public static bool hasFill(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasFill(gfxElem);
-            return ret;
+            return gfxeHasFill(gfxElem);
         }
         public static bool hasDotcodeproperties(AFDGfxElementPtr gfxElem)
         {
-            bool ret = gfxeHasDotcodeproperties(gfxElem);
-            return ret;
+            return gfxeHasDotcodeproperties(gfxElem);
         }
         public static int getAreaId(AFDGfxElementPtr gfxElem)
         {
-            int ret = gfxeGetAreaId(gfxElem);
-            return ret;
+            return gfxeGetAreaId(gfxElem);
         }
         public static float getX(AFDGfxElementPtr gfxElem)
         {
-            float ret = gfxeGetX(gfxElem);
-            return ret;
+            return gfxeGetX(gfxElem);
         }
         public static float getY(AFDGfxElementPtr gfxElem)
         {
-            float ret = gfxeGetY(gfxElem);
-            return ret;
+            return gfxeGetY(gfxElem);
         }
         public static float getWidth(AFDGfxElementPtr gfxElem)
         {
-            float ret = gfxeGetWidth(gfxElem);
-            return ret;
+            return gfxeGetWidth(gfxElem);
         }
         public static float getHeight(AFDGfxElementPtr gfxElem)
         {
-            float ret = gfxeGetHeight(gfxElem);
-            return ret;
+            return gfxeGetHeight(gfxElem);
         }
         public static float getAngle(AFDGfxElementPtr gfxElem)
         {
-            float ret = gfxeGetAngle(gfxElem);
-            return ret;
+            return gfxeGetAngle(gfxElem);
         }
         public static int getImagePage(AFDGfxElementPtr gfxElem)
         {
-            int ret = gfxeGetImagePage(gfxElem);
-            return ret;
+            return gfxeGetImagePage(gfxElem);
         }
         public static bool getImageFilename(AFDGfxElementPtr gfxElem, StringBuilder filenameBuf, int sizeBuf)
         {
-            bool ret = gfxeGetImageFilename(gfxElem, filenameBuf, sizeBuf);
-            return ret;
+            return gfxeGetImageFilename(gfxElem, filenameBuf, sizeBuf);
         }
         public static bool getFont(AFDGfxElementPtr gfxElem, StringBuilder fontBuf, int sizeBuf)
         {
-            bool ret = gfxeGetFont(gfxElem, fontBuf, sizeBuf);
-            return ret;
+            return gfxeGetFont(gfxElem, fontBuf, sizeBuf);
         }
         public static bool getFontEncoding(AFDGfxElementPtr gfxElem, StringBuilder fontBuf, int sizeBuf)
         {
-            bool ret = gfxeGetFontEncoding(gfxElem, fontBuf, sizeBuf);
-            return ret;
+            return gfxeGetFontEncoding(gfxElem, fontBuf, sizeBuf);
         }
         public static bool getText(AFDGfxElementPtr gfxElem, StringBuilder textBuf, int sizeBuf)
         {
-            bool ret = gfxeGetText(gfxElem, textBuf, sizeBuf);
-            return ret;
+            return gfxeGetText(gfxElem, textBuf, sizeBuf);
         }
         public static float getFontSize(AFDGfxElementPtr gfxElem)
         {
-            float ret = gfxeGetFontSize(gfxElem);
-            return ret;
+            return gfxeGetFontSize(gfxElem);
         }
         public static float getRed(AFDGfxElementPtr gfxElem)
         {
-            float ret = gfxeGetRed(gfxElem);
-            return ret;
+            return gfxeGetRed(gfxElem);
         }
         public static float getGreen(AFDGfxElementPtr gfxElem)
         {
-            float ret = gfxeGetGreen(gfxElem);
-            return ret;
+            return gfxeGetGreen(gfxElem);
         }
         public static float getBlue(AFDGfxElementPtr gfxElem)
         {
-            float ret = gfxeGetBlue(gfxElem);
-            return ret;
+            return gfxeGetBlue(gfxElem);
         }
         public static float getCyan(AFDGfxElementPtr gfxElem)
         {
-            float ret = gfxeGetCyan(gfxElem);
-            return ret;
+            return gfxeGetCyan(gfxElem);
         }
         public static float getMagenta(AFDGfxElementPtr gfxElem)
         {
-            float ret = gfxeGetMagenta(gfxElem);
-            return ret;
+            return gfxeGetMagenta(gfxElem);
         }
         public static float getYellow(AFDGfxElementPtr gfxElem)
         {
-            float ret = gfxeGetYellow(gfxElem);
-            return ret;
+            return gfxeGetYellow(gfxElem);
         }
         public static float getK(AFDGfxElementPtr gfxElem)
         {
-            float ret = gfxeGetK(gfxElem);
-            return ret;
+            return gfxeGetK(gfxElem);
         }
         public static bool getScale(AFDGfxElementPtr gfxElem, StringBuilder scale, int sizeBuf)
         {
-            bool ret = gfxeGetScale(gfxElem, scale, sizeBuf);
-            return ret;
+            return gfxeGetScale(gfxElem, scale, sizeBuf);
         }
         public static int getPage(AFDGfxElementPtr gfxElem)
         {
-            int ret = gfxeGetPage(gfxElem);
-            return ret;
+            return gfxeGetPage(gfxElem);
         }
         public static int getCopy(AFDGfxElementPtr gfxElem)
         {
-            int ret = gfxeGetCopy(gfxElem);
-            return ret;
+            return gfxeGetCopy(gfxElem);
         }
         public static int getSourceAreaId(AFDGfxElementPtr gfxElem)
         {
-            int ret = gfxeGetSourceAreaId(gfxElem);
-            return ret;
+            return gfxeGetSourceAreaId(gfxElem);
         }
         public static int getMargin(AFDGfxElementPtr gfxElem)
         {
-            int ret = gfxeGetMargin(gfxElem);
-            return ret;
+            return gfxeGetMargin(gfxElem);
         }
         public static bool getSourceAFD(AFDGfxElementPtr gfxElem, StringBuilder filenameBuf, int sizeBuf)
         {
-            bool ret = gfxeGetSourceAFD(gfxElem, filenameBuf, sizeBuf);
-            return ret;
+            return gfxeGetSourceAFD(gfxElem, filenameBuf, sizeBuf);
         }
         public static float getThickness(AFDGfxElementPtr gfxElem)
         {
-            float ret = gfxeGetThickness(gfxElem);
-            return ret;
+            return gfxeGetThickness(gfxElem);
         }
         public static int getFill(AFDGfxElementPtr gfxElem)
         {
-            int ret = gfxeGetFill(gfxElem);
-            return ret;
+            return gfxeGetFill(gfxElem);
         }
         public static ushort getMessageType(AFDGfxElementPtr gfxElem)
         {
-            ushort ret = gfxeGetMessageType(gfxElem);
-            return ret;
+            return gfxeGetMessageType(gfxElem);
         }
         public static int getTranspose(AFDGfxElementPtr gfxElem)
         {
-            int ret = gfxeGetTranspose(gfxElem);
-            return ret;
+            return gfxeGetTranspose(gfxElem);
         }
         public static bool getEncoding(AFDGfxElementPtr gfxElem, StringBuilder encoding, int sizeBuf)
         {
-            bool ret = gfxeGetEncoding(gfxElem, encoding, sizeBuf);
-            return ret;
+            return gfxeGetEncoding(gfxElem, encoding, sizeBuf);
         }
         public static int getDataSize(AFDGfxElementPtr gfxElem)
         {
-            int ret = gfxeGetDataSize(gfxElem);
-            return ret;
+            return gfxeGetDataSize(gfxElem);
         }
         public static bool getData(AFDGfxElementPtr gfxElem, StringBuilder data)
         {
-            bool ret = gfxeGetData(gfxElem, data);
-            return ret;
+            return gfxeGetData(gfxElem, data);
         }
         public static bool setAreaId(AFDGfxElementPtr gfxElem, int areaId)
         {
-            bool ret = gfxeSetAreaId(gfxElem, areaId);
-            return ret;
+            return gfxeSetAreaId(gfxElem, areaId);
         }
         public static bool setX(AFDGfxElementPtr gfxElem, float x)
         {
-            bool ret = gfxeSetX(gfxElem, x);
-            return ret;
+            return gfxeSetX(gfxElem, x);
         }
         public static bool setY(AFDGfxElementPtr gfxElem, float y)
         {
-            bool ret = gfxeSetY(gfxElem, y);
-            return ret;
+            return gfxeSetY(gfxElem, y);
         }
         public static bool setAngle(AFDGfxElementPtr gfxElem, float angle)
         {
-            bool ret = gfxeSetAngle(gfxElem, angle);
-            return ret;
+            return gfxeSetAngle(gfxElem, angle);
         }
         public static bool setWidth(AFDGfxElementPtr gfxElem, float width)
         {
-            bool ret = gfxeSetWidth(gfxElem, width);
-            return ret;
+            return gfxeSetWidth(gfxElem, width);
         }
         public static bool setHeight(AFDGfxElementPtr gfxElem, float height)
         {
-            bool ret = gfxeSetHeight(gfxElem, height);
-            return ret;
+            return gfxeSetHeight(gfxElem, height);
         }
         public static bool setImagePage(AFDGfxElementPtr gfxElem, int sourcePage)
         {
-            bool ret = gfxeSetImagePage(gfxElem, sourcePage);
-            return ret;
+            return gfxeSetImagePage(gfxElem, sourcePage);
         }
         public static bool setImageFilename(AFDGfxElementPtr gfxElem, string filename)
         {
-            bool ret = gfxeSetImageFilename(gfxElem, filename);
-            return ret;
+            return gfxeSetImageFilename(gfxElem, filename);
         }
         public static bool setFont(AFDGfxElementPtr gfxElem, string font)
         {
-            bool ret = gfxeSetFont(gfxElem, font);
-            return ret;
+            return gfxeSetFont(gfxElem, font);
         }
         public static bool setFontEncoding(AFDGfxElementPtr gfxElem, string fontEncoding)
         {
-            bool ret = gfxeSetFontEncoding(gfxElem, fontEncoding);
-            return ret;
+            return gfxeSetFontEncoding(gfxElem, fontEncoding);
         }
         public static bool setText(AFDGfxElementPtr gfxElem, string text)
         {
-            bool ret = gfxeSetText(gfxElem, text);
-            return ret;
+            return gfxeSetText(gfxElem, text);
         }
         public static bool setFontSize(AFDGfxElementPtr gfxElem, float fontSize)
         {
-            bool ret = gfxeSetFontSize(gfxElem, fontSize);
-            return ret;
+            return gfxeSetFontSize(gfxElem, fontSize);
         }
         public static bool setRed(AFDGfxElementPtr gfxElem, float red)
         {
-            bool ret = gfxeSetRed(gfxElem, red);
-            return ret;
+            return gfxeSetRed(gfxElem, red);
         }
         public static bool setGreen(AFDGfxElementPtr gfxElem, float green)
         {
-            bool ret = gfxeSetGreen(gfxElem, green);
-            return ret;
+            return gfxeSetGreen(gfxElem, green);
         }
         public static bool setBlue(AFDGfxElementPtr gfxElem, float blue)
         {
-            bool ret = gfxeSetBlue(gfxElem, blue);
-            return ret;
+            return gfxeSetBlue(gfxElem, blue);
         }
         public static bool setCyan(AFDGfxElementPtr gfxElem, float c)
         {
-            bool ret = gfxeSetCyan(gfxElem, c);
-            return ret;
+            return gfxeSetCyan(gfxElem, c);
         }
         public static bool setMagenta(AFDGfxElementPtr gfxElem, float m)
         {
-            bool ret = gfxeSetMagenta(gfxElem, m);
-            return ret;
+            return gfxeSetMagenta(gfxElem, m);
         }
         public static bool setYellow(AFDGfxElementPtr gfxElem, float y)
         {
-            bool ret = gfxeSetYellow(gfxElem, y);
-            return ret;
+            return gfxeSetYellow(gfxElem, y);
         }
         public static bool setK(AFDGfxElementPtr gfxElem, float k)
         {
-            bool ret = gfxeSetK(gfxElem, k);
-            return ret;
+            return gfxeSetK(gfxElem, k);
         }
         public static bool setScale(AFDGfxElementPtr scaleElem, string scale)
         {
-            bool ret = gfxeSetScale(scaleElem, scale);
-            return ret;
+            return gfxeSetScale(scaleElem, scale);
         }
         public static bool setPage(AFDGfxElementPtr gfxElem, int page)
         {
-            bool ret = gfxeSetPage(gfxElem, page);
-            return ret;
+            return gfxeSetPage(gfxElem, page);
         }
         public static bool setCopy(AFDGfxElementPtr gfxElem, int copy)
         {
-            bool ret = gfxeSetCopy(gfxElem, copy);
-            return ret;
+            return gfxeSetCopy(gfxElem, copy);
         }
         public static bool setSourceAreaId(AFDGfxElementPtr gfxElem, int sourceAreaId)
         {
-            bool ret = gfxeSetSourceAreaId(gfxElem, sourceAreaId);
-            return ret;
+            return gfxeSetSourceAreaId(gfxElem, sourceAreaId);
         }
         public static bool setMargin(AFDGfxElementPtr gfxElem, int margin)
         {
-            bool ret = gfxeSetMargin(gfxElem, margin);
-            return ret;
+            return gfxeSetMargin(gfxElem, margin);
         }
         public static bool setSourceAFD(AFDGfxElementPtr gfxElem, string filename)
         {
-            bool ret = gfxeSetSourceAFD(gfxElem, filename);
-            return ret;
+            return gfxeSetSourceAFD(gfxElem, filename);
         }
         public static bool setThickness(AFDGfxElementPtr gfxElem, float thickness)
         {
-            bool ret = gfxeSetThickness(gfxElem, thickness);
-            return ret;
+            return gfxeSetThickness(gfxElem, thickness);
         }
         public static bool setFill(AFDGfxElementPtr gfxElem, int fill)
         {
-            bool ret = gfxeSetFill(gfxElem, fill);
-            return ret;
+            return gfxeSetFill(gfxElem, fill);
         }
         public static bool setMessageType(AFDGfxElementPtr gfxElem, ushort messageType)
         {
-            bool ret = gfxeSetMessageType(gfxElem, messageType);
-            return ret;
+            return gfxeSetMessageType(gfxElem, messageType);
         }
         public static bool setTranspose(AFDGfxElementPtr gfxElem, int orientation)
         {
-            bool ret = gfxeSetTranspose(gfxElem, orientation);
-            return ret;
+            return gfxeSetTranspose(gfxElem, orientation);
         }
         public static bool setEncoding(AFDGfxElementPtr gfxElem, string encoding)
         {
-            bool ret = gfxeSetEncoding(gfxElem, encoding);
-            return ret;
+            return gfxeSetEncoding(gfxElem, encoding);
         }
         public static bool setData(AFDGfxElementPtr gfxElem, ushort[] data, int dataLen)
         {
-            bool ret = gfxeSetData(gfxElem, data, dataLen);
-            return ret;
+            return gfxeSetData(gfxElem, data, dataLen);
         }
     }
 }

@@ -231,100 +231,84 @@ namespace GARTATRO.Desktop.AFD.Interop
         // 4; get methods
         public static int getWidth(AFDPageTemplatePtr pT)
         {
-            int width = ptGetWidth(pT);
-            return width;
+            return ptGetWidth(pT);
         }
 
         public static int getHeight(AFDPageTemplatePtr pT)
         {
-            int height = ptGetHeight(pT);
-            return height;
+            return ptGetHeight(pT);
         }
 
         public static int getPageNbr(AFDPageTemplatePtr pT)
         {
-            int pageNbr = ptGetPageNbr(pT);
-            return pageNbr;
+            return ptGetPageNbr(pT);
         }
 
         public static bool isLocked(AFDPageTemplatePtr pT)
         {
-            bool val = ptIsLocked(pT);
-            return val;
+            return ptIsLocked(pT);
         }
 
         public static bool hasPattern(AFDPageTemplatePtr pT)
         {
-            bool val = ptHasPattern(pT);
-            return val;
+            return ptHasPattern(pT);
         }
 
         public static bool getAreaFileName(AFDPageTemplatePtr pT, StringBuilder fileNameBuf, int sizeBuf)
         {
-            bool val = ptGetAreaFileName(pT, fileNameBuf, sizeBuf);
-            return val;
+            return ptGetAreaFileName(pT, fileNameBuf, sizeBuf);
         }
 
         public static bool getGfxFileName(AFDPageTemplatePtr pT, StringBuilder fileNameBuf, int sizeBuf)
         {
-            bool val = ptGetGfxFileName(pT, fileNameBuf, sizeBuf);
-            return val;
+            return ptGetGfxFileName(pT, fileNameBuf, sizeBuf);
         }
 
         public static  bool getBasePath(AFDPageTemplatePtr pT, StringBuilder fileNameBuf, int sizeBuf)
         {
-            bool val = ptGetBasePath(pT, fileNameBuf, sizeBuf);
-            return val;
+            return ptGetBasePath(pT, fileNameBuf, sizeBuf);
         }
 
         public static bool getAbsoluteAreaFileName(AFDPageTemplatePtr pT, StringBuilder fileNameBuf, int sizeBuf)
         {
-            bool val = ptGetAbsoluteAreaFileName(pT, fileNameBuf, sizeBuf);
-            return val;
+            return ptGetAbsoluteAreaFileName(pT, fileNameBuf, sizeBuf);
         }
 
         public static bool getAbsoluteGfxFileName(AFDPageTemplatePtr pT, StringBuilder fileNameBuf, int sizeBuf)
         {
-            bool val = ptGetAbsoluteGfxFileName(pT, fileNameBuf, sizeBuf);
-            return val;
+            return ptGetAbsoluteGfxFileName(pT, fileNameBuf, sizeBuf);
         }
 
          
         // 5; set methods
         public static bool setWidth(AFDPageTemplatePtr pT, int width)
         {
-            bool flag = ptSetWidth(pT, width);
-            return flag;
+            return ptSetWidth(pT, width);
         }
 
         public static bool setHeight(AFDPageTemplatePtr pT, int height)
         {
-            bool flag = ptSetHeight(pT, height);
-            return flag;
+            return ptSetHeight(pT, height);
         }
 
         public static bool setHasPattern(AFDPageTemplatePtr pT, bool hasPattern)
         {
-            bool flag = ptSetHasPattern(pT, hasPattern);
-            return flag;
+            return ptSetHasPattern(pT, hasPattern);
         }
 
         public static bool setBasePath(AFDPageTemplatePtr pT, string fileName)
         {
-            bool flag = ptSetBasePath(pT, fileName);
-            return flag;
+            return ptSetBasePath(pT, fileName);
         }
 
         public static bool setAreaFileName(AFDPageTemplatePtr pT, string fileName)
         {
-            bool flag = ptSetAreaFileName(pT, fileName);
-            return flag;
+            return ptSetAreaFileName(pT, fileName);
         }
 
         public static bool setGfxFileName(AFDPageTemplatePtr pT, string fileName)
         {
-            bool flag = ptSetGfxFileName(pT, fileName);
-            return flag;
+            return ptSetGfxFileName(pT, fileName);
         }
 
         #endregion

@@ -420,8 +420,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         \*===============================================================================*/
         public static Boolean getPathTo(AFDTransactionHandle t, StringBuilder dest)
         {
-            Boolean ret = tGetPathTo(t, dest);
-            return ret;
+            return tGetPathTo(t, dest);
         }
 
         /*===============================================================================*\
@@ -429,8 +428,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         \*===============================================================================*/
         public static Boolean delete(AFDFileContextPtr fC, AFDTransactionHandle t)
         {
-            Boolean ret = tDelete(fC, t);
-            return ret;
+            return tDelete(fC, t);
         }
 
         /*===============================================================================*\
@@ -440,8 +438,7 @@ namespace GARTATRO.Desktop.AFD.Interop
                                         AFDStrokeCollectionPtr aC,
                                         AFDTransactionHandle t)
         {
-            Boolean ret = tStoreStrokes(fC, aC, t);
-            return ret;
+            return tStoreStrokes(fC, aC, t);
         }
 
         /*===============================================================================*\
@@ -451,8 +448,7 @@ namespace GARTATRO.Desktop.AFD.Interop
                                     AFDTransactionHandle filter,
                                     String sourcePath)
         {
-            int ret = tAddTransactionData(aFD, filter, sourcePath);
-            return ret;
+            return tAddTransactionData(aFD, filter, sourcePath);
         }
 
         /*===============================================================================*\
@@ -462,8 +458,7 @@ namespace GARTATRO.Desktop.AFD.Interop
                                         AFDTransactionHandle filter,
                                         String destPath)
         {
-            int ret = tCopyFromAFDTransactionData(aFD, filter, destPath);
-            return ret;
+            return tCopyFromAFDTransactionData(aFD, filter, destPath);
         }
 
         /*===============================================================================*\
@@ -472,8 +467,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         public static int deleteTransactionData(AFDCoreDocPtr aFD,
                                         AFDTransactionHandle filter)
         {
-            int ret = tDeleteTransactionData(aFD, filter);
-            return ret;
+            return tDeleteTransactionData(aFD, filter);
         }
 
         /*===============================================================================*\
@@ -484,8 +478,7 @@ namespace GARTATRO.Desktop.AFD.Interop
                                         ref AFDCommon.AnotoReadFunc readFunc,
                                         ref IntPtr file)
         {
-            int ret = tGetTransactionDataReadHandle(aFD, filter, ref readFunc, ref file);
-            return ret;
+            return tGetTransactionDataReadHandle(aFD, filter, ref readFunc, ref file);
         }
 
         /*===============================================================================*\
@@ -496,8 +489,7 @@ namespace GARTATRO.Desktop.AFD.Interop
                                         ref AFDCommon.AnotoWriteFunc writeFunc,
                                         ref IntPtr file)
         {
-            int ret = tGetTransactionDataWriteHandle(aFD, filter, ref writeFunc, ref file);
-            return ret;
+            return tGetTransactionDataWriteHandle(aFD, filter, ref writeFunc, ref file);
         }
 
         public static AFDTransactionListPtr create(AFDCoreDocPtr pD)
@@ -608,8 +600,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         \*===============================================================================*/
         public static Boolean addTransaction(AFDTransactionListPtr tL, ref AFDTransactionHandle t)
         {
-            Boolean ret = tlAddTransaction(tL, ref t);
-            return ret;
+            return tlAddTransaction(tL, ref t);
         }
 
         /*===============================================================================*\
@@ -617,8 +608,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         \*===============================================================================*/
         public static int getNumberofTransactions(AFDTransactionListPtr tL)
         {
-            int ret = tlGetNumberOfTransactions(tL);
-            return ret;
+            return tlGetNumberOfTransactions(tL);
         }
 
         /*===============================================================================*\
@@ -693,8 +683,7 @@ namespace GARTATRO.Desktop.AFD.Interop
             {
                 return true;
             }
-            Boolean retVal = tlIteratorEnd(tI);
-            return retVal;
+            return tlIteratorEnd(tI);
         }
 
 
@@ -708,8 +697,7 @@ namespace GARTATRO.Desktop.AFD.Interop
                                  StringBuilder type,
                                  StringBuilder dest)
         {
-            Boolean retVal = sGetPathToTransaction(penid, page, timestampLow, timeStampHigh, type, dest);
-            return retVal;
+            return sGetPathToTransaction(penid, page, timestampLow, timeStampHigh, type, dest);
         }
 
         /*===============================================================================*\

@@ -252,8 +252,7 @@ namespace GARTATRO.Desktop.AFD.Interop
 
         public static int getMemSize(AFDShapePtr shape)
         {
-            int result = shpGetMemSize(shape);
-            return result;
+            return shpGetMemSize(shape);
         }
 
         public static AFDShapePtr createClipInside(AFDShapePtr shape, AFDShapePtr targetShape)
@@ -280,14 +279,12 @@ namespace GARTATRO.Desktop.AFD.Interop
 
         public static bool translate(AFDShapePtr shape, int ildx, int ildy)
         {
-            bool result = shpTranslate(shape, ildx, ildy);
-            return result;
+            return shpTranslate(shape, ildx, ildy);
         }
 
         public static bool scale(AFDShapePtr shape, short origoX, short origoY, int ilsx, int ilsy)
         {
-            bool result = shpScale(shape, origoX, origoY, ilsx, ilsy);
-            return result;
+            return shpScale(shape, origoX, origoY, ilsx, ilsy);
         }
 
         public static bool transform(AFDShapePtr shape, short origoX, short origoY, int[][] trans)
@@ -303,14 +300,12 @@ namespace GARTATRO.Desktop.AFD.Interop
 
         public static bool removeVertex(ref AFDShapePtr shape, int index)
         {
-            bool result = shpRemoveVertex(ref shape, index);
-            return result;
+            return shpRemoveVertex(ref shape, index);
         }
 
         public static bool addVertex(ref AFDShapePtr shape, int index, short x, short y)
         {
-            bool result = shpAddVertex(ref shape, index, x, y);
-            return result;
+            return shpAddVertex(ref shape, index, x, y);
         }
 
         public static AFDShapePtr load(ref int iD, AFDCommon.AnotoReadFunc readFunc, IntPtr userData)
@@ -326,8 +321,7 @@ namespace GARTATRO.Desktop.AFD.Interop
 
         public static int save(AFDShapePtr shape, int iD, AFDCommon.AnotoWriteFunc writeFunc, IntPtr userData)
         {
-            int result = shpSave(shape, iD, writeFunc, userData);
-            return result;
+            return shpSave(shape, iD, writeFunc, userData);
         }
 
         public static string gets(AFDShapePtr shape, StringBuilder buffer)
@@ -339,14 +333,12 @@ namespace GARTATRO.Desktop.AFD.Interop
 		
         public static int intersect(AFDShapePtr shape1, AFDShapePtr shape2)
         {
-            int result = shpIntersect(shape1, shape2);
-            return result;
+            return shpIntersect(shape1, shape2);
         }
 
         public static AFDRectanglePtr createBoundingBox(AFDShapePtr shape)
         {
-            AFDRectanglePtr result = shpCreateBoundingBox(shape);
-            return result;
+            return shpCreateBoundingBox(shape);
         }
 
         public static void increaseBB(AFDRectanglePtr boundingBox, int x, int y)
@@ -361,26 +353,22 @@ namespace GARTATRO.Desktop.AFD.Interop
 
         public static int getType(AFDShapePtr shape)
         {
-            int result = shpGetType(shape);
-            return result;
+            return shpGetType(shape);
         }
 
         public static int getNbrVertices(AFDShapePtr shape)
         {
-            int result = shpGetNbrVertices(shape);
-            return result;
+            return shpGetNbrVertices(shape);
         }
 
         public static AFDAreaCollectionPtr getReferenceToAC(AFDCompositePtr comp)
         {
-            AFDAreaCollectionPtr result = shpGetReferenceToAC(comp);
-            return result;
+            return shpGetReferenceToAC(comp);
         }
 
         public static int getSize(AFDShapePtr shape)
         {
-            int result = shpGetSize(shape);
-            return result;
+            return shpGetSize(shape);
         }
 
         public static AFDPointPtr createCenterOfMass(AFDShapePtr shape)
@@ -396,14 +384,12 @@ namespace GARTATRO.Desktop.AFD.Interop
 
         public static bool hasF(AFDShapePtr shape)
         {
-            bool result = shpHasF(shape);
-            return result;
+            return shpHasF(shape);
         }
 
         public static bool hasD(AFDShapePtr shape)
         {
-            bool result = shpHasD(shape);
-            return result;
+            return shpHasD(shape);
         }
 
         public static void getXY(AFDShapePtr shape, int index, ref int x, ref int y)
