@@ -94,10 +94,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         public static bool addShape(AFDAreaCollectionPtr aC, ref AFDShapePtr shape, ulong llShapeID)
         {
 
-            bool _result = acAddShape(aC, ref shape, llShapeID);
-
-
-            return _result;
+            return acAddShape(aC, ref shape, llShapeID);
         }
 
 
@@ -107,10 +104,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         public static bool addStroke(AFDStrokeCollectionPtr aC, ref AFDStrokePtr shape, long absoluteStartTime)
         {
 
-            bool _result = acAddStroke(aC, ref shape, absoluteStartTime);
-
-
-            return _result;
+            return acAddStroke(aC, ref shape, absoluteStartTime);
         }
 
 
@@ -177,10 +171,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         public static int getMemSize(AFDAreaCollectionPtr aC)
         {
 
-            int _result = acGetMemSize(aC);
-
-
-            return _result;
+            return acGetMemSize(aC);
         }
 
 
@@ -190,10 +181,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         public static int getNumberOfShapes(AFDAreaCollectionPtr aC)
         {
 
-            int _result = acGetNumberOfShapes(aC);
-
-
-            return _result;
+            return acGetNumberOfShapes(aC);
         }
 
 
@@ -203,10 +191,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         public static int getSize(AFDAreaCollectionPtr aC)
         {
 
-            int _result = acGetSize(aC);
-
-
-            return _result;
+            return acGetSize(aC);
         }
 
 
@@ -235,10 +220,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         public static int intersect(AFDAreaCollectionPtr aC, AFDShapePtr shape, ulong[] shapeIDs, int[] intersectionTypes, int maxIntersects)
         {
 
-            int _result = acIntersect(aC, shape, shapeIDs, intersectionTypes, maxIntersects);
-
-
-            return _result;
+            return acIntersect(aC, shape, shapeIDs, intersectionTypes, maxIntersects);
         }
 
 
@@ -248,10 +230,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         public static uint getLowTime(AFDStrokeCollectionPtr aC)
         {
 
-            uint _result = acGetLowTime(aC);
-
-
-            return _result;
+            return acGetLowTime(aC);
         }
 
 
@@ -261,10 +240,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         public static uint getHighTime(AFDStrokeCollectionPtr aC)
         {
 
-            uint _result = acGetHighTime(aC);
-
-
-            return _result;
+            return acGetHighTime(aC);
         }
 
 
@@ -293,10 +269,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         public static bool translate(AFDAreaCollectionPtr aC, int ildx, int ildy)
         {
 
-            bool _result = acTranslate(aC, ildx, ildy);
-
-
-            return _result;
+            return acTranslate(aC, ildx, ildy);
         }
 
 
@@ -306,10 +279,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         public static bool scale(AFDAreaCollectionPtr aC, short origoX, short origoY, int ilsx, int ilsy)
         {
 
-            bool _result = acScale(aC, origoX, origoY, ilsx, ilsy);
-
-
-            return _result;
+            return acScale(aC, origoX, origoY, ilsx, ilsy);
         }
 
 
@@ -351,10 +321,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         public static int save(AFDAreaCollectionPtr aC, AFDCommon.AnotoWriteFunc writeFunc, IntPtr userData)
         {
 
-            int _result = acSave(aC, writeFunc, userData);
-
-
-            return _result;
+            return acSave(aC, writeFunc, userData);
         }
 
 
@@ -383,10 +350,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         public static int saveStrokes(AFDStrokeCollectionPtr aC, AFDCommon.AnotoWriteFunc writeFunc, IntPtr userData)
         {
 
-            int _result = acSaveStrokes(aC, writeFunc, userData);
-
-
-            return _result;
+            return acSaveStrokes(aC, writeFunc, userData);
         }
 
 
@@ -476,10 +440,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         {
             if (sI.typedPointer == IntPtr.Zero)
                 return true;
-            bool _result = acIteratorEnd(sI);
-
-
-            return _result;
+            return acIteratorEnd(sI);
         }
 
 
@@ -557,10 +518,7 @@ namespace GARTATRO.Desktop.AFD.Interop
         public static int saveStroke(AFDStrokeStreamPtr sS, AFDStrokePtr stroke, long startTime)
         {
 
-            int _result = acSaveStroke(sS, stroke, startTime);
-
-
-            return _result;
+            return acSaveStroke(sS, stroke, startTime);
         }
 
 

@@ -110,33 +110,23 @@ public sealed class AFDPageInstance
   }
 
   public static Boolean saveGraphicsCollection(AFDPageInstancePtr pI, AFDGfxCollectionPtr gC) { 
-    Boolean b;
-    b= piSaveGraphicsCollection(pI, gC);
-    return b;
+    return piSaveGraphicsCollection(pI, gC);
   }
 
   public static Boolean saveAreaCollection(AFDPageInstancePtr pI, AFDAreaCollectionPtr aC) { 
-    Boolean b;
-    b= piSaveAreaCollection(pI, aC);
-    return b;
+    return piSaveAreaCollection(pI, aC);
   }
   
   public static Boolean savePropertyCollection(AFDPageInstancePtr pI, AFDPropertyCollectionPtr pC, StringBuilder fileSuffix) { 
-    Boolean b;
-    b= piSavePropertyCollection(pI, pC, fileSuffix);
-    return b;
+    return piSavePropertyCollection(pI, pC, fileSuffix);
   }
 
   public static AFDGfxCollectionPtr loadGraphicsCollection(AFDPageInstancePtr pI) { 
-    AFDGfxCollectionPtr retPtr;
-    retPtr = piLoadGraphicsCollection(pI);
-    return retPtr; 
+    return piLoadGraphicsCollection(pI);
   }
 
   public static AFDAreaCollectionPtr loadAreaCollection(AFDPageInstancePtr pI) { 
-    AFDAreaCollectionPtr retPtr;
-    retPtr = piLoadAreaCollection(pI);
-    return retPtr; 
+    return piLoadAreaCollection(pI);
   }
 
   public static AFDPropertyCollectionPtr loadPropertyCollection(AFDPageInstancePtr pI, String fileSuffix) { 
@@ -153,33 +143,23 @@ public sealed class AFDPageInstance
     else return retPtr;
   }
   public static int addTransactionData(AFDPageInstancePtr pI, AFDTransactionHandle filter, String sourcePath) {
-    int retResult;
-    retResult= piAddTransactionData(pI, filter, sourcePath);
-    return retResult;
+    return piAddTransactionData(pI, filter, sourcePath);
   }
 
   public static int copyFromAFDTransactionData(AFDPageInstancePtr pI, AFDTransactionHandle filter, String destPath) {
-    int retResult;
-    retResult= piCopyFromAFDTransactionData(pI, filter, destPath);
-    return retResult;
+    return piCopyFromAFDTransactionData(pI, filter, destPath);
   }
 
   public static int deleteTransactionData(AFDPageInstancePtr pI, AFDTransactionHandle filter) {
-    int retResult;
-    retResult= piDeleteTransactionData(pI, filter);
-    return retResult;
+    return piDeleteTransactionData(pI, filter);
   }
 
   public static int getTransactionDataReadHandle(AFDPageInstancePtr pI, AFDTransactionHandle filter, AFDCommon.AnotoReadFunc readFunc, IntPtr data) {
-    int retResult;
-    retResult= piGetTransactionDataReadHandle(pI, filter, readFunc, data);
-    return retResult;
+    return piGetTransactionDataReadHandle(pI, filter, readFunc, data);
   }
 
   public static int getTransactionDataWriteHandle(AFDPageInstancePtr pI, AFDTransactionHandle filter, AFDCommon.AnotoWriteFunc writeFunc, IntPtr data) {
-    int retResult;
-    retResult= piGetTransactionDataWriteHandle(pI, filter, writeFunc, data);
-    return retResult;
+    return piGetTransactionDataWriteHandle(pI, filter, writeFunc, data);
   }
 
   public static AFDTransactionListPtr createTransactionList(AFDPageInstancePtr pI) {
@@ -208,9 +188,7 @@ public sealed class AFDPageInstance
   }
 
   public static Boolean storeStrokes(AFDPageInstancePtr pI, AFDStrokeCollectionPtr aC, UInt64 penid) { 
-    Boolean b;
-    b= piSaveStrokes(pI, aC, penid);
-    return b;
+    return piSaveStrokes(pI, aC, penid);
   }
 
   public static AFDStrokeCollectionPtr loadStrokes(AFDPageInstancePtr pI, UInt64 penid) { 
@@ -220,49 +198,33 @@ public sealed class AFDPageInstance
     else return retPtr; 
   }
   public static int getPageNbr(AFDPageInstancePtr pI) { 
-    int retResult;
-    retResult = piGetPageNbr(pI);
-    return retResult;
+    return piGetPageNbr(pI);
   }
   public static int getCopyNbr(AFDPageInstancePtr pI) { 
-    int retResult;
-    retResult = piGetCopyNbr(pI);
-    return retResult;
+    return piGetCopyNbr(pI);
   }
   public static UInt64 getPageAddress(AFDPageInstancePtr pI) { 
-    UInt64 retResult;
-    retResult = piGetPageAddress(pI);
-    return retResult;
+    return piGetPageAddress(pI);
   }
   
   public static Boolean isLocked(AFDPageInstancePtr pI) { 
-    Boolean retResult;
-    retResult = piIsLocked(pI);
-    return retResult;
+    return piIsLocked(pI);
   }
 
   public static Boolean getAreaFileName(AFDPageInstancePtr pI, StringBuilder fileNameBuf, int sizeBuf) { 
-    Boolean retResult;
-    retResult = piGetAreaFileName(pI, fileNameBuf, sizeBuf);
-    return retResult;
+    return piGetAreaFileName(pI, fileNameBuf, sizeBuf);
   }
 
   public static Boolean getGfxFileName(AFDPageInstancePtr pI, StringBuilder fileNameBuf, int sizeBuf) { 
-    Boolean retResult;
-    retResult = piGetGfxFileName(pI, fileNameBuf, sizeBuf);
-    return retResult;
+    return piGetGfxFileName(pI, fileNameBuf, sizeBuf);
   }
   
   public static Boolean setAreaFileName(AFDPageInstancePtr pI, String fileName) { 
-    Boolean retResult;
-    retResult = piSetAreaFileName(pI, fileName);
-    return retResult;
+    return piSetAreaFileName(pI, fileName);
   }
 
   public static Boolean setGfxFileName(AFDPageInstancePtr pI, String fileName) { 
-    Boolean retResult;
-    retResult = piSetGfxFileName(pI, fileName);
-    return retResult;
+    return piSetGfxFileName(pI, fileName);
   }
 
 };
