@@ -114,7 +114,7 @@ namespace com.prilatro.gardetix.engine
             {
                 return "Engine(DISPOSED)";
             }
-            return "Engine(" + System.Convert.ToString((long)((uint) this.reference), 16) + ')';
+            return "Engine(" + System.Convert.ToString((uint) this.reference, 16) + ')';
         }
 
         ~Engine() // finalizer

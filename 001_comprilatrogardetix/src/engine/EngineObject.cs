@@ -232,9 +232,9 @@ namespace com.prilatro.gardetix.engine
                 // Convert.ToString with base 16 writes lowercase hex without a prefix. For
                 // example, a Charset with engine reference 16 and object reference 255 prints
                 // "Charset(10,ff)".
-                buffer.Append(System.Convert.ToString((long)((uint)this.engine.NativeReference), 16));
+                buffer.Append(System.Convert.ToString((uint)this.engine.NativeReference, 16));
                 buffer.Append(',');
-                buffer.Append(System.Convert.ToString((long)((uint)this.reference), 16));
+                buffer.Append(System.Convert.ToString((uint)this.reference, 16));
                 buffer.Append(')');
             }
             return buffer.ToString();
