@@ -1508,7 +1508,7 @@ namespace Alletor.Crystal.Controls
         {
             int height = this.Font.Height + 5;
 
-            return Convert.ToInt32((float)height * (1.0F / zoom));
+            return Convert.ToInt32(height * (1.0F / zoom));
         }
 
         #endregion
@@ -1892,7 +1892,7 @@ namespace Alletor.Crystal.Controls
         /// <returns></returns>
         protected virtual int GetAdjustedStartPosition(int startPos, float zoom, float units)
         {
-            return Convert.ToInt32((double)startPos * ((double)units / (double)zoom));
+            return Convert.ToInt32(startPos * ((double)units / (double)zoom));
         }
 
         protected virtual int GetAdjustedStartPosition(int startPos, float zoom)
@@ -1914,10 +1914,10 @@ namespace Alletor.Crystal.Controls
         {
             return new Rectangle()
             {
-                X = Convert.ToInt32((double)rect.X * (double)this._zoom),
-                Y = Convert.ToInt32((double)rect.Y * (double)this._zoom),
-                Width = Convert.ToInt32((double)rect.Width * (double)this._zoom),
-                Height = Convert.ToInt32((double)rect.Height * (double)this._zoom)
+                X = Convert.ToInt32(rect.X * (double)this._zoom),
+                Y = Convert.ToInt32(rect.Y * (double)this._zoom),
+                Width = Convert.ToInt32(rect.Width * (double)this._zoom),
+                Height = Convert.ToInt32(rect.Height * (double)this._zoom)
             };
         }
 

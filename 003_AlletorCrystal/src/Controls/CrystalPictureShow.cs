@@ -92,7 +92,7 @@ namespace Alletor.Crystal.Controls
 
 			ImageAttributes imgAttrib = new ImageAttributes();
 			ColorMatrix clrMatrix = new ColorMatrix();
-			clrMatrix.Matrix33 = (float)_imageInterval * 0.003921569f;
+			clrMatrix.Matrix33 = _imageInterval * 0.003921569f;
 			imgAttrib.SetColorMatrix(clrMatrix);
 			
 			Rectangle tmp = new Rectangle(GetAdjustedStartPosition(_nextImageInfo.imageRect.X, _nextImageInfo.zoomScale),
@@ -128,7 +128,7 @@ namespace Alletor.Crystal.Controls
 			float centerY = this.Height / 2;
 
 			// Set Zooming factor.
-			float scaleFactor = (((float) _imageInterval) * 0.003921569f);
+			float scaleFactor = (_imageInterval * 0.003921569f);
 			if (scaleFactor <= 0)
 			{
 				scaleFactor = 0.0001f;
@@ -215,9 +215,9 @@ namespace Alletor.Crystal.Controls
 				FadeMainImage(gfx);
 			}
 			GraphicsPath gp = new GraphicsPath();
-			float scale = ((float) _imageInterval / 255f);
-			int width = Convert.ToInt32((float) _mainImageInfo.DisplayImage.Width*1.414f*scale);
-			int height = Convert.ToInt32((float) _mainImageInfo.DisplayImage.Height*1.414f*scale);
+			float scale = (_imageInterval / 255f);
+			int width = Convert.ToInt32(_mainImageInfo.DisplayImage.Width*1.414f*scale);
+			int height = Convert.ToInt32(_mainImageInfo.DisplayImage.Height*1.414f*scale);
 			gp.AddEllipse(Convert.ToInt32(this.Width / 2 - width),
 				Convert.ToInt32(this.Height / 2 - height),
 				Convert.ToInt32(2 * width),
@@ -286,7 +286,7 @@ namespace Alletor.Crystal.Controls
 
 			ImageAttributes imgAttrib = new ImageAttributes();
 			ColorMatrix clrMatrix = new ColorMatrix();
-			clrMatrix.Matrix33 = (float) (255 - _imageInterval) * 0.003921569f;
+			clrMatrix.Matrix33 = (255 - _imageInterval) * 0.003921569f;
 			imgAttrib.SetColorMatrix(clrMatrix);
 		
 			Rectangle rect = new Rectangle(
