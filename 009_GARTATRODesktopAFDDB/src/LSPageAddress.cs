@@ -19,7 +19,7 @@ namespace GARTATRO.Desktop.AFDDB
                 {
                     UInt16 section = 0;
                     section = UInt16.Parse(addresses[i]);
-                    address |= (UInt64)section;
+                    address |= section;
 
                     if (i < (addresses.Length - 1))
                     {

@@ -139,7 +139,7 @@ namespace GARTATRO.Desktop.AFDDB
             {
                 if (m_pPageTemplate != IntPtr.Zero)
                 {
-                    return (int)AFDPageTemplate.getWidth(m_pPageTemplate);
+                    return AFDPageTemplate.getWidth(m_pPageTemplate);
                 }
 
                 return -1;
@@ -152,7 +152,7 @@ namespace GARTATRO.Desktop.AFDDB
             {
                 if (m_pPageTemplate != IntPtr.Zero)
                 {
-                    return (int)AFDPageTemplate.getHeight(m_pPageTemplate);
+                    return AFDPageTemplate.getHeight(m_pPageTemplate);
                 }
 
                 return -1;
